@@ -1,0 +1,884 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Popup for one inventory item. Every value arrives as a string in the info dictionary, and a copy
+/// is kept in mTempInfo so a strengthen can redraw the popup without the caller.
+/// </summary>
+public class csWeaponPopupController : csEventReceiver
+{
+	public csHeroHousePopupController mHouseController;
+
+	public csWeaponBaseController mBaseController;
+
+	public UIButton mStrongButton;
+
+	public UILabel mNameLabel;
+
+	public UISprite mItemSprite;
+
+	public UISprite mClassSprite;
+
+	public UILabel mStrongPriceLabel;
+
+	public UILabel mStrongCountLabel;
+
+	public GameObject mInfoBaseObj;
+
+	public GameObject mUpEffectObj;
+
+	public UIButton mSelectButton;
+
+	public UILabel mSelectButtonLabel;
+
+	public UILabel mUpgradeCountLabel;
+
+	public List<UILabel> mSelectLabelList = new List<UILabel>();
+
+	public List<UISprite> mAddSpriteList = new List<UISprite>();
+
+	public List<UISprite> mValueNameList = new List<UISprite>();
+
+	public string mEquipState = string.Empty;
+
+	/// <summary>
+	/// Stat codes 0 to 4 (Att, Def, Cri, Hp, Mp), one per nonzero stat, in the order the stat rows
+	/// are filled. ButtonActionEquip pairs each code with mSelectLabelList at the same position.
+	/// </summary>
+	private List<int> mValueIndex = new List<int>();
+
+	private string mSelectKey = string.Empty;
+
+	private string mIndex = string.Empty;
+
+	private string mType = string.Empty;
+
+	private Dictionary<string, string> mTempInfo = new Dictionary<string, string>();
+
+	private int mLevelUpItemCount;
+
+	/// <summary>
+	/// Lock time in seconds after a strengthen press. It blocks repeated presses until Update
+	/// releases the button.
+	/// </summary>
+	private float mLevelUpTime = 0.5f;
+
+	private float mLevelUpTimeTemp;
+
+	private bool mLevelUpButtonState = true;
+
+	/// <summary>
+	/// Time is counted only while the button is locked, and the counter is reset so the next lock
+	/// starts again from zero.
+	/// </summary>
+	private void Update()
+	{
+		if (!mLevelUpButtonState)
+		{
+			mLevelUpTimeTemp += Time.deltaTime;
+			if (mLevelUpTimeTemp >= mLevelUpTime)
+			{
+				mLevelUpButtonState = true;
+				mLevelUpTimeTemp = 0f;
+			}
+		}
+	}
+
+	/// <summary>
+	/// "GoGoldShop" and "GoItemShop" come back from the alerts raised in ButtonActionStrong. Only a
+	/// "RESULT" of "Y" closes this popup and opens the store, and a missing "RESULT" key throws.
+	/// </summary>
+	public override void Listener(string _tag = "", Dictionary<string, string> _info = null, Transform _transform = null)
+	{
+		if (_tag == "ButtonActionClose")
+		{
+			ButtonActionClose();
+			return;
+		}
+		if (_tag == "GoGoldShop")
+		{
+			string text = _info["RESULT"];
+			if (text == "Y")
+			{
+				ButtonActionClose();
+				GameObject gameObject = GameObject.Find("MainGameController");
+				if (gameObject != null)
+				{
+					gameObject.GetComponent<csMainGameController>().ShowCashStorePopupController(csCashStorePopupController.CashPopupType.CashPopupType_Gold, null);
+				}
+			}
+			return;
+		}
+		if (_tag == "GoItemShop")
+		{
+			string text2 = _info["RESULT"];
+			if (text2 == "Y")
+			{
+				ButtonActionClose();
+				GameObject gameObject2 = GameObject.Find("MainGameController");
+				if (gameObject2 != null)
+				{
+					gameObject2.GetComponent<csMainGameController>().ShowCashStorePopupController(csCashStorePopupController.CashPopupType.CashPopupType_Grow, null);
+				}
+			}
+			return;
+		}
+		// Hides the strengthen effect that ButtonActionStrong turned on.
+		if (_tag == "UpEnd")
+		{
+			mUpEffectObj.SetActive(false);
+		}
+	}
+
+	/// <summary>
+	/// Rebuilds the whole display from _info, and every key read below must be present. After a
+	/// strengthen it is called again with _first false, so the running effect is left on.
+	/// </summary>
+	public void ShowSelectItemPopup(Dictionary<string, string> _info, csWeaponBaseController _Base = null, bool _first = true)
+	{
+		// Hide every row first, because this item may fill fewer rows than the last one shown.
+		for (int i = 0; i < mSelectLabelList.Count; i++)
+		{
+			mSelectLabelList[i].gameObject.SetActive(false);
+			if (i < mAddSpriteList.Count)
+			{
+				mAddSpriteList[i].gameObject.SetActive(false);
+			}
+		}
+		if (_first)
+		{
+			mUpEffectObj.SetActive(false);
+		}
+		// Base position for a single row. It is raised further below for each extra row.
+		mInfoBaseObj.transform.localPosition = new Vector3(-13f, -60f, 0f);
+		// Copy, so the strengthen edits to mTempInfo never reach the caller's dictionary.
+		mTempInfo = new Dictionary<string, string>(_info);
+		mValueIndex.Clear();
+		mBaseController = _Base;
+		base.gameObject.SetActive(true);
+		mType = _info["Type"];
+		mSelectKey = _info["SelectKey"];
+		mIndex = _info["Index"];
+		mNameLabel.text = _info["ItemName"];
+		if (mType == "Weapon")
+		{
+			mItemSprite.gameObject.transform.rotation = Quaternion.Euler(0f, 0f, -150f);
+		}
+		else
+		{
+			mItemSprite.gameObject.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+		}
+		if (mType == "Armor")
+		{
+			mItemSprite.gameObject.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
+		}
+		else
+		{
+			mItemSprite.gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+		}
+		mClassSprite.spriteName = ConverterClass(_info["ClassSprite"]);
+		mItemSprite.spriteName = _info["ItemSprite"];
+		mStrongPriceLabel.text = _info["StrengthenPrice"];
+		string text = _info["StrengthenCount"];
+		if (text != "0")
+		{
+			mStrongCountLabel.gameObject.SetActive(true);
+			mStrongCountLabel.text = "+" + text;
+		}
+		else
+		{
+			mStrongCountLabel.gameObject.SetActive(false);
+		}
+		// Strengthen cap by grade: C 30, B 40, A 50, S 60. An unknown grade leaves this empty, so
+		// MAX is never shown for it. ButtonActionStrong keeps the same table, so change both
+		// together.
+		string empty = string.Empty;
+		switch (_info["ClassSprite"])
+		{
+		case "C":
+			empty = "30";
+			break;
+		case "B":
+			empty = "40";
+			break;
+		case "A":
+			empty = "50";
+			break;
+		case "S":
+			empty = "60";
+			break;
+		}
+		if (text == empty)
+		{
+			mUpgradeCountLabel.text = "[EBC33CFF]MAX[-]";
+			mStrongPriceLabel.text = "MAX";
+			mStrongButton.enabled = false;
+		}
+		else
+		{
+			// Stone cost is UpgradestoneCount times UpgradestoneCountPlus, rounded half up. For
+			// example, 3.0 × 1.5 = 4.5 gives 5, and 3.0 × 1.4 = 4.2 gives 4.
+			float num = float.Parse(_info["UpgradestoneCount"]);
+			float num2 = float.Parse(_info["UpgradestoneCountPlus"]);
+			int num3 = int.Parse(text);
+			num3++;
+			float num4 = num * num2;
+			int num5 = (int)num4;
+			num4 -= (float)num5;
+			if (num4 >= 0.5f)
+			{
+				num = (int)(num * num2);
+				num += 1f;
+			}
+			else
+			{
+				num = (int)(num * num2);
+			}
+			mUpgradeCountLabel.text = "[EBC33CFF]" + num + "[-] " + LO.GetInstance().mStringList[18];
+			mLevelUpItemCount = (int)num;
+			mItemSprite.gameObject.SetActive(true);
+			mStrongButton.enabled = true;
+		}
+		string text2 = _info["CurrentAtt"];
+		string text3 = _info["CurrentDef"];
+		string text4 = _info["CurrentCri"];
+		string text5 = _info["CurrentHp"];
+		string text6 = _info["CurrentMp"];
+		string text7 = _info["SelectAtt"];
+		string text8 = _info["SelectDef"];
+		string text9 = _info["SelectCri"];
+		string text10 = _info["SelectHp"];
+		string text11 = _info["SelectMp"];
+		string text12 = _info["StrongType"];
+		string text13 = _info["StrongValue"];
+		// Row counter. Up to five stat rows plus one bonus row can be shown, so the label and
+		// sprite lists need that many entries or indexing throws.
+		int num6 = 0;
+		if (text7 != "0")
+		{
+			mValueIndex.Add(0);
+			// A stat whose name matches StrongType is still recorded in mValueIndex, but gets no
+			// row of its own.
+			if (text12 != "atk")
+			{
+				mSelectLabelList[num6].gameObject.SetActive(true);
+				mAddSpriteList[num6].gameObject.SetActive(true);
+				mValueNameList[num6].spriteName = "equip_Att";
+				mSelectLabelList[num6].text = text7;
+				mAddSpriteList[num6].spriteName = CompareString(text2, text7);
+				num6++;
+			}
+		}
+		if (text8 != "0")
+		{
+			mValueIndex.Add(1);
+			if (text12 != "def")
+			{
+				mSelectLabelList[num6].gameObject.SetActive(true);
+				mAddSpriteList[num6].gameObject.SetActive(true);
+				mValueNameList[num6].spriteName = "equip_Def";
+				mSelectLabelList[num6].text = text8;
+				mAddSpriteList[num6].spriteName = CompareString(text3, text8);
+				num6++;
+			}
+		}
+		if (text9 != "0")
+		{
+			mValueIndex.Add(2);
+			if (text12 != "cri")
+			{
+				mSelectLabelList[num6].gameObject.SetActive(true);
+				mAddSpriteList[num6].gameObject.SetActive(true);
+				mValueNameList[num6].spriteName = "equip_Cri";
+				mSelectLabelList[num6].text = text9;
+				// Crit may hold one decimal, so it is compared as a float.
+				mAddSpriteList[num6].spriteName = CompareString(text4, text9, _float: true);
+				num6++;
+			}
+		}
+		if (text10 != "0")
+		{
+			mValueIndex.Add(3);
+			if (text12 != "hp")
+			{
+				mSelectLabelList[num6].gameObject.SetActive(true);
+				mAddSpriteList[num6].gameObject.SetActive(true);
+				mValueNameList[num6].spriteName = "equip_Hp";
+				mSelectLabelList[num6].text = text10;
+				mAddSpriteList[num6].spriteName = CompareString(text5, text10);
+				num6++;
+			}
+		}
+		if (text11 != "0")
+		{
+			mValueIndex.Add(4);
+			if (text12 != "mp")
+			{
+				mSelectLabelList[num6].gameObject.SetActive(true);
+				mAddSpriteList[num6].gameObject.SetActive(true);
+				mValueNameList[num6].spriteName = "equip_Mp";
+				mSelectLabelList[num6].text = text11;
+				mAddSpriteList[num6].spriteName = CompareString(text6, text11);
+				num6++;
+			}
+		}
+		// An empty StrongType or "N" means there is no bonus row. The bonus row takes its icon
+		// from StrongType and has no arrow.
+		if (text12 != string.Empty && text12 != "N")
+		{
+			string text14 = string.Empty;
+			if (text12 == "Att")
+			{
+				text14 = text13;
+			}
+			else if (text12 == "Def")
+			{
+				text14 = text13;
+			}
+			else if (text12 == "Cri")
+			{
+				text14 = text13;
+			}
+			else if (text12 == "Hp")
+			{
+				text14 = text13;
+			}
+			else if (text12 == "Mp")
+			{
+				text14 = text13;
+			}
+			mSelectLabelList[num6].gameObject.SetActive(true);
+			mValueNameList[num6].spriteName = "equip_strong_" + text12;
+			mSelectLabelList[num6].text = text14;
+			if (num6 < mAddSpriteList.Count)
+			{
+				mAddSpriteList[num6].gameObject.SetActive(false);
+			}
+			num6++;
+		}
+		// Each row after the first lifts the block by 16. For example, three rows give y = -60 +
+		// 32 = -28.
+		Vector3 localPosition = mInfoBaseObj.transform.localPosition;
+		for (int i = 1; i < num6; i++)
+		{
+			localPosition.y += 16f;
+		}
+		mInfoBaseObj.transform.localPosition = localPosition;
+		// The equipped index is stored as "Current_<index>". When it matches this item, the button
+		// takes the gray look.
+		string @string = csPlayerSecure.GetInstance().GetString("Current" + mType);
+		@string = @string.Replace("Current_", string.Empty);
+		if (@string == mIndex)
+		{
+			mSelectButton.normalSprite = "trophy_gray_button";
+			mSelectButtonLabel.text = LO.GetInstance().mStringList[19];
+		}
+		else
+		{
+			mSelectButton.normalSprite = "equip_cancel";
+			mSelectButtonLabel.text = LO.GetInstance().mStringList[20];
+		}
+	}
+
+	private string ConverterClass(string _class)
+	{
+		if (_class == "C")
+		{
+			return "rank_c";
+		}
+		if (_class == "B")
+		{
+			return "rank_b";
+		}
+		if (_class == "A")
+		{
+			return "rank_a";
+		}
+		if (_class == "S")
+		{
+			return "rank_s";
+		}
+		return string.Empty;
+	}
+
+	/// <summary>
+	/// Arrow sprite comparing the equipped value with the selected one. int.Parse rejects decimals,
+	/// which is why Cri uses the float overload.
+	/// </summary>
+	private string CompareString(string _current, string _select)
+	{
+		int num = int.Parse(_current);
+		int num2 = int.Parse(_select);
+		if (num > num2)
+		{
+			return "item_info_status_down_arrow";
+		}
+		if (num < num2)
+		{
+			return "item_info_status_up_arrow";
+		}
+		return "item_info_status_equal_arrow";
+	}
+
+	private string CompareString(string _current, string _select, bool _float)
+	{
+		float num = float.Parse(_current);
+		float num2 = float.Parse(_select);
+		if (num > num2)
+		{
+			return "item_info_status_down_arrow";
+		}
+		if (num < num2)
+		{
+			return "item_info_status_up_arrow";
+		}
+		return "item_info_status_equal_arrow";
+	}
+
+	/// <summary>
+	/// Requires mBaseController to be set, because its list is refreshed before the popup hides.
+	/// </summary>
+	public void ButtonActionClose()
+	{
+		mBaseController.StartSetting();
+		base.gameObject.SetActive(false);
+		mTempInfo.Clear();
+	}
+
+	/// <summary>
+	/// Checks run in order: stones against cost, then gold against price, then the grade cap. A
+	/// stone or gold shortage raises an alert whose answer returns through Listener.
+	/// </summary>
+	public void ButtonActionStrong()
+	{
+		if (!mLevelUpButtonState)
+		{
+			return;
+		}
+		mLevelUpButtonState = false;
+		string itemCount = csCashItemInfoManager.GetInstance().GetItemCount("PetItemCount");
+		int num = int.Parse(itemCount);
+		if (num >= mLevelUpItemCount)
+		{
+			// The price is read back from the label, so the label must hold a number. At the cap
+			// it reads MAX and the button is disabled.
+			int num2 = int.Parse(mStrongPriceLabel.text);
+			int num3 = int.Parse(csCashItemInfoManager.GetInstance().GetItemCount("CurrentGold"));
+			if (num2 <= num3)
+			{
+				csBGMManager.PlayEffect("sound_0_13_ping");
+				Dictionary<string, string> itemInfo = csGameInfoController.GetInstance().GetItemInfo(mType, int.Parse(mIndex));
+				Dictionary<string, string> itemXmlInfo = csGameInfoController.GetInstance().GetItemXmlInfo(mType, itemInfo["Key"]);
+				string obj = itemInfo["StrengthenCount"];
+				int num4 = int.Parse(obj);
+				int num5 = 0;
+				switch (itemInfo["Class"])
+				{
+				case "C":
+					num5 = 30;
+					break;
+				case "B":
+					num5 = 40;
+					break;
+				case "A":
+					num5 = 50;
+					break;
+				case "S":
+					num5 = 60;
+					break;
+				}
+				// The cap is checked against stored item data, not against the popup's copy.
+				if (num4 < num5)
+				{
+					mUpEffectObj.SetActive(true);
+					csCashItemInfoManager.GetInstance().SubItemCount("CurrentGold", num2.ToString());
+					csCashItemInfoManager.GetInstance().SubItemCount("PetItemCount", mLevelUpItemCount.ToString());
+					WeaponUpgradeCount();
+					num4++;
+					itemInfo["StrengthenCount"] = num4.ToString();
+					int strengthenPrice = int.Parse(itemInfo["StrengthenPrice"]);
+					// Price grows 15% per level and is truncated: 1000 becomes 1150, then 1322.
+					strengthenPrice = (int)((float)strengthenPrice * 1.15f);
+					itemInfo["StrengthenPrice"] = strengthenPrice.ToString();
+					// The stone count is stored unrounded with one decimal, so fractions carry
+					// forward. For example, 4.5 × 1.5 = 6.75 is shown as a cost of 7.
+					float num6 = float.Parse(itemInfo["UpgradestoneCount"]);
+					float num7 = float.Parse(itemInfo["UpgradestoneCountPlus"]);
+					num6 *= num7;
+					itemInfo["UpgradestoneCount"] = num6.ToString("N1");
+					mTempInfo["UpgradestoneCount"] = num6.ToString("N1");
+					int num8 = int.Parse(itemInfo["Att"]);
+					int num9 = int.Parse(itemInfo["Def"]);
+					float num10 = float.Parse(itemInfo["Cri"]);
+					int num11 = int.Parse(itemInfo["Hp"]);
+					int num12 = int.Parse(itemInfo["Mp"]);
+					int num13 = int.Parse(itemXmlInfo["AddAtt"]);
+					int num14 = int.Parse(itemXmlInfo["AddDef"]);
+					// AddCri is parsed as an int, so the crit gain per level must be a whole
+					// number in the data.
+					float num15 = int.Parse(itemXmlInfo["AddCri"]);
+					int num16 = int.Parse(itemXmlInfo["AddHp"]);
+					int num17 = int.Parse(itemXmlInfo["AddMp"]);
+					num8 += num13;
+					num9 += num14;
+					num10 += num15;
+					num11 += num16;
+					num12 += num17;
+					string text = string.Empty;
+					// A whole crit value is written without decimals and any other with one: 5
+					// gives "5", 5.5 gives "5.5".
+					float num18 = num10 * 10f;
+					num18 %= 10f;
+					text = ((num18 == 0f) ? num10.ToString() : num10.ToString("N1"));
+					itemInfo["Att"] = num8.ToString();
+					itemInfo["Def"] = num9.ToString();
+					itemInfo["Cri"] = text;
+					itemInfo["Hp"] = num11.ToString();
+					itemInfo["Mp"] = num12.ToString();
+					csGameInfoController.GetInstance().SetItemInfo(mType, int.Parse(mIndex), itemInfo);
+					int num19 = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllAtt"));
+					int num20 = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllDef"));
+					float num21 = float.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllCri"));
+					int num22 = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllHp"));
+					int num23 = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllMp"));
+					// Hero totals change only for the item in the equipped slot. That slot is
+					// index 0, except for helmets, whose slot is index 1, as in ButtonActionEquip.
+					string text2 = mIndex;
+					if (mType == "Helmet" && mIndex == "1")
+					{
+						text2 = "0";
+					}
+					if (text2 == "0")
+					{
+						num19 += num13;
+						num20 += num14;
+						num21 += num15;
+						num22 += num16;
+						num23 += num17;
+						string text3 = string.Empty;
+						float num24 = num21 * 10f;
+						num24 %= 10f;
+						text3 = ((num24 == 0f) ? num21.ToString() : num21.ToString("N1"));
+						List<string> list = new List<string>();
+						List<string> list2 = new List<string>();
+						list.Add("AllAtt");
+						list2.Add(num19.ToString());
+						list.Add("AllDef");
+						list2.Add(num20.ToString());
+						list.Add("AllCri");
+						list2.Add(text3);
+						list.Add("AllHp");
+						list2.Add(num22.ToString());
+						list.Add("AllMp");
+						list2.Add(num23.ToString());
+						csPlayerInfoManager.GetInstance().SetHeroInfo(list, list2);
+						mHouseController.RefreshItemSpirte();
+						mHouseController.RefreshStatusLabel();
+					}
+					// Update the copy so the redraw shows the new values. Current values follow
+					// only for the equipped item, so its arrows stay equal.
+					mTempInfo["SelectAtt"] = itemInfo["Att"];
+					mTempInfo["SelectDef"] = itemInfo["Def"];
+					mTempInfo["SelectCri"] = itemInfo["Cri"];
+					mTempInfo["SelectHp"] = itemInfo["Hp"];
+					mTempInfo["SelectMp"] = itemInfo["Mp"];
+					if (text2 == "0")
+					{
+						mTempInfo["CurrentAtt"] = itemInfo["Att"];
+						mTempInfo["CurrentDef"] = itemInfo["Def"];
+						mTempInfo["CurrentCri"] = itemInfo["Cri"];
+						mTempInfo["CurrentHp"] = itemInfo["Hp"];
+						mTempInfo["CurrentMp"] = itemInfo["Mp"];
+					}
+					mTempInfo["StrengthenCount"] = num4.ToString();
+					mTempInfo["StrengthenPrice"] = strengthenPrice.ToString();
+					// _first false keeps the strengthen effect visible during the redraw.
+					ShowSelectItemPopup(mTempInfo, mBaseController, _first: false);
+					mBaseController.RefreshStrengthen(int.Parse(mIndex));
+					GameObject gameObject = GameObject.Find("MainGameController");
+					if (gameObject != null)
+					{
+						gameObject.GetComponent<csMainGameController>().RefreshCharge();
+					}
+				}
+				else
+				{
+					GameObject gameObject2 = GameObject.Find("MainGameController");
+					if (gameObject2 != null)
+					{
+						gameObject2.GetComponent<csMainGameController>().ShowMessage(LO.GetInstance().mStringList[48], null, string.Empty);
+					}
+				}
+			}
+			else
+			{
+				GameObject gameObject3 = GameObject.Find("MainGameController");
+				if (gameObject3 != null)
+				{
+					gameObject3.GetComponent<csMainGameController>().ShowMessageAlert(LO.GetInstance().mStringList[21], this, "GoGoldShop");
+				}
+			}
+		}
+		else
+		{
+			GameObject gameObject4 = GameObject.Find("MainGameController");
+			if (gameObject4 != null)
+			{
+				gameObject4.GetComponent<csMainGameController>().ShowMessageAlert(LO.GetInstance().mStringList[22], this, "GoItemShop");
+			}
+		}
+	}
+
+	/// <summary>
+	/// Counts strengthens as "Count_&lt;n&gt;", where a missing key counts as 0. The new count is
+	/// written to both keys and saved in one batch.
+	/// </summary>
+	private void WeaponUpgradeCount()
+	{
+		List<string> list = new List<string>();
+		List<string> list2 = new List<string>();
+		string text = csPlayerSecure.GetInstance().GetString("WeaponUpgradeCount");
+		if (text == string.Empty)
+		{
+			text = "Count_0";
+		}
+		text = text.Replace("Count_", string.Empty);
+		int num = int.Parse(text);
+		num++;
+		csPlayerSecure.GetInstance().SetString("Quest_Count_10", "Count_" + num.ToString());
+		list.Add("Quest_Count_10");
+		list2.Add("Count_" + num);
+		GameObject gameObject = GameObject.Find("MainGameController");
+		if (gameObject != null)
+		{
+			gameObject.GetComponent<csMainGameController>().mQuestController.RefreshQuestListState("10");
+		}
+		csPlayerSecure.GetInstance().SetString("WeaponUpgradeCount", "Count_" + num.ToString());
+		list.Add("WeaponUpgradeCount");
+		list2.Add("Count_" + num);
+		// Fires at exactly 60 strengthens. The count only grows, so it fires at most once per
+		// count history.
+		if (num == 60)
+		{
+			csGoogleplayGameServiceManager.GoogleAchievement(100f, "ACHIEVEMENT_ID_PLACEHOLDER");
+		}
+		csGameInfoController.GetInstance().SetPlayerSecureData(list, list2, _callAchievements: false);
+	}
+
+	/// <summary>
+	/// Swaps this item into the equipped slot. It takes the old slot's stats off the hero totals
+	/// and adds the values shown in the rows. It then moves the item to the front with
+	/// ChangeIndexFirst.
+	/// </summary>
+	public void ButtonActionEquip()
+	{
+		int num = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllAtt"));
+		int num2 = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllDef"));
+		float num3 = float.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllCri"));
+		int num4 = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllHp"));
+		int num5 = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllMp"));
+		string defaultHelmet = "0";
+		if (mType == "Helmet")
+		{
+			defaultHelmet = "1";
+		}
+		Dictionary<string, string> itemInfo = csGameInfoController.GetInstance().GetItemInfo(mType, int.Parse(defaultHelmet));
+		// Pressing on the item already in the slot skips straight to the refresh and close.
+		if (mIndex != defaultHelmet)
+		{
+			csBGMManager.PlayEffect("sound_0_6_metal_put_down");
+			if (itemInfo["Att"] != "0")
+			{
+				int num6 = int.Parse(itemInfo["Att"]);
+				num -= num6;
+			}
+			if (itemInfo["Def"] != "0")
+			{
+				int num7 = int.Parse(itemInfo["Def"]);
+				num2 -= num7;
+			}
+			if (itemInfo["Cri"] != "0")
+			{
+				float num8 = float.Parse(itemInfo["Cri"]);
+				num3 -= num8;
+			}
+			if (itemInfo["Hp"] != "0")
+			{
+				int num9 = int.Parse(itemInfo["Hp"]);
+				num4 -= num9;
+			}
+			if (itemInfo["Mp"] != "0")
+			{
+				int num10 = int.Parse(itemInfo["Mp"]);
+				num5 -= num10;
+			}
+			// Values are taken from the row labels by position, so rows and mValueIndex must stay
+			// in the same order.
+			for (int i = 0; i < mValueIndex.Count; i++)
+			{
+				if (mValueIndex[i] == 0)
+				{
+					int num11 = int.Parse(mSelectLabelList[i].text);
+					num += num11;
+				}
+				else if (mValueIndex[i] == 1)
+				{
+					int num12 = int.Parse(mSelectLabelList[i].text);
+					num2 += num12;
+				}
+				else if (mValueIndex[i] == 2)
+				{
+					float num13 = float.Parse(mSelectLabelList[i].text);
+					num3 += num13;
+				}
+				else if (mValueIndex[i] == 3)
+				{
+					int num14 = int.Parse(mSelectLabelList[i].text);
+					num4 += num14;
+				}
+				else if (mValueIndex[i] == 4)
+				{
+					int num15 = int.Parse(mSelectLabelList[i].text);
+					num5 += num15;
+				}
+			}
+			string text = string.Empty;
+			// Crit total uses the same whole-or-one-decimal format as in ButtonActionStrong.
+			float num16 = num3 * 10f;
+			num16 %= 10f;
+			text = ((num16 == 0f) ? num3.ToString() : num3.ToString("N1"));
+			List<string> list = new List<string>();
+			List<string> list2 = new List<string>();
+			list.Add("AllAtt");
+			list2.Add(num.ToString());
+			list.Add("AllDef");
+			list2.Add(num2.ToString());
+			list.Add("AllCri");
+			list2.Add(text);
+			list.Add("AllHp");
+			list2.Add(num4.ToString());
+			list.Add("AllMp");
+			list2.Add(num5.ToString());
+			csPlayerInfoManager.GetInstance().SetHeroInfo(list, list2);
+			csGameInfoController.GetInstance().ChangeIndexFirst(mType, int.Parse(mIndex));
+			List<string> list3 = new List<string>();
+			List<string> list4 = new List<string>();
+			// Quest counters 3 to 5 (and 6 for armor and helmets) hold the best Att, Def, Hp (and
+			// Mp) ever reached. They only ever rise.
+			if (mType == "Weapon")
+			{
+				for (int j = 3; j < 6; j++)
+				{
+					int num17 = 0;
+					switch (j)
+					{
+					case 3:
+						num17 = num;
+						break;
+					case 4:
+						num17 = num2;
+						break;
+					case 5:
+						num17 = num4;
+						break;
+					}
+					string @string = csPlayerSecure.GetInstance().GetString("Quest_Count_" + j);
+					if (@string == string.Empty)
+					{
+						@string = "Count_0";
+					}
+					@string = @string.Replace("Count_", string.Empty);
+					int num18 = int.Parse(@string);
+					if (num18 < num17)
+					{
+						num18 = num17;
+						csPlayerSecure.GetInstance().SetString("Quest_Count_" + j, "Count_" + num18.ToString());
+						list3.Add("Quest_Count_" + j);
+						list4.Add("Count_" + num18);
+						GameObject gameObject = GameObject.Find("MainGameController");
+						if (gameObject != null)
+						{
+							csMainGameController component = gameObject.GetComponent<csMainGameController>();
+							component.mQuestController.RefreshQuestListState(j.ToString());
+						}
+					}
+				}
+			}
+			else if (mType == "Armor" || mType == "Helmet")
+			{
+				for (int k = 3; k < 7; k++)
+				{
+					int num19 = 0;
+					switch (k)
+					{
+					case 3:
+						num19 = num;
+						break;
+					case 4:
+						num19 = num2;
+						break;
+					case 5:
+						num19 = num4;
+						break;
+					case 6:
+						num19 = num5;
+						break;
+					}
+					string string2 = csPlayerSecure.GetInstance().GetString("Quest_Count_" + k);
+					if (string2 == string.Empty)
+					{
+						string2 = "Count_0";
+					}
+					string2 = string2.Replace("Count_", string.Empty);
+					int num20 = int.Parse(string2);
+					if (num20 < num19)
+					{
+						num20 = num19;
+						csPlayerSecure.GetInstance().SetString("Quest_Count_" + k, "Count_" + num20.ToString());
+						list3.Add("Quest_Count_" + k);
+						list4.Add("Count_" + num20);
+						GameObject gameObject2 = GameObject.Find("MainGameController");
+						if (gameObject2 != null)
+						{
+							csMainGameController component2 = gameObject2.GetComponent<csMainGameController>();
+							component2.mQuestController.RefreshQuestListState(k.ToString());
+						}
+					}
+				}
+			}
+			// Only the counters that rose are saved, all in one batch.
+			if (list3.Count > 0)
+			{
+				csGameInfoController.GetInstance().SetPlayerSecureData(list3, list4, _callAchievements: false);
+			}
+			// If this item was not marked current, it now sits in the slot, so it is marked as
+			// Current_0 (Current_1 for helmets). Otherwise the mark becomes "Current_" with no
+			// index, which the item grid reads as nothing equipped.
+			string string3 = csPlayerSecure.GetInstance().GetString("Current" + mType);
+			string3 = string3.Replace("Current_", string.Empty);
+			if (mIndex != string3)
+			{
+				if (mType != "Helmet")
+				{
+					csPlayerSecure.GetInstance().SetString("Current" + mType, "Current_0");
+				}
+				else
+				{
+					csPlayerSecure.GetInstance().SetString("Current" + mType, "Current_1");
+				}
+			}
+			else
+			{
+				csPlayerSecure.GetInstance().SetString("Current" + mType, "Current_");
+			}
+		}
+		mHouseController.RefreshItemSpirte();
+		mHouseController.RefreshStatusLabel();
+		mHouseController.RefreshHero();
+		if (mBaseController != null)
+		{
+			mBaseController.ChangeFirstIndex(mType, int.Parse(mIndex));
+		}
+		ButtonActionClose();
+	}
+}
