@@ -662,7 +662,7 @@ public class csWeaponPopupController : csEventReceiver
 		{
 			csGoogleplayGameServiceManager.GoogleAchievement(100f, "ACHIEVEMENT_ID_PLACEHOLDER");
 		}
-		csGameInfoController.GetInstance().SetPlayerSecureData(list, list2, _callAchievements: false);
+		csGameInfoController.GetInstance().SetPlayerSecureData(list, list2, _save: false);
 	}
 
 	/// <summary>
@@ -849,7 +849,7 @@ public class csWeaponPopupController : csEventReceiver
 			// Only the counters that rose are saved, all in one batch.
 			if (list3.Count > 0)
 			{
-				csGameInfoController.GetInstance().SetPlayerSecureData(list3, list4, _callAchievements: false);
+				csGameInfoController.GetInstance().SetPlayerSecureData(list3, list4, _save: false);
 			}
 			// If this item was not marked current, it now sits in the slot, so it is marked as
 			// Current_0 (Current_1 for helmets). Otherwise the mark becomes "Current_" with no

@@ -1,0 +1,573 @@
+// Stand-in for the Unity player loop and scene loading: the host program calls this to build a
+// scene's root objects, run frames and deliver input. Also the scene and prefab stand-in rule
+// (shared/DESIGN.md): no scene or prefab files exist, so null inspector fields get blank children.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine {
+
+	public static class Engine {
+
+		// One entry of the host's scene table, for a class ("csX") or a field ("csX.mField").
+		public class SceneEntry {
+			public int mSize = -1;
+			public string mTag;
+			public bool mInactive;
+			public bool mCollider;
+		}
+
+		internal class Invocation {
+			public MonoBehaviour mTarget;
+			public string mMethod;
+			public float mDue;
+			public float mRepeat;
+		}
+
+		public const float FrameTime = 1f / 30f;
+
+		public static Action<string> SceneLoader;
+		public static Dictionary<string, SceneEntry> SceneTable = new Dictionary<string, SceneEntry>();
+		public static List<string> Errors = new List<string>();
+		public static bool QuitRequested;
+
+		internal static List<GameObject> sRoots = new List<GameObject>();
+		internal static List<Object> sDestroyQueue = new List<Object>();
+		internal static List<Invocation> sInvokes = new List<Invocation>();
+		internal static List<Coroutine> sCoroutines = new List<Coroutine>();
+		internal static List<AsyncOperation> sPendingLoads = new List<AsyncOperation>();
+		internal static HashSet<KeyCode> sKeys = new HashSet<KeyCode>();
+		internal static HashSet<Type> sRootTypes = new HashSet<Type>();
+		internal static int sNextOrder;
+		static int sDefer;
+		static HashSet<long> sOverlaps = new HashSet<long>();
+		static Dictionary<string, MethodInfo> sMethods = new Dictionary<string, MethodInfo>();
+
+		public static bool Loading {
+			get { return sPendingLoads.Count > 0; }
+		}
+
+		public static IEnumerable<GameObject> Roots {
+			get { return sRoots.ToArray(); }
+		}
+
+		// Forgets every object, timer and key, as a new start of the program does. Prefs are read
+		// again from the data folder.
+		public static void Reset() {
+			foreach (GameObject go in AllObjects()) {
+				go.mDestroyed = true;
+				foreach (Component c in go.mComponents) {
+					c.mDestroyed = true;
+				}
+			}
+			sRoots.Clear();
+			sDestroyQueue.Clear();
+			sInvokes.Clear();
+			sCoroutines.Clear();
+			sPendingLoads.Clear();
+			sKeys.Clear();
+			sOverlaps.Clear();
+			Errors.Clear();
+			QuitRequested = false;
+			Time.Reset();
+			PlayerPrefs.Reload();
+		}
+
+		// A scene root: the object with its components, null inspector fields given blank children.
+		public static GameObject BuildRoot(string name, params Type[] components) {
+			sDefer++;
+			GameObject go = new GameObject(name);
+			foreach (Type t in components) {
+				sRootTypes.Add(t);
+				Wire(go.AddComponent(t));
+			}
+			sDefer--;
+			AwakeNew(go);
+			return go;
+		}
+
+		public static void LoadScene(string sceneName) {
+			LoadSceneAsync(sceneName);
+		}
+
+		internal static AsyncOperation LoadSceneAsync(string sceneName) {
+			AsyncOperation op = new AsyncOperation();
+			op.mScene = sceneName;
+			sPendingLoads.Add(op);
+			return op;
+		}
+
+		public static void PressKey(KeyCode key) {
+			sKeys.Add(key);
+		}
+
+		public static void Frame() {
+			Time.Advance();
+			Overlaps();
+			List<Component> live = new List<Component>();
+			foreach (GameObject go in AllObjects()) {
+				if (!go.activeInHierarchy) {
+					continue;
+				}
+				foreach (Component c in go.mComponents) {
+					if (c is MonoBehaviour && c.mAwoken && c.IsEnabled()) {
+						live.Add(c);
+					}
+				}
+			}
+			foreach (Component c in live) {
+				if (!c.mStarted && Alive(c)) {
+					c.mStarted = true;
+					Call(c, "Start");
+				}
+			}
+			foreach (Component c in live) {
+				if (Alive(c)) {
+					Call(c, "Update");
+				}
+			}
+			foreach (Invocation i in sInvokes.ToArray()) {
+				if (i.mDue > Time.time || !sInvokes.Contains(i)) {
+					continue;
+				}
+				if (i.mRepeat < 0f) {
+					sInvokes.Remove(i);
+				} else {
+					i.mDue += Math.Max(i.mRepeat, FrameTime * 0.5f);
+				}
+				if (i.mTarget.mGameObject.mDestroyed) {
+					sInvokes.Remove(i);
+				} else if (FindMethod(i.mTarget.GetType(), i.mMethod, false) == null) {
+					Debug.LogError("Trying to Invoke method: " + i.mTarget.GetType().Name + "." + i.mMethod + " couldn't be called.");
+				} else {
+					Call(i.mTarget, i.mMethod);
+				}
+			}
+			foreach (Coroutine co in sCoroutines.ToArray()) {
+				if (sCoroutines.Contains(co)) {
+					Step(co);
+				}
+			}
+			foreach (Component c in live) {
+				if (Alive(c)) {
+					Call(c, "LateUpdate");
+				}
+			}
+			sKeys.Clear();
+			DestroyQueued();
+			foreach (AsyncOperation op in sPendingLoads.ToArray()) {
+				sPendingLoads.Remove(op);
+				foreach (GameObject go in sRoots.ToArray()) {
+					if (!go.mKeepOnLoad) {
+						Object.Destroy(go);
+					}
+				}
+				DestroyQueued();
+				Debug.Log("Load scene " + op.mScene);
+				if (SceneLoader != null) {
+					SceneLoader(op.mScene);
+				}
+				op.isDone = true;
+				op.progress = 1f;
+			}
+			PlayerPrefs.Flush();
+		}
+
+		public static void Run(float seconds) {
+			float end = Time.realtimeSinceStartup + seconds - FrameTime * 0.5f;
+			while (Time.realtimeSinceStartup < end && !QuitRequested) {
+				Frame();
+			}
+		}
+
+		static bool Alive(Component c) {
+			return !c.mGameObject.mDestroyed && c.mGameObject.activeInHierarchy && c.IsEnabled();
+		}
+
+		internal static IEnumerable<GameObject> AllObjects() {
+			List<GameObject> all = new List<GameObject>();
+			foreach (GameObject root in sRoots.ToArray()) {
+				Collect(root.transform, all);
+			}
+			return all;
+		}
+
+		static void Collect(Transform t, List<GameObject> all) {
+			all.Add(t.mGameObject);
+			foreach (Transform c in t.mChildren) {
+				Collect(c, all);
+			}
+		}
+
+		static void DestroyQueued() {
+			while (sDestroyQueue.Count > 0) {
+				Object[] queue = sDestroyQueue.ToArray();
+				sDestroyQueue.Clear();
+				foreach (Object o in queue) {
+					if (o.mDestroyed) {
+						continue;
+					}
+					GameObject go = o as GameObject;
+					if (go != null) {
+						DestroyTree(go, go.activeInHierarchy);
+						if (go.transform.mParent != null) {
+							go.transform.mParent.mChildren.Remove(go.transform);
+						}
+						sRoots.Remove(go);
+					} else if (o is Component) {
+						Component c = (Component)o;
+						if (c.mAwoken && c.IsEnabled() && c.mGameObject.activeInHierarchy) {
+							Call(c, "OnDisable");
+						}
+						if (c.mAwoken) {
+							Call(c, "OnDestroy");
+						}
+						c.mGameObject.mComponents.Remove(c);
+						c.mDestroyed = true;
+					}
+				}
+			}
+		}
+
+		static void DestroyTree(GameObject go, bool active) {
+			active = active && go.mActiveSelf;
+			foreach (Component c in go.mComponents) {
+				if (active && c.mAwoken && c.IsEnabled() && c is MonoBehaviour) {
+					Call(c, "OnDisable");
+				}
+				if (c.mAwoken && c is MonoBehaviour) {
+					Call(c, "OnDestroy");
+				}
+				c.mDestroyed = true;
+			}
+			foreach (Transform child in go.transform.mChildren.ToArray()) {
+				DestroyTree(child.mGameObject, active);
+			}
+			go.mDestroyed = true;
+			sInvokes.RemoveAll(i => i.mTarget.mGameObject == go);
+			sCoroutines.RemoveAll(co => co.mOwner.mGameObject == go);
+		}
+
+		// Unity calls Awake when an object is first active, then OnEnable.
+		internal static void OnComponentAdded(Component c) {
+			if (sDefer == 0 && c.mGameObject.activeInHierarchy) {
+				c.mAwoken = true;
+				Call(c, "Awake");
+				if (c.IsEnabled() && !c.mDestroyed) {
+					Call(c, "OnEnable");
+				}
+			}
+		}
+
+		internal static void AwakeNew(GameObject go) {
+			if (sDefer > 0 || !go.activeInHierarchy) {
+				return;
+			}
+			foreach (Component c in go.mComponents.ToArray()) {
+				if (!c.mAwoken) {
+					c.mAwoken = true;
+					Call(c, "Awake");
+					if (c.IsEnabled()) {
+						Call(c, "OnEnable");
+					}
+				}
+			}
+			foreach (Transform child in go.transform.mChildren.ToArray()) {
+				AwakeNew(child.mGameObject);
+			}
+		}
+
+		internal static void AwakeTree(GameObject go) {
+			AwakeNew(go);
+		}
+
+		internal static void EnableTree(GameObject go, string message) {
+			foreach (Component c in go.mComponents.ToArray()) {
+				if (c.mAwoken && c.IsEnabled()) {
+					Call(c, message);
+				}
+			}
+			foreach (Transform child in go.transform.mChildren.ToArray()) {
+				if (child.mGameObject.mActiveSelf) {
+					EnableTree(child.mGameObject, message);
+				}
+			}
+		}
+
+		internal static void Activate(GameObject go) {
+			foreach (Component c in go.mComponents.ToArray()) {
+				bool fresh = !c.mAwoken;
+				if (fresh) {
+					c.mAwoken = true;
+					Call(c, "Awake");
+				}
+				if (c.IsEnabled()) {
+					Call(c, "OnEnable");
+				}
+			}
+			foreach (Transform child in go.transform.mChildren.ToArray()) {
+				if (child.mGameObject.mActiveSelf) {
+					Activate(child.mGameObject);
+				}
+			}
+		}
+
+		// ---- messages by name ----
+
+		internal static MethodInfo FindMethod(Type type, string name, bool withArg) {
+			string key = type.FullName + ":" + name + ":" + withArg;
+			MethodInfo found;
+			if (sMethods.TryGetValue(key, out found)) {
+				return found;
+			}
+			for (Type t = type; t != null && found == null; t = t.BaseType) {
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (m.Name != name) {
+						continue;
+					}
+					ParameterInfo[] ps = m.GetParameters();
+					int required = Array.FindAll(ps, p => !p.IsOptional).Length;
+					if (withArg ? (ps.Length >= 1 && required <= 1) : required == 0) {
+						found = m;
+						break;
+					}
+				}
+			}
+			sMethods[key] = found;
+			return found;
+		}
+
+		internal static object Call(Component c, string name, object arg = null, bool withArg = false) {
+			MethodInfo m = FindMethod(c.GetType(), name, withArg);
+			if (m == null) {
+				return null;
+			}
+			ParameterInfo[] ps = m.GetParameters();
+			object[] args = new object[ps.Length];
+			for (int i = 0; i < ps.Length; i++) {
+				args[i] = ps[i].IsOptional ? ps[i].DefaultValue : null;
+			}
+			if (withArg) {
+				args[0] = Convert(arg, ps[0].ParameterType);
+			}
+			try {
+				return m.Invoke(c, args);
+			} catch (TargetInvocationException e) {
+				Debug.LogError(e.InnerException.ToString());
+				return null;
+			}
+		}
+
+		static object Convert(object arg, Type type) {
+			if (arg is string && type != typeof(string) && type != typeof(object)) {
+				if (type.IsEnum) {
+					return Enum.Parse(type, (string)arg);
+				}
+				return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
+			}
+			return arg;
+		}
+
+		// ---- coroutines ----
+
+		internal static void Step(Coroutine co) {
+			if (co.mCurrent is YieldInstruction && ((YieldInstruction)co.mCurrent).KeepWaiting()) {
+				return;
+			}
+			if (co.mCurrent is WWW && !((WWW)co.mCurrent).isDone) {
+				return;
+			}
+			co.mCurrent = null;
+			while (co.mStack.Count > 0) {
+				IEnumerator e = co.mStack.Peek();
+				bool more;
+				try {
+					more = e.MoveNext();
+				} catch (Exception ex) {
+					Debug.LogError(ex.ToString());
+					more = false;
+					co.mStack.Clear();
+					break;
+				}
+				if (!more) {
+					co.mStack.Pop();
+					continue;
+				}
+				if (e.Current is IEnumerator) {
+					co.mStack.Push((IEnumerator)e.Current);
+					continue;
+				}
+				co.mCurrent = e.Current;
+				if (co.mCurrent is WaitForSeconds) {
+					((WaitForSeconds)co.mCurrent).mUntil = Time.time + ((WaitForSeconds)co.mCurrent).mSeconds;
+				}
+				return;
+			}
+			co.mDone = true;
+			sCoroutines.Remove(co);
+		}
+
+		// ---- the plain 2D overlap test ----
+
+		static void Overlaps() {
+			List<Collider2D> cols = new List<Collider2D>();
+			foreach (GameObject go in AllObjects()) {
+				if (!go.activeInHierarchy) {
+					continue;
+				}
+				foreach (Component c in go.mComponents) {
+					if (c is Collider2D && c.IsEnabled()) {
+						cols.Add((Collider2D)c);
+					}
+				}
+			}
+			HashSet<long> now = new HashSet<long>();
+			for (int i = 0; i < cols.Count; i++) {
+				for (int j = i + 1; j < cols.Count; j++) {
+					Collider2D a = cols[i], b = cols[j];
+					if (a.gameObject == b.gameObject || !a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy) {
+						continue;
+					}
+					if (Vector2.Distance(a.transform.position, b.transform.position) > a.Radius() + b.Radius()) {
+						continue;
+					}
+					long key = ((long)a.GetHashCode() << 32) ^ (uint)b.GetHashCode();
+					now.Add(key);
+					if (!sOverlaps.Contains(key)) {
+						Trigger(a.gameObject, b);
+						Trigger(b.gameObject, a);
+					}
+				}
+			}
+			sOverlaps = now;
+		}
+
+		static void Trigger(GameObject go, Collider2D other) {
+			foreach (Component c in go.mComponents.ToArray()) {
+				if (c is MonoBehaviour && c.IsEnabled() && !go.mDestroyed && go.activeInHierarchy) {
+					Call(c, "OnTriggerEnter2D", other, true);
+				}
+			}
+		}
+
+		// ---- the scene and prefab stand-in rule ----
+
+		internal static bool IsGameClass(Type t) {
+			return t.Namespace == null && !t.Name.StartsWith("UI") && t != typeof(object);
+		}
+
+		internal static IEnumerable<FieldInfo> InstanceFields(Type type) {
+			List<FieldInfo> fields = new List<FieldInfo>();
+			for (Type t = type; t != null && t != typeof(Component); t = t.BaseType) {
+				fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
+			}
+			return fields;
+		}
+
+		internal static Component AddPlaceholderComponent(GameObject go, Type type) {
+			sDefer++;
+			Component c = go.AddComponent(type);
+			Wire(c);
+			ApplyEntry(go, type.Name);
+			sDefer--;
+			AwakeNew(go);
+			return c;
+		}
+
+		internal static void ApplyPrefabEntry(GameObject go, string prefabName) {
+			ApplyEntry(go, prefabName);
+		}
+
+		static void ApplyEntry(GameObject go, string key) {
+			SceneEntry e;
+			if (!SceneTable.TryGetValue(key, out e)) {
+				return;
+			}
+			if (e.mTag != null) {
+				go.tag = e.mTag;
+			}
+			if (e.mCollider && go.GetComponent<Collider2D>() == null) {
+				bool placeholder = go.mPlaceholder;
+				go.mPlaceholder = false;
+				go.AddComponent<CircleCollider2D>();
+				go.mPlaceholder = placeholder;
+			}
+			if (e.mInactive) {
+				go.mActiveSelf = false;
+			}
+		}
+
+		static void Wire(Component c) {
+			for (Type t = c.GetType(); t != null && IsGameClass(t); t = t.BaseType) {
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)) {
+					if (f.GetValue(c) != null && !(f.GetValue(c) is IList && ((IList)f.GetValue(c)).Count == 0)) {
+						continue;
+					}
+					string key = t.Name + "." + f.Name;
+					SceneEntry e;
+					SceneTable.TryGetValue(key, out e);
+					Type ft = f.FieldType;
+					Type element = ft.IsArray ? ft.GetElementType() : (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null);
+					if (element != null) {
+						if (e == null || e.mSize < 0 || !Wireable(element)) {
+							continue;
+						}
+						IList list = ft.IsArray ? (IList)Array.CreateInstance(element, e.mSize) : (IList)Activator.CreateInstance(ft);
+						for (int i = 0; i < e.mSize; i++) {
+							object item = MakeChild(c, f.Name + "_" + i, element, e);
+							if (ft.IsArray) {
+								list[i] = item;
+							} else {
+								list.Add(item);
+							}
+						}
+						f.SetValue(c, list);
+					} else if (Wireable(ft)) {
+						f.SetValue(c, MakeChild(c, f.Name, ft, e));
+					}
+				}
+			}
+		}
+
+		static bool Wireable(Type t) {
+			return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
+		}
+
+		static object MakeChild(Component owner, string name, Type type, SceneEntry e) {
+			if (IsGameClass(type) && typeof(Component).IsAssignableFrom(type)) {
+				for (Transform t = owner.transform; t != null; t = t.mParent) {
+					foreach (Component c in t.mGameObject.mComponents) {
+						if (type.IsInstanceOfType(c)) {
+							return c;
+						}
+					}
+				}
+				if (sRootTypes.Contains(type)) {
+					return null;
+				}
+			}
+			GameObject child = new GameObject(name);
+			child.mPlaceholder = true;
+			child.transform.SetParentLocal(owner.transform);
+			if (e != null) {
+				if (e.mTag != null) {
+					child.tag = e.mTag;
+				}
+				if (e.mInactive) {
+					child.mActiveSelf = false;
+				}
+			}
+			if (type == typeof(GameObject)) {
+				return child;
+			}
+			if (type == typeof(Transform)) {
+				return child.transform;
+			}
+			Component added = child.AddComponent(type);
+			Wire(added);
+			ApplyEntry(child, type.Name);
+			return added;
+		}
+	}
+}
