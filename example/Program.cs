@@ -56,11 +56,38 @@ public static class Program {
 		}
 	}
 
-	// The scene table: per class or "class.field", the list size, tag, collider and inactive start
-	// that the missing scenes and prefabs would give.
+	// The scene table: per class or "class.field", the list size (0: a field the code fills from a
+	// prefab stays empty), tag, collider and inactive start that the missing scenes and prefabs give.
+	static Dictionary<string, Engine.SceneEntry> sTable;
+
+	static void E(string key, int size = -1, string tag = null, bool inactive = false, bool collider = false) {
+		sTable[key] = new Engine.SceneEntry { mSize = size, mTag = tag, mInactive = inactive, mCollider = collider };
+	}
+
 	static Dictionary<string, Engine.SceneEntry> Table() {
-		Dictionary<string, Engine.SceneEntry> t = new Dictionary<string, Engine.SceneEntry>();
-		return t;
+		sTable = new Dictionary<string, Engine.SceneEntry>();
+		// SceneIntro
+		// SceneMain
+		E("csTutorialFindObject.hierarchyContainer", size: 1);
+		E("csMainGameController.mTutorialListener", size: 0);
+		E("csMainGameController.mHeroHousePopupController", size: 0);
+		E("csMainGameController.mSkillPopupController", size: 0);
+		E("csMainGameController.mBlackSmithController", size: 0);
+		E("csMainGameController.mPotalController", size: 0);
+		E("csMainGameController.mMagicBoxController", size: 0);
+		E("csMainGameController.mAvatarPopupController", size: 0);
+		E("csMainGameController.mBossStartController", size: 0);
+		E("csMainGameController.mLoadingPanel", inactive: true);
+		E("csCashStorePopupController.mMessageControllerLayer", inactive: true);
+		E("csMainGameController.mUnderBlackCover", inactive: true);
+		E("csMainGameController.mTutorialArrowObj", inactive: true);
+		E("csMainGameController.mSkillNewObj", inactive: true);
+		E("csMainGameController.mBuffList", size: 4, inactive: true);
+		E("csMainGameController.mHeroInfoPopupObj", inactive: true);
+		E("csMainGameController.mHeroInfoLabel", size: 5);
+		// SceneMain, jobs 8-14
+		// SceneBattle
+		return sTable;
 	}
 
 	public static void Command(string line) {

@@ -35,8 +35,8 @@ using System.Collections;using System.Xml;using System.Collections.Generic; publ
             {
                 XmlNode record = pNodeList[i];
 
-                // Records with four or fewer children are skipped.
-                if(record.ChildNodes.Count>4)
+                // Records with five or fewer children are skipped.
+                if(record.ChildNodes.Count>5)
                 {                    
                     string pCurrentMapName = record.ChildNodes[0].InnerXml + "_" + record.ChildNodes[1].InnerXml + "_" + record.ChildNodes[2].InnerXml;
                     int CurrentX = int.Parse(record.ChildNodes[4].InnerXml);

@@ -1379,13 +1379,13 @@ public class csBattleGameController : csEventReceiver
 		string zResultCri = string.Empty;
 		
 		// The crit roll is stored with one decimal unless its tenths remainder is 0, in which case
-		// it becomes "0". For example, 3.47 gives 34.7 % 10 = 4.7, so "N1" formats it as "3.5".
+		// it is stored whole. For example, 3.47 gives 34.7 % 10 = 4.7, so "N1" formats it as "3.5".
 		float zTempCri = zTempValueCri * 10;
 		
 		zTempCri %= 10;
 		
 		if (zTempCri <= 0)
-			zResultCri = "0";
+			zResultCri = zTempValueCri.ToString ();
 		else
 			zResultCri = zTempValueCri.ToString ("N1");
 

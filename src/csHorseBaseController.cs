@@ -524,6 +524,7 @@ public class csHorseBaseController : csEventReceiver
             for (int i = 0; i < mWrapListObj.Count; i++)
             {
                 mWrapListObj[i].mTag = "LevelUp";
+                mWrapListObj[i].mSellState = false;
             }
         }
 

@@ -40,7 +40,7 @@ public class csInAppItemManager : MonoBehaviour
 
 	public void AddItemKey( string _inAppOrderId )
 	{
-		string orderKey = "A" + _inAppOrderId;
+		string orderKey = _inAppOrderId;
 		Dictionary<string, string> container = LoadItemList ();
 		if (container.ContainsKey (orderKey)) {
 
@@ -56,7 +56,7 @@ public class csInAppItemManager : MonoBehaviour
 	public void RemoveItemKey( string _inAppOrderId )
 	{
 
-		string orderKey = "A" + _inAppOrderId;
+		string orderKey = _inAppOrderId;
 		Dictionary<string, string> container = LoadItemList ();
 		if (container.ContainsKey (orderKey)) 
 		{
@@ -90,7 +90,7 @@ public class csInAppItemManager : MonoBehaviour
 			XmlNodeList childs = rootNode.ChildNodes;
 			for (int i = 0; i < childs.Count; ++i)
 			{
-				string key  = childs [i].Name.Replace( "A", string.Empty );
+				string key  = childs [i].Name.Substring( 1 );
 				string value = childs [i].InnerXml;
 
 				if (int.Parse (value) > 0)
@@ -123,7 +123,7 @@ public class csInAppItemManager : MonoBehaviour
 			string temp_value = _info [itemKey];
 			if (int.Parse (temp_value) > 0) 
 			{
-				item_info += "<" + itemKey + ">" + _info [itemKey] + "</" + itemKey + ">";
+				item_info += "<A" + itemKey + ">" + _info [itemKey] + "</A" + itemKey + ">";
 			}
 		}
 		item_info += "</root>";
@@ -207,7 +207,7 @@ public class csInAppItemManager : MonoBehaviour
 			if (int.Parse (rewardPrice) != 0)
 			{
 
-				csCashItemInfoManager.GetInstance ().AddItemCount ("CURRENT_PLAYER_ZEM", rewardPrice, false);
+				csCashItemInfoManager.GetInstance ().AddItemCount ("CurrentGem", rewardPrice, false);
 
 				string orderId = resultContainer ["orderId"];
 				RemoveItemKey( orderId );

@@ -35,7 +35,7 @@ public class csIntroGameController : MonoBehaviour
     public void Test_Us()
     {
         csPlayerSecure.GetInstance().SetString("CURRENT_PLAYER_LANGUAGE", "en");
-        LO.ScriptInitData("en");
+        LO.ScriptInitData("us");
         LO.InitData();
     }
     public void Test_Jp()
@@ -72,15 +72,14 @@ public class csIntroGameController : MonoBehaviour
         {
             AudioController.SetCategoryVolume("BGM", 1);
             csPlayerSecure.GetInstance().SetString("BGM_AudioOption", "Y");
+            BGMOption = "Y";
         }
         if (EffectOption == string.Empty)
         {
             AudioController.SetCategoryVolume("Effect", 1);
             csPlayerSecure.GetInstance().SetString("Effect_AudioOption", "Y");
+            EffectOption = "Y";
         }
-        // Because the options default to on, a first launch still falls into the else branches
-        // below with the empty value read earlier. Volume ends at 0 for that session until the
-        // options are read again.
         if (BGMOption == "Y")
         {
             AudioController.SetCategoryVolume("BGM", 1);
@@ -378,7 +377,7 @@ public class csIntroGameController : MonoBehaviour
         {
             WeaponName = "우드랜스";
         }
-        else if (LanguageType == "en")
+        else if (LanguageType == "us")
         {
             WeaponName = "Wood lance";
         }
@@ -419,7 +418,7 @@ public class csIntroGameController : MonoBehaviour
         {
             ArmorName = "레더아머";
         }
-        else if (LanguageType == "en")
+        else if (LanguageType == "us")
         {
             ArmorName = "Rader armor";
         }
@@ -456,7 +455,7 @@ public class csIntroGameController : MonoBehaviour
         {
             ArmorName = "우드헬멧";
         }
-        else if (LanguageType == "en")
+        else if (LanguageType == "us")
         {
             ArmorName = "Wood helmet";
         }
@@ -499,7 +498,7 @@ public class csIntroGameController : MonoBehaviour
         {
             HorseName = "로시난테 쿠페";
         }
-        else if (LanguageType == "en")
+        else if (LanguageType == "us")
         {
             HorseName = "Rosinante Coupe";
         }

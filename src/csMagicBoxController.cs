@@ -466,7 +466,7 @@ public class csMagicBoxController : csEventReceiver
 				
 				if(critemp <= 0.0f)
 				{
-					criString = "0";
+					criString = cri.ToString();
 				}
 				else
 				{

@@ -162,12 +162,14 @@ public class csMainGameController : csEventReceiver
         {
             AudioController.SetCategoryVolume("BGM", 1);
             csPlayerSecure.GetInstance().SetString("BGM_AudioOption", "Y");
+            mBGMAudioState = "Y";
         }
 
         if (mEffectaudioState == string.Empty)
         {
             AudioController.SetCategoryVolume("Effect", 1);
             csPlayerSecure.GetInstance().SetString("Effect_AudioOption", "Y");
+            mEffectaudioState = "Y";
         }
 
         if (mBGMAudioState == "Y")

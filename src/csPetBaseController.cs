@@ -133,7 +133,7 @@ public class csPetBaseController : csEventReceiver
 					mListObj.Add(petbutton);
 				}
 				
-				if(mListObj.Count >= 9) mScroolView.enabled = true;
+				if(mListObj.Count >= 7) mScroolView.enabled = true;
 				
 				mListGrid.enabled = true;
 			}

@@ -216,8 +216,8 @@ public class csPetClassPopupController : csEventReceiver
 			csGameInfoController.GetInstance().SellItem( "Pet"
 													  , csGameInfoController.GetInstance().GetRealItemInfo("Pet", int.Parse(mSubIndex) ) );
 
-			// Strictly less than: a chance of 30 succeeds on rolls 1 to 29.
-			if( randcount < probabillity )
+			// A chance of 30 succeeds on rolls 1 to 30.
+			if( randcount <= probabillity )
 			{
 				csBGMManager.PlayEffect( "sound_0_11_contributor_fanfare" );
 				// 승급 완료

@@ -156,6 +156,7 @@ public class csPetUpgradePopup : csEventReceiver
 		
 		int level = int.Parse( _currentinfo["Level"] );
 		
+		mClassUp = false;
 		if( level == 5 && _currentinfo["Class"] != "S" )
 		{
 			mClassUp = true;

@@ -205,7 +205,7 @@ public class csQuestPopupController : csEventReceiver {
 			// Gem reward for the current level, read before the level is advanced.
 			string result = mQuestInfo["Quest_" + index]["ResultCount_" + state];
 			
-			csCashItemInfoManager.GetInstance().AddItemCount("CURRENT_PLAYER_ZEM",  result, false);
+			csCashItemInfoManager.GetInstance().AddItemCount("CurrentGem",  result, false);
 
 			// Level 8 is the last. Lower levels advance and reopen as "N"; level 8 closes the
 			// quest as "YY".

@@ -1228,15 +1228,15 @@ public class csShopETCBaseController : csEventReceiver
 		string _criStrValue = string.Empty;
 		
 		// Cri is stored with one decimal only when its tenths digit is non-zero. Example: 2.5
-		// gives 25 % 10 = 5, stored as "2.5". When the tenths digit works out to zero, the stored
-		// text is "0".
+		// gives 25 % 10 = 5, stored as "2.5". When the tenths digit works out to zero, the whole
+		// value is stored.
 		if(_criValue != 0)
 		{
 			float _ten = _criValue * 10;
 			_ten %= 10;
 			if(_ten <= 0)
 			{
-				_criStrValue = "0";
+				_criStrValue = _criValue.ToString();
 			}
 			else
 			{

@@ -259,7 +259,7 @@ public class csWeaponPopupController : csEventReceiver
 			mValueIndex.Add(0);
 			// A stat whose name matches StrongType is still recorded in mValueIndex, but gets no
 			// row of its own.
-			if (text12 != "atk")
+			if (text12 != "Att")
 			{
 				mSelectLabelList[num6].gameObject.SetActive(true);
 				mAddSpriteList[num6].gameObject.SetActive(true);
@@ -272,7 +272,7 @@ public class csWeaponPopupController : csEventReceiver
 		if (text8 != "0")
 		{
 			mValueIndex.Add(1);
-			if (text12 != "def")
+			if (text12 != "Def")
 			{
 				mSelectLabelList[num6].gameObject.SetActive(true);
 				mAddSpriteList[num6].gameObject.SetActive(true);
@@ -285,7 +285,7 @@ public class csWeaponPopupController : csEventReceiver
 		if (text9 != "0")
 		{
 			mValueIndex.Add(2);
-			if (text12 != "cri")
+			if (text12 != "Cri")
 			{
 				mSelectLabelList[num6].gameObject.SetActive(true);
 				mAddSpriteList[num6].gameObject.SetActive(true);
@@ -299,7 +299,7 @@ public class csWeaponPopupController : csEventReceiver
 		if (text10 != "0")
 		{
 			mValueIndex.Add(3);
-			if (text12 != "hp")
+			if (text12 != "Hp")
 			{
 				mSelectLabelList[num6].gameObject.SetActive(true);
 				mAddSpriteList[num6].gameObject.SetActive(true);
@@ -312,7 +312,7 @@ public class csWeaponPopupController : csEventReceiver
 		if (text11 != "0")
 		{
 			mValueIndex.Add(4);
-			if (text12 != "mp")
+			if (text12 != "Mp")
 			{
 				mSelectLabelList[num6].gameObject.SetActive(true);
 				mAddSpriteList[num6].gameObject.SetActive(true);

@@ -10,7 +10,8 @@ namespace UnityEngine {
 
 	public static class Engine {
 
-		// One entry of the host's scene table, for a class ("csX") or a field ("csX.mField").
+		// One entry of the host's scene table, for a class ("csX") or a field ("csX.mField"). A size
+		// of 0 on a single field leaves it empty, as for a popup that the code opens from a prefab.
 		public class SceneEntry {
 			public int mSize = -1;
 			public string mTag;
@@ -523,7 +524,7 @@ namespace UnityEngine {
 							}
 						}
 						f.SetValue(c, list);
-					} else if (Wireable(ft)) {
+					} else if (Wireable(ft) && (e == null || e.mSize != 0)) {
 						f.SetValue(c, MakeChild(c, f.Name, ft, e));
 					}
 				}
