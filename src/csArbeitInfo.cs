@@ -511,6 +511,7 @@ public class csArbeitInfo : csEventReceiver
             mPriceTypeSprite.depth = 10;
             mPriceButton.depth = 9;
 
+            mStartButton.enabled = false;
             mStartButton.normalSprite = "trophy_gray_button";
             List<string> KeyList = new List<string>();
             List<string> ValueList = new List<string>();

@@ -783,6 +783,7 @@ public class csBattleGameController : csEventReceiver
 		zAllState = AllState (zAllState);
 
 		GameObject zHeroObject = CreateHero (zHeroName , (int)zAllState[2] , (int)zAllState[4] , (int)zAllState[0] , (int)zAllState[1] , zAllState[3] , int.Parse (zMpRecovery));
+		mHeroCom.SettingAvatarInfo ();
 		mHpBarParent.SetActive (true);
 		mHpBarParent.GetComponent<csFollowHpBar> ().target = zHeroObject.transform;
 		mHeroObject = zHeroObject;
@@ -1025,7 +1026,6 @@ public class csBattleGameController : csEventReceiver
 		zHeroCom.mBattleController = this;
 		
 		zHeroCom.RefreshProgress ();
-		zHeroCom.SettingAvatarInfo ();
 		
 		return zHeroObject;
 	}
@@ -1271,7 +1271,7 @@ public class csBattleGameController : csEventReceiver
 
 					mGetItemList.Add ("Get_Item_" + zIndex , zItemInfo);
 
-					if (zIndex == mGetItemCount)
+					if (zIndex + 1 == mGetItemCount)
 						mGetItemCountLabel.text = "MAX";
 					else 
 					{
@@ -1343,7 +1343,7 @@ public class csBattleGameController : csEventReceiver
 		
 		mGetItemList.Add ("Get_Item_" + zIndex , zItemResult);
 		
-		if (zIndex == mGetItemCount)
+		if (zIndex + 1 == mGetItemCount)
 			mGetItemCountLabel.text = "MAX";
 		else 
 		{
@@ -1416,7 +1416,7 @@ public class csBattleGameController : csEventReceiver
 		
 		mGetItemList.Add ("Get_Item_" + zIndex , zItemResult);
 		
-		if (zIndex == mGetItemCount)
+		if (zIndex + 1 == mGetItemCount)
 			mGetItemCountLabel.text = "MAX";
 		else 
 		{
@@ -2254,7 +2254,7 @@ public class csBattleGameController : csEventReceiver
 
 	void SkillBigEffect()
 	{		
-		iTween.ScaleTo (mHeroObject , iTween.Hash ("x" , 4 , "y" , 4 , "easetype" , iTween.EaseType.easeInBounce , "tiem" , 0.5f));
+		iTween.ScaleTo (mHeroObject , iTween.Hash ("x" , 4 , "y" , 4 , "easetype" , iTween.EaseType.easeInBounce , "time" , 0.5f));
 
 		GameObject zEffectObj = csGameObjectManager.GetInstance ().GetGameObjectFromPrefabString ("BigEffect" , string.Empty);
 		zEffectObj.transform.parent = mHeroObject.transform;
@@ -2504,6 +2504,7 @@ public class csBattleGameController : csEventReceiver
 		
 		// The hero dies before GameEnd so the run is closed as a defeat before saving.
 		mHeroCom.HeroDie ();
+		mHeroCom.mIsPlay = false;
 		GameEnd ();
 	}
 

@@ -18,7 +18,7 @@ public class csBlackSmithSubItemController : csEventReceiver
 
     public string mTapType = string.Empty;
     
-    private List<GameObject> mListObj = new List<GameObject>();
+    public List<GameObject> mListObj = new List<GameObject>();
     
     private List<Dictionary<string, string>> mItemList = new List<Dictionary<string, string>>();
 

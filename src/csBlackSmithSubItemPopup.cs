@@ -251,6 +251,7 @@ public class csBlackSmithSubItemPopup : csEventReceiver
 
             //  subitem 갱신을 시키고
             mSubController.StartSetting(false);
+            mSelectTransform = mSubController.mListObj[mIndex].transform;
         }
         else
         {

@@ -55,7 +55,7 @@ public class csGrowItemPopup : csEventReceiver {
 
     public override void Listener(string _tag = "",Dictionary<string,string> _info = null,Transform _transform = null)
     {
-        if(_tag == "GoGemShop")
+        if(_tag == "GoGemShop" && _info["RESULT"] == "Y")
         {
     		csMainGameController _mainGame = GameObject.Find("MainGameController").GetComponent<csMainGameController>();
             _mainGame.ShowCashStorePopupController(csCashStorePopupController.CashPopupType.CashPopupType_Gem, null);

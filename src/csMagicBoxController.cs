@@ -703,7 +703,7 @@ public class csMagicBoxController : csEventReceiver
 		else if(_type == 6)
 		{
 			mItemType.SetActive(true);
-			string randClass = "C";
+			string randClass = _class;
 			string num = string.Empty;
 			
 			//Class random

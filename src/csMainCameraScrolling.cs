@@ -82,8 +82,7 @@ public class csMainCameraScrolling : MonoBehaviour
 						Vector2 _move = Vector2.MoveTowards(new Vector3(mTarget.transform.position.x, transform.position.y), mTarget_1_Pos, Time.deltaTime * 20);
 						mTarget.transform.position = new Vector3(_move.x, _y, 0);
 
-						// Moving stops once within 0.1 of the target; mTarget_1_Pos is used for
-						// both layers.
+						// Moving stops once within 0.1 of the target.
 						float _dis = Vector2.Distance( mTarget.transform.position,  mTarget_1_Pos);
 
 						if( _dis < 0.1f )
@@ -95,12 +94,12 @@ public class csMainCameraScrolling : MonoBehaviour
 				if( mIsMove_1 == true )
 				{
 						float _y = mTarget_1.transform.position.y;
-						// The second layer steps at 10 units per second, half the first, and is
-						// also compared against mTarget_1_Pos.
-						Vector3 _move = Vector2.MoveTowards(new Vector3(mTarget_1.transform.position.x, mTarget_1.transform.position.y), mTarget_1_Pos, Time.deltaTime * 10);
+						// The second layer steps at 10 units per second, half the first, and
+						// moves toward mTarget_2_Pos.
+						Vector3 _move = Vector2.MoveTowards(new Vector3(mTarget_1.transform.position.x, mTarget_1.transform.position.y), mTarget_2_Pos, Time.deltaTime * 10);
 						mTarget_1.transform.position = new Vector3(_move.x, _y, 0);
 
-						float _dis = Vector2.Distance( mTarget_1.transform.position,  mTarget_1_Pos);
+						float _dis = Vector2.Distance( mTarget_1.transform.position,  mTarget_2_Pos);
 
 						if( _dis < 0.1f )
 						{

@@ -154,7 +154,7 @@ public class csStageClearController : csEventReceiver
         }
         gg = gg.Replace("Count_", string.Empty);
         int gcount = int.Parse(gg);
-        gcount += _itemcount;
+        gcount += mGetItemList.Count;
         csPlayerSecure.GetInstance().SetString("Quest_Count_8", "Count_" + gcount.ToString());
         dblist.Add("Quest_Count_8");
         valuelist.Add("Count_" + gcount.ToString());
@@ -864,6 +864,7 @@ public class csStageClearController : csEventReceiver
                 // Adds a further 2x the base reward on top of the gold already granted in
                 // ShowClearList.
                 mDoubleGold *= 2;
+                mGoldDouble = false;
 
 
                 csCashItemInfoManager.GetInstance().AddItemCount("CurrentGold", mDoubleGold.ToString(), false);
@@ -883,7 +884,7 @@ public class csStageClearController : csEventReceiver
     /// </summary>
     public void ButtonActionGoldDouble()
     {
-        if (mDoubleGold > 0)
+        if (mDoubleGold > 0 && mGoldDouble)
         {
             int mssg = int.Parse(csCashItemInfoManager.GetInstance().GetItemCount("CurrentGem"));
             if (mssg >= 20)

@@ -55,6 +55,7 @@ namespace GooglePlayGames {
 		}
 
 		public void ShowLeaderboardUI() {
+			Debug.Log("PlayGames leaderboard UI : " + mScoreList.Count + " boards");
 			foreach (string board in mScoreList.Keys) {
 				Debug.Log("PlayGames leaderboard " + board + " : " + mScoreList[board]);
 			}

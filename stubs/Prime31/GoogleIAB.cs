@@ -1,7 +1,8 @@
 // Stands in for the Prime31 Google in-app billing plugin (GoogleIAB, GoogleIABManager events, GooglePurchase,
-// GoogleSkuInfo, Prime31.Utils): no store and no money. A purchase is unpaid and raises nothing, unless a
-// test paid for that product first with GoogleIAB.TestMarkPaid; then it goes through the same events as on a
-// phone, and the game-server stand-in verifies its order through GoogleIAB.GetOrder.
+// GoogleSkuInfo, Prime31.Utils): no store and no money. A purchase is unpaid: the store's dialog ends it
+// and the plugin raises purchaseFailedEvent, unless a test paid for that product first with
+// GoogleIAB.TestMarkPaid; then it goes through the same events as on a phone, and the game-server stand-in
+// verifies its order through GoogleIAB.GetOrder.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,6 +25,9 @@ public class GoogleIAB {
 	public static void purchaseProduct(string _sku) {
 		if (!mPaidList.Remove(_sku)) {
 			Debug.Log("GoogleIAB purchaseProduct " + _sku + " : not paid, no purchase");
+			if (GoogleIABManager.purchaseFailedEvent != null) {
+				GoogleIABManager.purchaseFailedEvent(_sku + " : not paid");
+			}
 			return;
 		}
 		GooglePurchase purchase = new GooglePurchase();
@@ -81,6 +85,7 @@ public class GoogleIABManager : MonoBehaviour {
 	public static Action<string> queryInventoryFailedEvent;
 	public static Action<string, string> purchaseCompleteAwaitingVerificationEvent;
 	public static Action<GooglePurchase> purchaseSucceededEvent;
+	public static Action<string> purchaseFailedEvent;
 	public static Action<GooglePurchase> consumePurchaseSucceededEvent;
 	public static Action<string> consumePurchaseFailedEvent;
 }

@@ -17,6 +17,14 @@ namespace UnityEngine {
 			public string mTag;
 			public bool mInactive;
 			public bool mCollider;
+			// A list item sits under a blank object of this name (plus "_<index>"), as a slider
+			// under its button.
+			public string mParent;
+			// The scene holds a component of this class (a subclass of the field's type) in the field.
+			public Type mType;
+			// What the scene sets that the rule can't (a string field, a place, one more component),
+			// done to the component made for the entry; the int is a list item's index.
+			public Action<Component, int> mSetup;
 		}
 
 		internal class Invocation {
@@ -49,6 +57,12 @@ namespace UnityEngine {
 			get { return sPendingLoads.Count > 0; }
 		}
 
+		// The classes of the host's scene roots: a field of one that isn't found on an ancestor stays
+		// empty. The host names every scene's at start, as a prefab can't hold another scene's root.
+		public static HashSet<Type> RootTypes {
+			get { return sRootTypes; }
+		}
+
 		public static IEnumerable<GameObject> Roots {
 			get { return sRoots.ToArray(); }
 		}
@@ -56,11 +70,10 @@ namespace UnityEngine {
 		// Forgets every object, timer and key, as a new start of the program does. Prefs are read
 		// again from the data folder.
 		public static void Reset() {
-			foreach (GameObject go in AllObjects()) {
-				go.mDestroyed = true;
-				foreach (Component c in go.mComponents) {
-					c.mDestroyed = true;
-				}
+			// The old program quits first: as in Unity, live scripts get OnDisable and OnDestroy, so
+			// handlers they added to static events are taken off again.
+			foreach (GameObject go in sRoots.ToArray()) {
+				DestroyTree(go, go.activeInHierarchy);
 			}
 			sRoots.Clear();
 			sDestroyQueue.Clear();
@@ -81,7 +94,11 @@ namespace UnityEngine {
 			GameObject go = new GameObject(name);
 			foreach (Type t in components) {
 				sRootTypes.Add(t);
-				Wire(go.AddComponent(t));
+				go.AddComponent(t);
+			}
+			// Wired once all are on, so a field typed as another root component finds it.
+			foreach (Component c in go.mComponents.ToArray()) {
+				Wire(c);
 			}
 			sDefer--;
 			AwakeNew(go);
@@ -173,6 +190,18 @@ namespace UnityEngine {
 				op.progress = 1f;
 			}
 			PlayerPrefs.Flush();
+		}
+
+		// The application gains or loses focus, or is paused: Unity sends OnApplicationFocus or
+		// OnApplicationPause to every live script, with the state if the method takes it.
+		public static void ApplicationMessage(string message, bool state) {
+			foreach (GameObject go in AllObjects()) {
+				foreach (Component c in go.mComponents.ToArray()) {
+					if (c is MonoBehaviour && Alive(c)) {
+						Call(c, message, state, FindMethod(c.GetType(), message, true) != null);
+					}
+				}
+			}
 		}
 
 		public static void Run(float seconds) {
@@ -470,7 +499,7 @@ namespace UnityEngine {
 			sDefer++;
 			Component c = go.AddComponent(type);
 			Wire(c);
-			ApplyEntry(go, type.Name);
+			ApplyEntry(go, type.Name, c);
 			sDefer--;
 			AwakeNew(go);
 			return c;
@@ -480,7 +509,7 @@ namespace UnityEngine {
 			ApplyEntry(go, prefabName);
 		}
 
-		static void ApplyEntry(GameObject go, string key) {
+		static void ApplyEntry(GameObject go, string key, Component c = null) {
 			SceneEntry e;
 			if (!SceneTable.TryGetValue(key, out e)) {
 				return;
@@ -497,6 +526,17 @@ namespace UnityEngine {
 			if (e.mInactive) {
 				go.mActiveSelf = false;
 			}
+			// A prefab that holds a script of that class, found by a base-class GetComponent.
+			if (c == null && e.mType != null && !go.mComponents.Exists(x => e.mType.IsInstanceOfType(x))) {
+				c = AddPlaceholderComponent(go, e.mType);
+			}
+			Setup(e, c, 0);
+		}
+
+		static void Setup(SceneEntry e, object made, int index) {
+			if (e != null && e.mSetup != null && made != null) {
+				e.mSetup(made is GameObject ? ((GameObject)made).transform : (Component)made, index);
+			}
 		}
 
 		static void Wire(Component c) {
@@ -508,7 +548,7 @@ namespace UnityEngine {
 					string key = t.Name + "." + f.Name;
 					SceneEntry e;
 					SceneTable.TryGetValue(key, out e);
-					Type ft = f.FieldType;
+					Type ft = e != null && e.mType != null ? e.mType : f.FieldType;
 					Type element = ft.IsArray ? ft.GetElementType() : (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null);
 					if (element != null) {
 						if (e == null || e.mSize < 0 || !Wireable(element)) {
@@ -516,7 +556,12 @@ namespace UnityEngine {
 						}
 						IList list = ft.IsArray ? (IList)Array.CreateInstance(element, e.mSize) : (IList)Activator.CreateInstance(ft);
 						for (int i = 0; i < e.mSize; i++) {
-							object item = MakeChild(c, f.Name + "_" + i, element, e);
+							Transform at = c.transform;
+							if (e.mParent != null) {
+								at = ((GameObject)MakeChild(c, at, e.mParent + "_" + i, typeof(GameObject), null)).transform;
+							}
+							object item = MakeChild(c, at, f.Name + "_" + i, element, e);
+							Setup(e, item, i);
 							if (ft.IsArray) {
 								list[i] = item;
 							} else {
@@ -525,7 +570,8 @@ namespace UnityEngine {
 						}
 						f.SetValue(c, list);
 					} else if (Wireable(ft) && (e == null || e.mSize != 0)) {
-						f.SetValue(c, MakeChild(c, f.Name, ft, e));
+						f.SetValue(c, MakeChild(c, c.transform, f.Name, ft, e));
+						Setup(e, f.GetValue(c), 0);
 					}
 				}
 			}
@@ -535,7 +581,7 @@ namespace UnityEngine {
 			return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
 		}
 
-		static object MakeChild(Component owner, string name, Type type, SceneEntry e) {
+		static object MakeChild(Component owner, Transform at, string name, Type type, SceneEntry e) {
 			if (IsGameClass(type) && typeof(Component).IsAssignableFrom(type)) {
 				for (Transform t = owner.transform; t != null; t = t.mParent) {
 					foreach (Component c in t.mGameObject.mComponents) {
@@ -550,7 +596,7 @@ namespace UnityEngine {
 			}
 			GameObject child = new GameObject(name);
 			child.mPlaceholder = true;
-			child.transform.SetParentLocal(owner.transform);
+			child.transform.SetParentLocal(at);
 			if (e != null) {
 				if (e.mTag != null) {
 					child.tag = e.mTag;
@@ -567,7 +613,7 @@ namespace UnityEngine {
 			}
 			Component added = child.AddComponent(type);
 			Wire(added);
-			ApplyEntry(child, type.Name);
+			ApplyEntry(child, type.Name, added);
 			return added;
 		}
 	}

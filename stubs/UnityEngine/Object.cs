@@ -312,6 +312,21 @@ namespace UnityEngine {
 		}
 
 		public T GetComponentInChildren<T>() {
+			T found = FindInChildren<T>();
+			if (found != null || !activeInHierarchy) {
+				return found;
+			}
+			// A placeholder takes it: a game script on itself, a widget (label, slider) on a child.
+			if (mPlaceholder && !Engine.IsGameClass(typeof(T))) {
+				GameObject child = new GameObject(typeof(T).Name);
+				child.mPlaceholder = true;
+				child.transform.SetParentLocal(mTransform);
+				return child.GetComponent<T>();
+			}
+			return GetComponent<T>();
+		}
+
+		T FindInChildren<T>() {
 			if (!activeInHierarchy) {
 				return default(T);
 			}
@@ -321,7 +336,7 @@ namespace UnityEngine {
 				}
 			}
 			foreach (Transform child in mTransform.mChildren) {
-				T found = child.mGameObject.GetComponentInChildren<T>();
+				T found = child.mGameObject.FindInChildren<T>();
 				if (found != null) {
 					return found;
 				}
