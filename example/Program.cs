@@ -2,11 +2,16 @@
 // delivers typed taps, animation events and keys to the game's own scripts.
 //   dotnet run --project example [data folder]
 // Commands on standard input: "<object or path> <Method> [argument]", "wait <seconds>",
-// "key <KeyCode>", "show [object or path]", "quit"; "name#n" names the n-th object so named.
+// "key <KeyCode>", "show [object or path]", "pause"/"resume" (the app goes to the background and
+// back), "quit"; "name#n" names the n-th object so named.
+// A tap on a button reaches the nearest script up from it that has the method; "<object> <tag>
+// KEY=VALUE" is a scene button that sends the object's receiver (csEventReceiver) the tag and
+// {KEY: VALUE}, as the shop buttons do.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -58,7 +63,8 @@ public static class Program {
 	}
 
 	// The scene table: per class or "class.field", the list size (0: a field the code fills from a
-	// prefab stays empty), tag, collider and inactive start that the missing scenes and prefabs give.
+	// prefab stays empty), tag, collider and inactive start that the missing scenes and prefabs give,
+	// and a setup for what else they set (a string field, a place, one more component).
 	static Dictionary<string, Engine.SceneEntry> sTable;
 
 	static void E(string key, int size = -1, string tag = null, bool inactive = false, bool collider = false, string parent = null, Type type = null, Action<Component, int> setup = null) {
@@ -88,16 +94,21 @@ public static class Program {
 		E("csMainGameController.mAvatarPopupController", size: 0);
 		E("csMainGameController.mBossStartController", size: 0);
 		E("csMainGameController.mLoadingPanel", inactive: true);
-		E("csCashStorePopupController.mMessageControllerLayer", inactive: true);
+		E("csMainGameController.mCashPopupController", inactive: true);
 		E("csMainGameController.mUnderBlackCover", inactive: true);
 		E("csMainGameController.mTutorialArrowObj", inactive: true);
 		E("csMainGameController.mSkillNewObj", inactive: true);
 		E("csMainGameController.mBuffList", size: 4, inactive: true);
 		E("csMainGameController.mHeroInfoPopupObj", inactive: true);
 		E("csMainGameController.mHeroInfoLabel", size: 5);
+		E("csCashStorePopupController.mMessageControllerLayer", inactive: true, setup: (c, i) => c.transform.parent = null);
+		E("csCashStorePopup.mCashStorePopup", inactive: true);
 		E("csHeroHousePopupController.mItemSpriteList", size: 4);
 		E("csHeroHousePopupController.mItemClassSpriteList", size: 4);
 		E("csHeroHousePopupController.mStatusLabel", size: 6);
+		E("csHeroHousePopupController.mItemPopupController", size: 0);
+		E("csHeroHousePopupController.mPetPopupController", size: 0);
+		E("csHeroHousePopupController", setup: (c, i) => { csHeroHousePopupController h = (csHeroHousePopupController)c; h.mItemPopupController = h.mWeaponController.mWeaponPopupController; h.mPetPopupController = h.mPetController.mUpgradePopup; });
 		E("csHeroHousePopupController.mWeaponController", setup: (c, i) => ((csWeaponBaseController)c).mTapType = "Weapon");
 		E("csHeroHousePopupController.mArmorController", setup: (c, i) => ((csWeaponBaseController)c).mTapType = "Armor");
 		E("csWeaponPopupController", inactive: true);
@@ -106,12 +117,6 @@ public static class Program {
 		E("csWeaponPopupController.mAddSpriteList", size: 5);
 		E("csWeaponPopupController.mValueNameList", size: 6);
 		E("csSellPopup", inactive: true);
-		E("csMainGameController.mCashPopupController", inactive: true);
-		E("csCashStorePopupController.mMessageControllerLayer", inactive: true, setup: (c, i) => c.transform.parent = null);
-		E("csCashStorePopup.mCashStorePopup", inactive: true);
-		E("csHeroHousePopupController.mItemPopupController", size: 0);
-		E("csHeroHousePopupController.mPetPopupController", size: 0);
-		E("csHeroHousePopupController", setup: (c, i) => { csHeroHousePopupController h = (csHeroHousePopupController)c; h.mItemPopupController = h.mWeaponController.mWeaponPopupController; h.mPetPopupController = h.mPetController.mUpgradePopup; });
 		E("csHorseUpgradePopup", inactive: true, setup: (c, i) => ((csHorseUpgradePopup)c).mUpInfo.AddRange(new string[4]));
 		E("csHorseUpgradePopup.mInfoList", size: 4);
 		E("csHorseUpgradePopup.mInfoLabel", size: 4);
@@ -121,8 +126,8 @@ public static class Program {
 		E("csPetBaseController.mClassUpPopup", size: 0);
 		E("csPetBaseController", setup: (c, i) => ((csPetBaseController)c).mClassUpPopup = ((csPetBaseController)c).mUpgradePopup.mPetClassUpPopup);
 		E("csPetUpgradePopup", inactive: true);
-		E("csPetClassPopupController", inactive: true);
 		E("csPetUpgradePopup.mPetClassUpPopup", setup: (c, i) => c.transform.parent = c.transform.parent.parent);
+		E("csPetClassPopupController", inactive: true);
 		E("csPetClassPopupController.mClassUpPopup", setup: (c, i) => c.transform.parent = c.transform.parent.parent.parent);
 		E("csPetClassUpPopup", inactive: true);
 		E("csSkillShopController.mCurrentLabel", size: 3);
@@ -134,6 +139,38 @@ public static class Program {
 		E("csAvatarPopupController", setup: (c, i) => c.gameObject.AddComponent<csAvatarWrapContent>());
 		E("csAvatarPopupController.mAvatarInfoList", size: 10, setup: (c, i) => { c.transform.localPosition = new Vector3(-100 * i, 0, 0); ((csAvatarInfo)c).mListIndex = i.ToString(); });
 		// SceneMain, jobs 8-14
+		E("csMainGameController.mCashStorePopup", setup: (c, i) => c.transform.parent.GetComponent<csMainGameController>().mCashPopupController.mCashStorePopup = (csCashStorePopup)c);
+		E("csCashStorePopupController.mCashStorePopup", size: 0);
+		E("csCashStorePopup.mSummonPopup", inactive: true);
+		E("csCashStorePopup.mGrowItemPopup", inactive: true);
+		E("csCashStorePopup.mBlacksmithPopup", inactive: true);
+		E("csCashStorePopup.mItemSummonPopup", inactive: true);
+		E("csCashStorePopup.mPackagPopup", inactive: true);
+		E("csCashStorePopup.mCashSummonPopup", inactive: true);
+		E("csCashStorePopupController.mTabBase3", setup: (c, i) => c.gameObject.GetComponent<csShopETCBaseController>());
+		E("csCashStorePopupController.mTabBase4", setup: (c, i) => c.gameObject.GetComponent<csShopGrowController>());
+		E("csShopGrowController.mButtonList", size: 4);
+		E("csShopGrowController.mButtonSpriteList", size: 4);
+		E("csShopGrowController.mPriceObjList", size: 4);
+		E("csShopGrowController.mHaveLabelList", size: 4, inactive: true);
+		E("csMainGameController.mPremiumPopupController", inactive: true);
+		E("csMainGameController.mOptionObject", inactive: true);
+		E("csMainGameController.mLevelUpPopup", inactive: true);
+		E("csLevelUpInfoPopup.mAgoList", size: 5);
+		E("csLevelUpInfoPopup.mCurrentList", size: 5);
+		E("csBlackSmithController.mCurrentLabel", size: 5);
+		E("csBlackSmithController.mInfoSprite", size: 5);
+		E("csBlackSmithController.mSubPopupObj", inactive: true);
+		E("csBlackSmithController.mBlacksmithEffectObj", inactive: true);
+		E("csBlackSmithController.mTabBase1", setup: (c, i) => c.gameObject.GetComponent<csBlackSmithItemController>().mTapType = "Weapon");
+		E("csBlackSmithController.mTabBase2", setup: (c, i) => c.gameObject.GetComponent<csBlackSmithItemController>().mTapType = "Armor");
+		E("csBlackSmithSubItemController", setup: (c, i) => ((csBlackSmithSubItemController)c).mTapType = "Sub");
+		E("csBlackSmithSubItemController.mPopup", type: typeof(csBlackSmithSubItemPopup), inactive: true);
+		E("csQuestPopupController.mQuestListObj", inactive: true, setup: (c, i) => c.transform.parent.GetComponent<csQuestPopupController>().QuestWrap.transform.parent = c.transform);
+		E("csQuestPopupController.mWrapInfo", size: 20, setup: (c, i) => QuestRow((csQuestPopupInfo)c, i));
+		E("csArbeitBaseController", setup: (c, i) => ArbeitRows(c.transform));
+		E("csArbeitBaseController.mPoupObj", inactive: true);
+		E("csArbeitInfo.mLevelUpEffect", inactive: true);
 		// SceneBattle
 		E("csBattleGameController.mSkillSlider", size: 7, parent: "SkillButton");
 		E("csBattleGameController.mSkillCover", size: 7);
@@ -144,7 +181,8 @@ public static class Program {
 		E("TutorialMessagePanel", type: typeof(csTutorialController));
 		E("csBattleGameController.mBattlaStartPanel", inactive: true, setup: (c, i) => Receiver(c, "PauseTrue"));
 		E("csBattleGameController.mPausePanel", inactive: true);
-		E("csBattleGameController.mMessagePopup", inactive: true);
+		E("csBattleGameController.mMessagePopup", inactive: true, setup: (c, i) => Receiver(c, "MessageOff"));
+		E("csStageClearController.mMessageController", inactive: true);
 		E("csBattleGameController.mGrrogyObj", inactive: true);
 		E("csStageClearController.mClearPanel", inactive: true, setup: (c, i) => Receiver(c, "ShowClearPanel"));
 		E("Charge_1_Base", type: typeof(csAnimationReceiver), setup: (c, i) => ((csAnimationReceiver)c).mTag = "Charge_1_End");
@@ -154,6 +192,29 @@ public static class Program {
 		E("csStageClearController.mItemSlotList", size: 2);
 		E("csStageClearController.mItemSlotLabelList", size: 2);
 		return sTable;
+	}
+
+	// A quest row sits in the list's wrap content, one row size below the one before, as the wrap
+	// content lays its rows out.
+	static void QuestRow(csQuestPopupInfo row, int index) {
+		csQuestWrapContent wrap = row.mQuestController.QuestWrap;
+		row.transform.parent = wrap.transform;
+		row.transform.localPosition = new Vector3(0, -wrap.itemSize * index, 0);
+	}
+
+	// The side-job popup holds four job rows (nested prefabs): job i, its name string 80 + i, the
+	// gems that unlock it and the gems it pays.
+	static void ArbeitRows(Transform popup) {
+		for (int i = 0; i < 4; i++) {
+			GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/ArbeitInfo", typeof(GameObject)));
+			go.name = "ArbeitInfo_" + i;
+			go.transform.parent = popup;
+			csArbeitInfo row = go.GetComponent<csArbeitInfo>();
+			row.mIndex = i;
+			row.mNameIndex = 80 + i;
+			row.mOpenPrice = 100 * i;
+			row.mResultCount = (10 * (i + 1)).ToString();
+		}
 	}
 
 	// An animation of a battle panel that ends by sending its tag to the battle controller.
@@ -177,6 +238,9 @@ public static class Program {
 			Engine.Frame();
 		} else if (words[0] == "show") {
 			Console.Write(Show(words.Length > 1 ? words[1] : null));
+		} else if (words[0] == "pause" || words[0] == "resume") {
+			Engine.ApplicationMessage("OnApplicationPause", words[0] == "pause");
+			Engine.Frame();
 		} else if (words.Length >= 2) {
 			Tap(words[0], words[1], words.Length > 2 ? words[2] : null);
 			Engine.Frame();
@@ -197,6 +261,15 @@ public static class Program {
 		if (button != null && !button.enabled) {
 			Console.WriteLine(target + " is disabled");
 			return;
+		}
+		if (argument != null && argument.Contains("=")) {
+			Report(go, method, argument);
+			return;
+		}
+		// A tap on a button reaches the script it belongs to: the nearest object, from the button
+		// up, whose script has the method (as the button's onClick is wired).
+		while (!Handles(go, method) && go.transform.parent != null) {
+			go = go.transform.parent.gameObject;
 		}
 		object value = argument;
 		GameObject other = argument == null ? null : Find(argument);
@@ -238,6 +311,31 @@ public static class Program {
 				Collect(child, path, found);
 			}
 		}
+	}
+
+	// A scene button that reports to the object's receiver (csEventReceiver), as the shop buttons
+	// do: "<object> <tag> KEY=VALUE" calls its Listener(tag, {KEY: VALUE}). An exception is logged,
+	// as Unity logs one thrown in a tap handler.
+	static void Report(GameObject go, string tag, string argument) {
+		string[] pair = argument.Split('=');
+		foreach (csEventReceiver receiver in go.GetComponents<csEventReceiver>()) {
+			try {
+				receiver.Listener(tag, new Dictionary<string, string> { { pair[0], pair[1] } });
+			} catch (Exception e) {
+				Debug.LogError(e.ToString());
+			}
+			return;
+		}
+		Console.WriteLine("No receiver on " + go.name);
+	}
+
+	static bool Handles(GameObject go, string method) {
+		foreach (MonoBehaviour c in go.GetComponents<MonoBehaviour>()) {
+			if (c.GetType().GetMember(method, MemberTypes.Method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Length > 0) {
+				return true;
+			}
+		}
+		return false;
 	}
 
 	static UIButton FindButton(GameObject go) {

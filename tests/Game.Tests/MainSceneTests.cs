@@ -29,7 +29,7 @@ public class MainSceneTests : GameTest {
 		Engine.Run(1f);
 	}
 
-	// A stage clear's level-up writes the level and gives a skill point per level gained.
+	// The level a stage clear writes, then the way back to the main scene.
 	static void LevelUpTo(int level) {
 		csPlayerInfoManager.GetInstance().SetHeroInfo("Level", level.ToString());
 		Engine.LoadScene("SceneMain");
@@ -124,10 +124,7 @@ public class MainSceneTests : GameTest {
 		csMainGameController main = EnterMain();
 		Tap("MainGameController", "ButtonActionShowInfo");
 		Assert.True(main.mHeroInfoPopupObj.activeSelf);
-		string[] keys = { "Att", "Def", "Cri", "Hp", "Mp" };
-		for (int i = 0; i < 5; i++) {
-			Assert.Equal(Hero(keys[i]), main.mHeroInfoLabel[i].text);
-		}
+		Assert.Equal(new[] { "1", "0", "0", "100", "35" }, main.mHeroInfoLabel.ConvertAll(l => l.text).ToArray());
 		Assert.Equal("Ui_Button_HeroInfo_on", main.mHeroInfoButton.normalSprite);
 
 		Tap("MainGameController", "ButtonActionShowInfo");
@@ -183,6 +180,7 @@ public class MainSceneTests : GameTest {
 		Assert.Equal(stones.ToString(), Find<csSellPopup>("mSellPopupController").mItemCountLabel.text);
 		Assert.Empty(Engine.Errors);
 	}
+
 	[Fact]
 	public void HorsesListLevelUpEquipAndSell() {
 		EnterMain();
@@ -217,13 +215,15 @@ public class MainSceneTests : GameTest {
 	[Fact]
 	public void PetsListLevelUpEquipPromoteAndSell() {
 		EnterMain();
-		Buy("package_3");
-		Buy("package_3");
+		for (int i = 0; i < 7; i++) {
+			Buy("package_3");
+		}
 		Give("CurrentGold", "100000");
 		Give("PetItemCount", "200");
 		HeroHouseTab("TabActionType_3");
 		csHeroHousePopupController house = Find<csHeroHousePopupController>("HeroHousePopup(Clone)");
-		Assert.Equal("(2/50)", Find<csPetBaseController>("mPetController").mCountLabel.text);
+		Assert.Equal("(7/50)", Find<csPetBaseController>("mPetController").mCountLabel.text);
+		Assert.True(Find<csPetBaseController>("mPetController").mScroolView.enabled);
 		Tap("PetButton(Clone)", "ButtonAction");
 		for (int level = 2; level <= 5; level++) {
 			Tap("mUpgradePopup", "ButtonActionLevelUp");
@@ -245,7 +245,7 @@ public class MainSceneTests : GameTest {
 		Tap("PetButton(Clone)#2", "ButtonAction");
 		Assert.Equal("20%", promote.mProbabillityLabel.text);
 		Tap("mPetClassUpPopup", "ButtonActionClassUp");
-		Assert.Equal(1, Items("Pet"));
+		Assert.Equal(6, Items("Pet"));
 		csPetClassUpPopup result = Find<csPetClassUpPopup>("mClassUpPopup");
 		bool promoted = Item("Pet", 0)["Class"] == "S";
 		Assert.Equal(promoted ? Text(25) : Text(26), result.mTitleLabel.text);
@@ -260,7 +260,7 @@ public class MainSceneTests : GameTest {
 		Tap("PetButton(Clone)", "ButtonAction");
 		Tap("PetButton(Clone)#2", "ButtonAction");
 		Tap("mPetController", "ButtonActionSell");
-		Assert.Equal(1, Items("Pet"));
+		Assert.Equal(6, Items("Pet"));
 		Assert.Equal(gold + int.Parse(csPlayerInfoManager.GetInstance().GetPetInfo(pet["Key"], "Price_A")), Count("CurrentGold"));
 		Assert.Empty(Engine.Errors);
 	}
@@ -399,6 +399,37 @@ public class MainSceneTests : GameTest {
 		Assert.InRange(Count("PetItemCount") - 100, int.Parse(range[0]), int.Parse(range[1]));
 		Assert.Equal((Count("PetItemCount") - 100).ToString(), Find<csSellPopup>("mSellPopupController").mItemCountLabel.text);
 		Assert.Equal("Count_1", Pref("Quest_Count_9"));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void ShortfallsAskOnceAndYesOpensTheMatchingStoreTab() {
+		csMainGameController main = EnterMain();
+		HeroHouseTab("TabActionType_4");
+		Tap("HorseButton(Clone)", "ButtonAction");
+		Tap("mUpgradePopup", "ButtonActionLevelUp");
+		Assert.Equal(Text(22), Answer("ButtonActionYes"));
+		Assert.Equal(csCashStorePopupController.CashPopupType.CashPopupType_Grow, main.mCashPopupController.mCurrentType);
+		Assert.True(main.mCashPopupController.gameObject.activeSelf);
+		Tap("MainGameController/mCashPopupController", "ButtonActionClose");
+
+		Give("PetItemCount", "10");
+		HeroHouseTab("TabActionType_1");
+		Tap("ItemButton(Clone)", "ButtonAction");
+		Tap("mWeaponPopupController", "ButtonActionStrong");
+		Assert.Equal(Text(21), Answer("ButtonActionYes"));
+		Assert.Equal(csCashStorePopupController.CashPopupType.CashPopupType_Gold, main.mCashPopupController.mCurrentType);
+		Engine.Frame();
+		Assert.Null(GameObject.Find("HeroHousePopup(Clone)"));
+		Tap("MainGameController/mCashPopupController", "ButtonActionClose");
+
+		Tap("MainGameController", "ButtonActionAvatar");
+		Tap("mAvatarInfoList_1", "ButtonActionEquip");
+		Assert.Equal(Text(29), Answer("ButtonActionYes"));
+		Assert.True(main.mCashPopupController.gameObject.activeSelf);
+		Engine.Frame();
+		Assert.Null(GameObject.Find("AvatarPopupPanel(Clone)"));
+		Assert.Equal(10, Count("PetItemCount"));
 		Assert.Empty(Engine.Errors);
 	}
 
