@@ -887,6 +887,7 @@ public class csGameInfoController : MonoBehaviour
 		{			
 			list[_index]["Count"] = nCount.ToString();
 		}
+		SaveItemData(_type,false);
 
         return nCount;
 	}

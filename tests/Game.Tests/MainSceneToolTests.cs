@@ -111,6 +111,10 @@ public class MainSceneToolTests : GameTest {
 		Tap("BlacksmithPanel(Clone)", "ButtonActionClose");
 		Assert.False(Active("BlacksmithPanel(Clone)"));
 		Assert.Empty(Engine.Errors);
+
+		// The spent stone stays spent in the save.
+		Engine.Reset();
+		Assert.Equal("1", Item("Sub", 0)["Count"]);
 	}
 
 	[Fact]
@@ -577,5 +581,13 @@ public class MainSceneToolTests : GameTest {
 		Program.Command("key Escape");
 		Assert.True(Engine.QuitRequested);
 		Assert.Empty(Engine.Errors);
+
+		// The next launch of the finished save keeps it and enters SceneMain with its items.
+		Launch();
+		Engine.Run(1f);
+		Assert.Equal("AllTutorialSuccess", Pref("TutorialState"));
+		Assert.Equal("MagicStone_4_C", Item("Sub", 0)["Key"]);
+		Tap("Intro", "ButtonActionStart");
+		Assert.True(Active("MainGameController"));
 	}
 }
