@@ -308,10 +308,6 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static void AwakeTree(GameObject go) {
-			AwakeNew(go);
-		}
-
 		internal static void EnableTree(GameObject go, string message) {
 			foreach (Component c in go.mComponents.ToArray()) {
 				if (c.mAwoken && c.IsEnabled()) {

@@ -86,7 +86,7 @@ namespace UnityEngine {
 			}
 			GameObject copy = go.Copy(null);
 			copy.name = go.name + "(Clone)";
-			Engine.AwakeTree(copy);
+			Engine.AwakeNew(copy);
 			if (copy.mPlaceholder) {
 				Engine.ApplyPrefabEntry(copy, go.name);
 			}
