@@ -12,15 +12,6 @@ public class BattleTests : GameTest {
 	csStageClearController mClear;
 	int mErrors;
 
-	// Runs frames until the condition holds, for at most that many seconds of frames.
-	void Until(Func<bool> done, float seconds = 60f) {
-		float end = Time.realtimeSinceStartup + seconds;
-		while (!done() && Time.realtimeSinceStartup < end) {
-			Engine.Frame();
-		}
-		Assert.True(done());
-	}
-
 	void ToMain() {
 		Launch();
 		Engine.Run(2f);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -28,6 +29,66 @@ public abstract class GameTest : IDisposable {
 
 	protected static string Pref(string key) {
 		return csPlayerSecure.GetInstance().GetString(key);
+	}
+
+	protected csMainGameController EnterMain() {
+		Launch();
+		Engine.Run(1f);
+		Tap("Intro", "ButtonActionStart");
+		Engine.Run(1f);
+		Tap("TutorialMessagePanel(Clone)", "ButtonActionClose");
+		// The intro's Invoke of a method it lacks ("LoadingLabelRefresh") is logged there.
+		Engine.Errors.Clear();
+		return GameObject.Find("MainGameController").GetComponent<csMainGameController>();
+	}
+
+	protected static void Give(string key, string count) {
+		csCashItemInfoManager.GetInstance().AddItemCount(key, count);
+	}
+
+	protected static int Count(string key) {
+		return int.Parse(csCashItemInfoManager.GetInstance().GetItemCount(key));
+	}
+
+	protected static string Text(int index) {
+		return LO.GetInstance().mStringList[index];
+	}
+
+	protected static Dictionary<string, string> Item(string type, int index) {
+		return csGameInfoController.GetInstance().GetItemInfo(type, index);
+	}
+
+	protected static int Items(string type) {
+		return csGameInfoController.GetInstance().GetItemTypeList(type).Count;
+	}
+
+	// The message layer's text while it shows (else null); the answer closes it.
+	protected string Answer(string button) {
+		GameObject layer = GameObject.Find("mMessageControllerLayer");
+		if (layer == null) {
+			return null;
+		}
+		string text = layer.GetComponent<csCashShopSecondLayerController>().mMessageLabel.text;
+		Tap("mMessageControllerLayer", button);
+		Assert.Null(GameObject.Find("mMessageControllerLayer"));
+		return text;
+	}
+
+	// Runs frames until the condition holds, for at most the given game seconds.
+	protected static void Until(Func<bool> done, float seconds = 60f) {
+		float end = Time.realtimeSinceStartup + seconds;
+		while (!done() && Time.realtimeSinceStartup < end) {
+			Engine.Frame();
+		}
+		Assert.True(done());
+	}
+
+	protected static bool Active(string path) {
+		return GameObject.Find(path) != null;
+	}
+
+	protected static string Label(string path) {
+		return GameObject.Find(path).GetComponent<UILabel>().text;
 	}
 
 	public void Dispose() {

@@ -7,17 +7,6 @@ using Xunit;
 // the tutorial's first step), then on a save given items and currency through the game's own calls.
 public class MainSceneTests : GameTest {
 
-	csMainGameController EnterMain() {
-		Launch();
-		Engine.Run(1f);
-		Tap("Intro", "ButtonActionStart");
-		Engine.Run(1f);
-		Tap("TutorialMessagePanel(Clone)", "ButtonActionClose");
-		// The intro's Invoke of a method it lacks ("LoadingLabelRefresh") is logged there.
-		Engine.Errors.Clear();
-		return MainController();
-	}
-
 	static csMainGameController MainController() {
 		return GameObject.Find("MainGameController").GetComponent<csMainGameController>();
 	}
@@ -36,45 +25,12 @@ public class MainSceneTests : GameTest {
 		Engine.Run(1f);
 	}
 
-	static void Give(string key, string count) {
-		csCashItemInfoManager.GetInstance().AddItemCount(key, count);
-	}
-
-	static int Count(string key) {
-		return int.Parse(csCashItemInfoManager.GetInstance().GetItemCount(key));
-	}
-
-	static string Text(int index) {
-		return LO.GetInstance().mStringList[index];
-	}
-
 	static string Hero(string key) {
 		return csPlayerInfoManager.GetInstance().GetHeroInfo(key);
 	}
 
-	static Dictionary<string, string> Item(string type, int index) {
-		return csGameInfoController.GetInstance().GetItemInfo(type, index);
-	}
-
-	static int Items(string type) {
-		return csGameInfoController.GetInstance().GetItemTypeList(type).Count;
-	}
-
 	static T Find<T>(string name) {
 		return GameObject.Find(name).GetComponent<T>();
-	}
-
-	// The message layer's text while it shows (else null); the answer closes it.
-	static string Answer(string button) {
-		GameObject layer = GameObject.Find("mMessageControllerLayer");
-		if (layer == null) {
-			return null;
-		}
-		string text = layer.GetComponent<csCashShopSecondLayerController>().mMessageLabel.text;
-		Program.Tap("mMessageControllerLayer", button);
-		Engine.Frame();
-		Assert.Null(GameObject.Find("mMessageControllerLayer"));
-		return text;
 	}
 
 	void HeroHouseTab(string tab) {

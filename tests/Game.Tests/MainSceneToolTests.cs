@@ -8,41 +8,10 @@ using Xunit;
 // new save, then on a save given items and currency through the game's own calls.
 public class MainSceneToolTests : GameTest {
 
-	csMainGameController EnterMain() {
-		Launch();
-		Engine.Run(1f);
-		Tap("Intro", "ButtonActionStart");
-		Engine.Run(1f);
-		Tap("TutorialMessagePanel(Clone)", "ButtonActionClose");
-		// The intro's Invoke of a method it lacks ("LoadingLabelRefresh") is logged there.
-		Engine.Errors.Clear();
-		return GameObject.Find("MainGameController").GetComponent<csMainGameController>();
-	}
-
-	static void Give(string key, string count) {
-		csCashItemInfoManager.GetInstance().AddItemCount(key, count);
-	}
-
-	static int Count(string key) {
-		return int.Parse(csCashItemInfoManager.GetInstance().GetItemCount(key));
-	}
-
-	static string Text(int index) {
-		return LO.GetInstance().mStringList[index];
-	}
-
 	// Magic stones as the magic box gives them.
 	static void GiveStones(string key, int count) {
 		Dictionary<string, string> x = csGameInfoController.GetInstance().GetItemXmlInfo("Sub", key);
 		csGameInfoController.GetInstance().AddItemInfo("Sub", new Dictionary<string, string> { { "ImageName", x["ImageName"] }, { "Name", x["Name_us"] }, { "Class", x["Class"] }, { "Count", count.ToString() }, { "StrongType", x["StrongType"] }, { "StrongValue", x["StrongValue"] }, { "Dec", x["Dec_us"] }, { "Key", key } }, true);
-	}
-
-	static Dictionary<string, string> Item(string type, int index) {
-		return csGameInfoController.GetInstance().GetItemInfo(type, index);
-	}
-
-	static int Items(string type) {
-		return csGameInfoController.GetInstance().GetItemTypeList(type).Count;
 	}
 
 	// What the player holds: currencies, gear, mounts, pets and magic stones.
@@ -56,26 +25,6 @@ public class MainSceneToolTests : GameTest {
 
 	static int BoxPool() {
 		return csPlayerInfoManager.GetInstance().GetBoxRandom().Split('_').Length;
-	}
-
-	static bool Active(string path) {
-		return GameObject.Find(path) != null;
-	}
-
-	static string Label(string path) {
-		return GameObject.Find(path).GetComponent<UILabel>().text;
-	}
-
-	// The message layer's text while it shows (else null); the answer closes it.
-	string Answer(string button) {
-		GameObject layer = GameObject.Find("mMessageControllerLayer");
-		if (layer == null) {
-			return null;
-		}
-		string text = layer.GetComponent<csCashShopSecondLayerController>().mMessageLabel.text;
-		Tap("mMessageControllerLayer", button);
-		Assert.Null(GameObject.Find("mMessageControllerLayer"));
-		return text;
 	}
 
 	[Fact]
@@ -478,15 +427,6 @@ public class MainSceneToolTests : GameTest {
 		Assert.Equal(50, Items("Weapon"));
 		Assert.Equal(100, Count("CurrentGem"));
 		Assert.Empty(Engine.Errors);
-	}
-
-	// Runs frames until the condition holds, for at most the given game seconds.
-	static void Until(Func<bool> done, float seconds = 60f) {
-		float end = Time.realtimeSinceStartup + seconds;
-		while (!done() && Time.realtimeSinceStartup < end) {
-			Engine.Frame();
-		}
-		Assert.True(done());
 	}
 
 	// The first battle with its tutorial (the portal, the cover's and panels' animation events, the
