@@ -501,11 +501,7 @@ namespace UnityEngine {
 			return c;
 		}
 
-		internal static void ApplyPrefabEntry(GameObject go, string prefabName) {
-			ApplyEntry(go, prefabName);
-		}
-
-		static void ApplyEntry(GameObject go, string key, Component c = null) {
+		internal static void ApplyEntry(GameObject go, string key, Component c = null) {
 			SceneEntry e;
 			if (!SceneTable.TryGetValue(key, out e)) {
 				return;

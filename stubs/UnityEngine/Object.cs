@@ -88,7 +88,7 @@ namespace UnityEngine {
 			copy.name = go.name + "(Clone)";
 			Engine.AwakeNew(copy);
 			if (copy.mPlaceholder) {
-				Engine.ApplyPrefabEntry(copy, go.name);
+				Engine.ApplyEntry(copy, go.name);
 			}
 			return copy;
 		}
