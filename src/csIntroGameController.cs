@@ -14,6 +14,7 @@ public class csIntroGameController : MonoBehaviour
     public csLoadingRotation mLoading;
     public bool mLoginState = false;
     private bool mLoadingState = false;
+    private int mLoadingDot = 0;
     private string mLanguage = string.Empty;
     #region MonoBehaviour Function
     /// <summary>
@@ -136,6 +137,21 @@ public class csIntroGameController : MonoBehaviour
             return;
         }
         mMessageController.ShowMessage(LO.GetInstance().mStringList[75], null, string.Empty);
+    }
+
+    /// <summary>
+    /// While sign-in runs, the loading label shows the sign-in text with one, two, then three dots
+    /// in turn, every 0.8s.
+    /// </summary>
+    private void LoadingLabelRefresh()
+    {
+        if (!mLoadingState)
+        {
+            return;
+        }
+        mLoadingDot = mLoadingDot % 3 + 1;
+        mLoading.mLoadingLabel.text = LO.GetInstance().mStringList[74] + new string('.', mLoadingDot);
+        base.Invoke("LoadingLabelRefresh", 0.8f);
     }
 
     /// <summary>

@@ -122,8 +122,9 @@ public class csStageClearController : csEventReceiver
         List<string> dblist = new List<string>();
         List<string> valuelist = new List<string>();
         string state3 = csPlayerSecure.GetInstance().GetString("Achievement_3_State");
-        // The lifetime stage gold total is only tracked until the achievement unlocks at 100000.
-        if (state3 != "Y")
+        // The lifetime stage gold total is only tracked until the achievement unlocks at 100000,
+        // and only for normal runs: a boss run's _gold holds its gems.
+        if (state3 != "Y" && !_boss)
         {
             string g = csPlayerSecure.GetInstance().GetString("StageClearGetGold");
             if (g == string.Empty)

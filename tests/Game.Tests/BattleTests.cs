@@ -323,6 +323,7 @@ public class BattleTests : GameTest {
 	public void ABossRunPaysGemsFromBossesThatAlwaysDrop() {
 		FirstBattle();
 		string gold = csCashItemInfoManager.GetInstance().GetItemCount("CurrentGold");
+		string goldTotal = Pref("StageClearGetGold");
 		Tap("MainGameController", "ButtonActionBoss");
 		Tap("BossPanel(Clone)", "ButtonActionEnter");
 		StartBattle();
@@ -339,6 +340,7 @@ public class BattleTests : GameTest {
 		Assert.InRange(int.Parse(mClear.mAddGoldLabel.text), 1, 2);
 		Assert.Equal(mClear.mAddGoldLabel.text, csCashItemInfoManager.GetInstance().GetItemCount("CurrentGem"));
 		Assert.Equal(gold, csCashItemInfoManager.GetInstance().GetItemCount("CurrentGold"));
+		Assert.Equal(goldTotal, Pref("StageClearGetGold"));
 		Assert.Equal("icon_dia", mClear.mGoldTypeSprite.spriteName);
 		Assert.False(mClear.mDoubleButton.activeSelf);
 		Assert.Equal("Count_1", Pref("Quest_Count_18"));

@@ -37,8 +37,6 @@ public abstract class GameTest : IDisposable {
 		Tap("Intro", "ButtonActionStart");
 		Engine.Run(1f);
 		Tap("TutorialMessagePanel(Clone)", "ButtonActionClose");
-		// The intro's Invoke of a method it lacks ("LoadingLabelRefresh") is logged there.
-		Engine.Errors.Clear();
 		return GameObject.Find("MainGameController").GetComponent<csMainGameController>();
 	}
 

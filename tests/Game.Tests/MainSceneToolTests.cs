@@ -473,6 +473,8 @@ public class MainSceneToolTests : GameTest {
 		Tap("MagicBoxPopupPanel(Clone)", "ButtonActionUseGem");
 		Assert.Equal("ShowMagicBoxEnd", Pref("TutorialState"));
 		Tap("MagicBoxPopupPanel(Clone)", "ButtonActionAccept");
+		// The box gives 1 to 3 upgrade stones; the tutorial's horse step takes 1.
+		csCashItemInfoManager.GetInstance().SubItemCount("PetItemCount", (Count("PetItemCount") - 1).ToString());
 		Tap("MainGameController", "ButtonActionHeroHouse");
 		Assert.Equal("ShowHeroHouse", Pref("TutorialState"));
 		Tap("HeroHousePopup(Clone)", "TabActionType_4");
