@@ -4,9 +4,9 @@
 // Commands on standard input: "<object or path> <Method> [argument]", "wait <seconds>",
 // "key <KeyCode>", "show [object or path]", "pause"/"resume" (the app goes to the background and
 // back), "quit"; "name#n" names the n-th object so named.
-// A tap on a button reaches the nearest script up from it that has the method; "<object> <tag>
-// KEY=VALUE" is a scene button that sends the object's receiver (csEventReceiver) the tag and
-// {KEY: VALUE}, as the shop buttons do.
+// A tap on a button reaches the nearest script up from it that has the method as a public one;
+// "<object> ButtonActionListener KEY=VALUE" is a shop button that sends the object's receiver
+// (csEventReceiver) that tag and {KEY: VALUE}. What only a verified purchase reaches, no tap does.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -238,8 +238,13 @@ public static class Program {
 			Engine.Frame();
 		} else if (words[0] == "show") {
 			Console.Write(Show(words.Length > 1 ? words[1] : null));
-		} else if (words[0] == "pause" || words[0] == "resume") {
-			Engine.ApplicationMessage("OnApplicationPause", words[0] == "pause");
+		} else if (words[0] == "pause") {
+			Engine.ApplicationMessage("OnApplicationFocus", false);
+			Engine.ApplicationMessage("OnApplicationPause", true);
+			Engine.Frame();
+		} else if (words[0] == "resume") {
+			Engine.ApplicationMessage("OnApplicationPause", false);
+			Engine.ApplicationMessage("OnApplicationFocus", true);
 			Engine.Frame();
 		} else if (words.Length >= 2) {
 			Tap(words[0], words[1], words.Length > 2 ? words[2] : null);
@@ -250,7 +255,9 @@ public static class Program {
 	}
 
 	// A tap or an animation event: the message goes to the active object of that name. A disabled
-	// button ignores it.
+	// button ignores it. The shop buttons send their receiver one tag, "ButtonActionListener"; the
+	// grants that only a verified purchase reaches (GoogleIABEventListener: the package tags and
+	// the premium rewards) no button sends.
 	public static void Tap(string target, string method, string argument = null) {
 		GameObject go = Find(target);
 		if (go == null) {
@@ -262,14 +269,23 @@ public static class Program {
 			Console.WriteLine(target + " is disabled");
 			return;
 		}
-		if (argument != null && argument.Contains("=")) {
+		bool report = argument != null && argument.Contains("=");
+		if (report ? method != "ButtonActionListener" : method.StartsWith("Premium_") || (argument ?? method).StartsWith("Package_")) {
+			Console.WriteLine("No button sends " + method);
+			return;
+		}
+		if (report) {
 			Report(go, method, argument);
 			return;
 		}
 		// A tap on a button reaches the script it belongs to: the nearest object, from the button
-		// up, whose script has the method (as the button's onClick is wired).
+		// up, whose script has the method as a public one (as the button's onClick is wired).
 		while (!Handles(go, method) && go.transform.parent != null) {
 			go = go.transform.parent.gameObject;
+		}
+		if (!Handles(go, method)) {
+			Console.WriteLine("No button sends " + method);
+			return;
 		}
 		object value = argument;
 		GameObject other = argument == null ? null : Find(argument);
@@ -292,8 +308,8 @@ public static class Program {
 				Collect(root.transform, target.Substring(0, hash).Split('/'), found);
 			}
 		}
-		int n = int.Parse(target.Substring(hash + 1));
-		return n <= found.Count ? found[n - 1] : null;
+		int n;
+		return int.TryParse(target.Substring(hash + 1), out n) && n >= 1 && n <= found.Count ? found[n - 1] : null;
 	}
 
 	static void Collect(Transform t, string[] path, List<GameObject> found) {
@@ -314,8 +330,8 @@ public static class Program {
 	}
 
 	// A scene button that reports to the object's receiver (csEventReceiver), as the shop buttons
-	// do: "<object> <tag> KEY=VALUE" calls its Listener(tag, {KEY: VALUE}). An exception is logged,
-	// as Unity logs one thrown in a tap handler.
+	// do: "<object> ButtonActionListener KEY=VALUE" calls its Listener with {KEY: VALUE}. An
+	// exception is logged, as Unity logs one thrown in a tap handler.
 	static void Report(GameObject go, string tag, string argument) {
 		string[] pair = argument.Split('=');
 		foreach (csEventReceiver receiver in go.GetComponents<csEventReceiver>()) {
@@ -331,8 +347,10 @@ public static class Program {
 
 	static bool Handles(GameObject go, string method) {
 		foreach (MonoBehaviour c in go.GetComponents<MonoBehaviour>()) {
-			if (c.GetType().GetMember(method, MemberTypes.Method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Length > 0) {
-				return true;
+			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)) {
+				if (m.Name == method && m.DeclaringType.Namespace != "UnityEngine") {
+					return true;
+				}
 			}
 		}
 		return false;

@@ -30,7 +30,7 @@ namespace UnityEngine {
 		internal class Invocation {
 			public MonoBehaviour mTarget;
 			public string mMethod;
-			public float mDue;
+			public double mDue;
 			public float mRepeat;
 		}
 
@@ -146,7 +146,7 @@ namespace UnityEngine {
 				}
 			}
 			foreach (Invocation i in sInvokes.ToArray()) {
-				if (i.mDue > Time.time || !sInvokes.Contains(i)) {
+				if (!Time.Reached(i.mDue) || !sInvokes.Contains(i)) {
 					continue;
 				}
 				if (i.mRepeat < 0f) {
@@ -426,7 +426,7 @@ namespace UnityEngine {
 				}
 				co.mCurrent = e.Current;
 				if (co.mCurrent is WaitForSeconds) {
-					((WaitForSeconds)co.mCurrent).mUntil = Time.time + ((WaitForSeconds)co.mCurrent).mSeconds;
+					((WaitForSeconds)co.mCurrent).mUntil = Time.sTime + ((WaitForSeconds)co.mCurrent).mSeconds;
 				}
 				return;
 			}

@@ -14,18 +14,30 @@ namespace UnityEngine {
 		public static float time;
 		public static float realtimeSinceStartup;
 		public static float timeScale = 1f;
+		// The clock in double, counted from whole frames, so that due times don't drift.
+		internal static double sTime;
+		static long sFrames;
 
 		internal static void Reset() {
 			deltaTime = 0f;
 			time = 0f;
+			sTime = 0;
+			sFrames = 0;
 			realtimeSinceStartup = 0f;
 			timeScale = 1f;
 		}
 
 		internal static void Advance() {
 			deltaTime = Engine.FrameTime * timeScale;
-			time += deltaTime;
-			realtimeSinceStartup += Engine.FrameTime;
+			sTime += deltaTime;
+			time = (float)sTime;
+			sFrames++;
+			realtimeSinceStartup = sFrames * Engine.FrameTime;
+		}
+
+		// A due time is reached within a tenth of a millisecond, as a float delay rounds it.
+		internal static bool Reached(double due) {
+			return sTime + 1e-4 >= due;
 		}
 	}
 
@@ -256,14 +268,14 @@ namespace UnityEngine {
 
 	public class WaitForSeconds : YieldInstruction {
 		internal float mSeconds;
-		internal float mUntil;
+		internal double mUntil;
 
 		public WaitForSeconds(float seconds) {
 			mSeconds = seconds;
 		}
 
 		internal override bool KeepWaiting() {
-			return Time.time < mUntil;
+			return !Time.Reached(mUntil);
 		}
 	}
 

@@ -175,11 +175,11 @@ namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 
 		public void Invoke(string methodName, float time) {
-			Engine.sInvokes.Add(new Engine.Invocation { mTarget = this, mMethod = methodName, mDue = Time.time + time, mRepeat = -1f });
+			Engine.sInvokes.Add(new Engine.Invocation { mTarget = this, mMethod = methodName, mDue = Time.sTime + time, mRepeat = -1f });
 		}
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate) {
-			Engine.sInvokes.Add(new Engine.Invocation { mTarget = this, mMethod = methodName, mDue = Time.time + time, mRepeat = repeatRate });
+			Engine.sInvokes.Add(new Engine.Invocation { mTarget = this, mMethod = methodName, mDue = Time.sTime + time, mRepeat = repeatRate });
 		}
 
 		public void CancelInvoke(string methodName) {

@@ -201,13 +201,13 @@ public class MainSceneToolTests : GameTest {
 		Tap("ArbeitInfo_1/mStartButton", "ButtonActionStart");
 		Assert.Equal("04:55:00", Label("ArbeitInfo_1/mStartLabel"));
 		Tap("ArbeitInfo_1/mStartButton", "ButtonActionStart");
-		Engine.Run(10.5f);
-		Assert.Equal("04:54:50", Label("ArbeitInfo_1/mStartLabel"));
-		Assert.Equal("Time_10", Pref("Arbeit_1_IngTime"));
+		Engine.Run(60.5f);
+		Assert.Equal("04:54:00", Label("ArbeitInfo_1/mStartLabel"));
+		Assert.Equal("Time_60", Pref("Arbeit_1_IngTime"));
 
 		// The phone was away for the rest of the job: the server clock moved on.
-		csTimerCheckedUtill.GetInstance().SetServerTime((csTimerCheckedUtill.GetInstance().GetServerTime() + 295 * 60 - 10).ToString());
-		Engine.ApplicationMessage("OnApplicationPause", false);
+		csTimerCheckedUtill.GetInstance().SetServerTime((csTimerCheckedUtill.GetInstance().GetServerTime() + 294 * 60).ToString());
+		Program.Command("resume");
 		Assert.Equal("Success", Pref("Arbeit_1_Ing"));
 		Assert.Equal(Text(67), Label("ArbeitInfo_1/mStartLabel"));
 		Tap("ArbeitInfo_1/mStartButton", "ButtonActionStart");

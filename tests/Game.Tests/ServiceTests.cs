@@ -49,6 +49,15 @@ public class ServiceTests : GameTest {
 		Engine.Run(0.5f);
 		Assert.Contains("purchaseFailedEvent", log);
 		Assert.Equal("", Pref("Package_3"));
+		// What only a verified purchase reaches, no tap sends.
+		log = Logged(() => {
+			Program.Command("MainGameController DisPatchPurchase inapp_29000");
+			Program.Command("mPackageReceiver Package_4 RESULT=Y");
+			Program.Command("MainGameController ButtonactionPremium");
+			Program.Command("mPremiumPopupController Premium_1");
+		});
+		Assert.Equal(4, log.Split("No button sends").Length);
+		Assert.Equal("", Pref("Package_4"));
 		Assert.Equal(gems, Gems());
 
 		GoogleIAB.TestMarkPaid("package_3");
@@ -79,9 +88,10 @@ public class ServiceTests : GameTest {
 		Assert.Equal(gems, Gems());
 		Assert.Contains("GPA.", Pref("CurrentInAPP_Item_Info_String"));
 
-		Engine.ApplicationMessage("OnApplicationFocus", true);
+		Program.Command("pause");
+		Program.Command("resume");
 		Engine.Run(0.5f);
-		Engine.ApplicationMessage("OnApplicationFocus", true);
+		Program.Command("resume");
 		Engine.Run(0.5f);
 		Assert.Equal(gems + 150, Gems());
 		Assert.Equal("<root></root>", Pref("CurrentInAPP_Item_Info_String"));
