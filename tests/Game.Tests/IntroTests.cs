@@ -58,6 +58,12 @@ public class IntroTests : GameTest {
 		Tap("Intro", "Test_Jp");
 		Assert.Equal("jp", Pref("CURRENT_PLAYER_LANGUAGE"));
 		Assert.Equal("USD", LO.GetInstance().mStringList[200]);
+
+		Tap("Intro", "ButtonActionStart");
+		Engine.Run(1f);
+		string message = Label("TutorialMessagePanel(Clone)/mMessageLabel");
+		Assert.Equal(LO.String("TutorialStart")["Value_jp"], message);
+		Assert.NotEqual(LO.String("TutorialStart")["Value_us"], message);
 	}
 
 	[Fact]
