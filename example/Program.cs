@@ -16,8 +16,8 @@ using System.Text;
 using UnityEngine;
 
 public static class Program {
-	// The phone's language, which the device bridge reports at start.
-	public static string DeviceLanguage = "en";
+	// The phone's language, which the device bridge reports at start: DEVICE_LANGUAGE, else "en".
+	public static string DeviceLanguage = Environment.GetEnvironmentVariable("DEVICE_LANGUAGE") ?? "en";
 
 	public static void Main(string[] args) {
 		Start(args.Length > 0 ? args[0] : Path.Combine(Directory.GetCurrentDirectory(), "data"));
