@@ -1,6 +1,6 @@
 // The host program: it plays Unity's part. It builds each scene's root objects, runs frames and
 // delivers typed taps, animation events and keys to the game's own scripts.
-//   dotnet run --project example [data folder]
+//   dotnet run --project example [data folder] [scene, default SceneIntro]
 // Commands on standard input: "<object or path> <Method> [argument]", "wait <seconds>",
 // "key <KeyCode>", "show [object or path]", "pause"/"resume" (the app goes to the background and
 // back), "quit"; "name#n" names the n-th object so named.
@@ -20,7 +20,7 @@ public static class Program {
 	public static string DeviceLanguage = "en";
 
 	public static void Main(string[] args) {
-		Start(args.Length > 0 ? args[0] : Path.Combine(Directory.GetCurrentDirectory(), "data"));
+		Start(args.Length > 0 ? args[0] : Path.Combine(Directory.GetCurrentDirectory(), "data"), args.Length > 1 ? args[1] : "SceneIntro");
 		string line;
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null) {
 			Console.WriteLine("> " + line);
@@ -29,20 +29,20 @@ public static class Program {
 		PlayerPrefs.Save();
 	}
 
-	// A new start of the program on that data folder, at SceneIntro.
-	public static void Start(string dataFolder) {
+	// A new start of the program on that data folder, at that scene.
+	public static void Start(string dataFolder, string scene = "SceneIntro") {
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Application.persistentDataPath = dataFolder;
 		Engine.Reset();
 		Engine.SceneLoader = LoadScene;
 		Engine.SceneTable = Table();
-		Engine.RootTypes.UnionWith(new Type[] { typeof(csIntroGameController), typeof(csMainGameController), typeof(csTutorialFindObject), typeof(csBattleGameController), typeof(csStageClearController) });
+		Engine.RootTypes.UnionWith(new Type[] { typeof(csIntroGameController), typeof(csMainGameController), typeof(csTutorialFindObject), typeof(csBattleGameController), typeof(csStageClearController), typeof(csGoogleGameService) });
 		GameObject listener = Engine.BuildRoot("AndroidEventListener", typeof(csAndroidEventListener));
 		UnityEngine.Object.DontDestroyOnLoad(listener);
 		listener.SendMessage("LanguageCode", DeviceLanguage);
 		if (!Engine.Loading) {
-			Engine.LoadScene("SceneIntro");
+			Engine.LoadScene(scene);
 		}
 		Engine.Frame();
 	}
@@ -57,6 +57,8 @@ public static class Program {
 			Engine.BuildRoot("MainGameController", typeof(csMainGameController), typeof(csTutorialFindObject), typeof(GoogleIABEventListener));
 		} else if (scene == "SceneBattle") {
 			Engine.BuildRoot("BattleGameController", typeof(csBattleGameController), typeof(csStageClearController));
+		} else if (scene == "SceneGoogleGameService") {
+			Engine.BuildRoot("GoogleGameService", typeof(csGoogleGameService));
 		} else {
 			Debug.LogError("No scene " + scene);
 		}

@@ -34,8 +34,7 @@ public class GPGSMng : Singleton<GPGSMng> {
 	public bool bLogin {get;set;}
 
 	/// <summary>
-	/// bLogin is reset here and OnAuthenticate only logs, so bLogin stays false until
-	/// LoginCallBackGPGS sets it.
+	/// bLogin is reset here, then OnAuthenticate records the sign-in result in it.
 	/// </summary>
 	public void InitializeGPGS()
 	{
@@ -56,6 +55,8 @@ public class GPGSMng : Singleton<GPGSMng> {
 	{
 
 		Debug.Log("OnAuthenticate : "+_result);
+
+		bLogin = _result;
 	}
 	
 	public void LoginGPGS()

@@ -69,8 +69,9 @@ public class csGameInfoController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Loads the saved inventory lists and then the item definition tables. "GameInfo_Load_Success"
-	/// is set only after every parse succeeds, so an exception partway through leaves it unset.
+	/// Loads the saved inventory lists and the synced-key record (PlayerSecureInfo), and then the
+	/// item definition tables. "GameInfo_Load_Success" is set only after every parse succeeds, so
+	/// an exception partway through leaves it unset.
 	/// </summary>
 	public void InitItemInfo()
 	{
@@ -190,6 +191,23 @@ public class csGameInfoController : MonoBehaviour
 					node_info.Add(child_node.ChildNodes[j].Name,child_node.ChildNodes[j].InnerXml);
 				}
 				mSubItemContainer.Add(node_info);
+			}
+		}
+
+		str = csPlayerSecure.GetInstance().GetString("PlayerSecureInfo");
+		if(str == string.Empty)
+			str = "<root></root>";
+		xmlDoc = new XmlDocument ();
+		xmlDoc.XmlResolver = null;
+		xmlDoc.LoadXml (str);
+		load_Node = xmlDoc.DocumentElement;
+		if (load_Node.HasChildNodes)
+		{
+			// One item element holds every synced key.
+			XmlNode child_node = load_Node.ChildNodes[0];
+			for (int j = 0; j < child_node.ChildNodes.Count; ++j)
+			{
+				mPlayerSecureContainer.Add(child_node.ChildNodes[j].Name,child_node.ChildNodes[j].InnerXml);
 			}
 		}
 

@@ -95,9 +95,11 @@ public class csGoogleGameService : MonoBehaviour {
 	}
 
 	public void ButtonActionSave(){
+		csDataSaveLoadController.GetInstance().DataSave();
 	}
 	
 	public void ButtonActionLoad(){
+		csGoogleplayGameServiceManager.LoadFromCloud();
 	}
 
 }

@@ -28,4 +28,16 @@ public static class csGoogleplayGameServiceManager {
 			Debug.Log("SaveToCloud : " + _success);
 		});
 	}
+
+	public static void LoadFromCloud(){
+
+		PlayGamesPlatform.Instance.LoadGame(mSaveName, (bool _success, string _data) => {
+			Debug.Log("LoadFromCloud : " + _success);
+			// Nothing saved, or a reset save, comes back empty and loads nothing.
+			if(_data != string.Empty)
+			{
+				csDataSaveLoadController.GetInstance().LoadDataSort(_data);
+			}
+		});
+	}
 }

@@ -1,8 +1,9 @@
 // Stands in for the Google Play Games plugin (GooglePlayGames.PlayGamesPlatform, BasicApi.PlayGamesClientConfiguration):
-// a local user that signs in at once (no real account); achievements and leaderboard scores kept in memory,
-// saved games kept in files under Application.persistentDataPath.
+// a local user that signs in at once (no real account); achievements, leaderboard scores and saved games
+// kept in files under Application.persistentDataPath, so a restart keeps them.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -13,9 +14,6 @@ namespace GooglePlayGames {
 		public static bool DebugLogEnabled { get; set; }
 
 		PlayGamesLocalUser mLocalUser = new PlayGamesLocalUser();
-		//-- achievement id -> percent, leaderboard id -> best score --//
-		public Dictionary<string, double> mAchievementList = new Dictionary<string, double>();
-		public Dictionary<string, long> mScoreList = new Dictionary<string, long>();
 
 		public static PlayGamesPlatform Instance {
 			get {
@@ -55,16 +53,17 @@ namespace GooglePlayGames {
 		}
 
 		public void ShowLeaderboardUI() {
-			Debug.Log("PlayGames leaderboard UI : " + mScoreList.Count + " boards");
-			foreach (string board in mScoreList.Keys) {
-				Debug.Log("PlayGames leaderboard " + board + " : " + mScoreList[board]);
+			Dictionary<string, double> scores = Records("Scores");
+			Debug.Log("PlayGames leaderboard UI : " + scores.Count + " boards");
+			foreach (string board in scores.Keys) {
+				Debug.Log("PlayGames leaderboard " + board + " : " + scores[board]);
 			}
 		}
 
 		public void ReportProgress(string _id, double _percent, Action<bool> _callback) {
 			bool result = mLocalUser.mAuthenticated;
-			if (result && (!mAchievementList.ContainsKey(_id) || mAchievementList[_id] < _percent)) {
-				mAchievementList[_id] = _percent;
+			if (result) {
+				Record("Achievements", _id, _percent);
 			}
 			Debug.Log("PlayGames achievement " + _id + " " + _percent + " : " + result);
 			if (_callback != null) {
@@ -74,12 +73,41 @@ namespace GooglePlayGames {
 
 		public void ReportScore(long _score, string _board, Action<bool> _callback) {
 			bool result = mLocalUser.mAuthenticated;
-			if (result && (!mScoreList.ContainsKey(_board) || mScoreList[_board] < _score)) {
-				mScoreList[_board] = _score;
+			if (result) {
+				Record("Scores", _board, _score);
 			}
 			Debug.Log("PlayGames score " + _board + " " + _score + " : " + result);
 			if (_callback != null) {
 				_callback(result);
+			}
+		}
+
+		//-- achievement id -> percent, leaderboard id -> best score: one "id value" a line --//
+		string RecordPath(string _kind) {
+			return Path.Combine(Application.persistentDataPath, "PlayGames_" + _kind + ".txt");
+		}
+
+		Dictionary<string, double> Records(string _kind) {
+			Dictionary<string, double> list = new Dictionary<string, double>();
+			if (File.Exists(RecordPath(_kind))) {
+				foreach (string line in File.ReadAllLines(RecordPath(_kind))) {
+					int at = line.LastIndexOf(' ');
+					list[line.Substring(0, at)] = double.Parse(line.Substring(at + 1), CultureInfo.InvariantCulture);
+				}
+			}
+			return list;
+		}
+
+		//-- keeps the higher value --//
+		void Record(string _kind, string _id, double _value) {
+			Dictionary<string, double> list = Records(_kind);
+			if (!list.ContainsKey(_id) || list[_id] < _value) {
+				list[_id] = _value;
+				List<string> lines = new List<string>();
+				foreach (KeyValuePair<string, double> pair in list) {
+					lines.Add(pair.Key + " " + pair.Value.ToString(CultureInfo.InvariantCulture));
+				}
+				File.WriteAllLines(RecordPath(_kind), lines);
 			}
 		}
 

@@ -165,18 +165,31 @@ public class ServiceTests : GameTest {
 		Assert.Empty(Engine.Errors);
 	}
 
+	// A restart in the Play Games screen: signed in with the name; the record keeps the earlier
+	// run's keys; Load brings the Save back over later changes; Logout, then Login.
 	[Fact]
-	public void PlayGamesScreenLogsInAndOutAndShowsTheName() {
-		csGoogleGameService screen = Engine.BuildRoot("GoogleGameService", typeof(csGoogleGameService)).GetComponent<csGoogleGameService>();
+	public void PlayGamesScreenSavesAndLoadsThroughItsButtons() {
+		EnterMain();
+		Program.Start(mDataFolder, "SceneGoogleGameService");
 		Engine.Frame();
-		Assert.Equal("Login", screen.Login_Label.text);
-		Tap("GoogleGameService", "ButtonActionLogout");
-		Assert.False(Social.localUser.authenticated);
-		Tap("GoogleGameService", "ButtonActionLogin");
+		csGoogleGameService screen = GameObject.Find("GoogleGameService").GetComponent<csGoogleGameService>();
 		Assert.Equal("Logout", screen.Login_Label.text);
 		Assert.Equal(Social.localUser.userName, screen.User_Label.text);
+		Give("CurrentGem", "10");
+		string[] keys = { "CurrentUserWeaponItemList", "PlayerSecureInfo", "HeroInfo" };
+		string[] saved = Array.ConvertAll(keys, Pref);
+		Assert.Contains("<Weapon_Count>", saved[1]);
+		Tap("GoogleGameService", "ButtonActionSave");
+
+		csGameInfoController.GetInstance().AddItemInfo("Weapon", Item("Weapon", 0), true);
+		Give("CurrentGem", "100");
+		csPlayerInfoManager.GetInstance().SetHeroInfo("Level", "10");
+		Tap("GoogleGameService", "ButtonActionLoad");
+		Assert.Equal(saved, Array.ConvertAll(keys, Pref));
 		Tap("GoogleGameService", "ButtonActionLogout");
 		Assert.Equal("Login", screen.Login_Label.text);
+		Tap("GoogleGameService", "ButtonActionLogin");
+		Assert.Equal("Logout", screen.Login_Label.text);
 		Assert.Empty(Engine.Errors);
 	}
 }
