@@ -174,12 +174,19 @@ public static class Program {
 		E("csArbeitBaseController.mPoupObj", inactive: true);
 		E("csArbeitInfo.mLevelUpEffect", inactive: true);
 		// SceneBattle
-		E("csBattleGameController.mSkillSlider", size: 7, parent: "SkillButton");
+		// Each skill's button starts disabled; the battle enables the open skills' buttons.
+		E("csBattleGameController.mSkillSlider", size: 7, parent: "SkillButton", setup: (c, i) => c.transform.parent.gameObject.AddComponent<UIButton>().enabled = false);
 		E("csBattleGameController.mSkillCover", size: 7);
 		E("csBattleGameController.mSkillOff", size: 6);
 		E("csBattleMonsterChicken", tag: "enemy", collider: true);
 		E("csBattleHeroDefault", collider: true);
-		E("csItemBoxMove", tag: "Item", collider: true);
+		E("BattleBox_Base", type: typeof(csItemBoxMove));
+		E("Coin_Base", type: typeof(csCoinMove));
+		E("csItemBoxMove", tag: "Item", collider: true, setup: (c, i) => ((csItemBoxMove)c).mCollider = c.GetComponent<CircleCollider2D>());
+		E("csItemBoxMove.mCollider", size: 0);
+		E("csBattleGameController.mItemBoxErrorText", inactive: true);
+		E("csBattleGameController.mWarningObj", inactive: true, setup: (c, i) => Receiver(c, "WarningOff"));
+		E("csStageClearController.mShowList", inactive: true);
 		E("TutorialMessagePanel", type: typeof(csTutorialController));
 		E("csBattleGameController.mBattlaStartPanel", inactive: true, setup: (c, i) => Receiver(c, "PauseTrue"));
 		E("csBattleGameController.mPausePanel", inactive: true);

@@ -509,10 +509,13 @@ namespace UnityEngine {
 			if (e.mTag != null) {
 				go.tag = e.mTag;
 			}
-			if (e.mCollider && go.GetComponent<Collider2D>() == null) {
+			if (e.mCollider) {
+				// Looked for as on a plain object, so that a placeholder doesn't make a bare one.
 				bool placeholder = go.mPlaceholder;
 				go.mPlaceholder = false;
-				go.AddComponent<CircleCollider2D>();
+				if (go.GetComponent<Collider2D>() == null) {
+					go.AddComponent<CircleCollider2D>();
+				}
 				go.mPlaceholder = placeholder;
 			}
 			if (e.mInactive) {

@@ -46,8 +46,10 @@ public class BattleTests : GameTest {
 	// The clear panel's animation, then each level-up effect's.
 	void ClearScreen() {
 		Until(() => mClear.mClearPanel.activeSelf);
+		Assert.False(mClear.mShowList.activeSelf);
 		Tap("BattleGameController/mClearPanel", "AnimationEventType");
 		Engine.Run(1f);
+		Assert.True(mClear.mShowList.activeSelf);
 		for (int n = 1; n <= mClear.mLvUpEffectStartObj.childCount; n++) {
 			Tap("LevelUpEffect_Base(Clone)#" + n, "AnimationEventType");
 			Engine.Run(1f);
@@ -132,6 +134,8 @@ public class BattleTests : GameTest {
 		Until(() => !mBattle.mMonsterContainer.Contains(first.gameObject));
 		Until(() => mBattle.mGoldLabel.text != "0 / 600");
 		Assert.InRange(int.Parse(mBattle.mGoldLabel.text.Split(' ')[0]), 5, 10);
+		GameObject coin = GameObject.Find("Coin_Base(Clone)");
+		Until(() => coin == null, 2f);
 
 		Until(() => mClear.mClearPanel.activeSelf, 150f);
 		Assert.Equal(0f, mBattle.mHpBar.value);
@@ -168,7 +172,7 @@ public class BattleTests : GameTest {
 		Until(() => Hero.GetMana() >= 22 && Hero.mHeroHp < Hero.mMaxHeroHp);
 		mana = Hero.GetMana();
 		int hp = Hero.mHeroHp;
-		Program.Tap("BattleGameController", "ButtonActionHeal");
+		Program.Tap("SkillButton_0", "ButtonActionHeal");
 		Assert.Equal(Math.Min(Hero.mMaxHeroHp, hp + (int)(Hero.mMaxHeroHp * 0.21f)), Hero.mHeroHp);
 		Assert.Equal(mana - 22, Hero.GetMana());
 		Assert.True(mBattle.mSkillSlider[0].value < 0.05f);
@@ -270,6 +274,8 @@ public class BattleTests : GameTest {
 		Assert.True(mBattle.mGrrogyObj.activeSelf);
 		Assert.False(Hero.mIsPlay);
 		Tap("TutorialMessagePanel(Clone)", "ButtonActionClose");
+		// A locked skill's button is disabled.
+		Tap("SkillButton_1", "ButtonActionCharge");
 		Program.Command("key Escape");
 		Assert.True(mBattle.mPausePanel.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
@@ -310,8 +316,19 @@ public class BattleTests : GameTest {
 		EquipPet("Pet_8", "Pet_Owl", "S", "5");
 		EnterBattle();
 
+		// A dropped box that the hero touches flies off and goes.
+		Until(() => GameObject.Find("BattleBox_Base(Clone)") != null, 90f);
+		csItemBoxMove box = GameObject.Find("BattleBox_Base(Clone)").GetComponent<csItemBoxMove>();
+		Until(() => !box.mCollider.enabled, 1f);
+		Until(() => box == null, 1f);
 		Until(() => mBattle.mGetItemCountLabel.text == "MAX", 90f);
 		Until(() => mBattle.IsInvoking("ItemCountError"), 90f);
+		Assert.True(mBattle.mItemBoxErrorText.activeSelf);
+		// The box past the bag's limit can't be picked up: it goes after 3 s of game time.
+		csItemBoxMove refused = GameObject.Find("BattleBox_Base(Clone)").GetComponent<csItemBoxMove>();
+		Engine.Run(2.5f);
+		Assert.True(refused != null);
+		Until(() => refused == null, 5f);
 		Program.Command("key Escape");
 		Tap("BattleGameController", "ButtonActionExit");
 		ClearScreen();
