@@ -75,8 +75,11 @@ public static class Program {
 		sTable = new Dictionary<string, Engine.SceneEntry>();
 		// SceneIntro
 		E("csPopupSolrofenAdListController.mObjPool", size: 6, inactive: true);
+		E("csIntroGameController.mMessageController", inactive: true);
+		E("csIntroGameController.mLoading", inactive: true);
 		// SceneMain
-		E("csMainGameController.mPackageReceiver", type: typeof(csPackageController));
+		E("csMainGameController.mPackageReceiver", size: 0);
+		E("csCashStorePopupController.mTabBase5", setup: (c, i) => { csPackageController p = c.gameObject.GetComponent<csPackageController>(); p.mMainController.mPackageReceiver = p; });
 		E("csPackageController.mSoldOutList", size: 4, inactive: true);
 		E("csPackagPopup.mInfoList", size: 7);
 		E("csPackageInfo.mTypeObj", size: 3);
@@ -100,15 +103,27 @@ public static class Program {
 		E("csMainGameController.mSkillNewObj", inactive: true);
 		E("csMainGameController.mBuffList", size: 4, inactive: true);
 		E("csMainGameController.mHeroInfoPopupObj", inactive: true);
-		E("csMainGameController.mHeroInfoLabel", size: 5);
+		E("csMainGameController.mHeroInfoLabel", size: 5, setup: (c, i) => c.transform.parent = c.transform.parent.GetComponent<csMainGameController>().mHeroInfoPopupObj.transform);
+		E("csMainGameController.mHouseNewObj", inactive: true);
+		E("csMainGameController.mBlacksmithNewObj", inactive: true);
+		E("csMainGameController.mAvatarNewObj", inactive: true);
+		E("csMainGameController.mMagicBoxButton", inactive: true);
 		E("csCashStorePopupController.mMessageControllerLayer", inactive: true, setup: (c, i) => c.transform.parent = null);
 		E("csCashStorePopup.mCashStorePopup", inactive: true);
 		E("csHeroHousePopupController.mItemSpriteList", size: 4);
 		E("csHeroHousePopupController.mItemClassSpriteList", size: 4);
 		E("csHeroHousePopupController.mStatusLabel", size: 6);
-		E("csHeroHousePopupController.mItemPopupController", size: 0);
 		E("csHeroHousePopupController.mPetPopupController", size: 0);
-		E("csHeroHousePopupController", setup: (c, i) => { csHeroHousePopupController h = (csHeroHousePopupController)c; h.mItemPopupController = h.mWeaponController.mWeaponPopupController; h.mPetPopupController = h.mPetController.mUpgradePopup; });
+		E("csHeroHousePopupController.mTabBase2", inactive: true);
+		E("csHeroHousePopupController.mTabBase3", inactive: true);
+		E("csHeroHousePopupController.mTabBase4", inactive: true);
+		E("csHeroHousePopupController", setup: (c, i) => HeroHouse((csHeroHousePopupController)c));
+		E("csWeaponBaseController.mWeaponPopupController", size: 0);
+		E("csWeaponBaseController", setup: (c, i) => { csWeaponBaseController b = (csWeaponBaseController)c; WrapRows(b.mWrapContent, 5, b.mWrapObj, b.mWrapListObj, (csWeaponItemListInfo r) => r.mItemInfoList); });
+		E("csWeaponItemListInfo.mItemInfoList", size: 4);
+		E("csHorseBaseController", setup: (c, i) => { csHorseBaseController b = (csHorseBaseController)c; WrapRows(b.mWrapContent, 4, b.mWrapObj, b.mWrapListObj, (csHorseItemListInfo r) => r.mHorseItemListInfo); });
+		E("csHorseItemListInfo.mHorseItemListInfo", size: 4);
+		E("csPetItemListInfo.mPetItemListInfo", size: 4);
 		E("csHeroHousePopupController.mWeaponController", setup: (c, i) => ((csWeaponBaseController)c).mTapType = "Weapon");
 		E("csHeroHousePopupController.mArmorController", setup: (c, i) => ((csWeaponBaseController)c).mTapType = "Armor");
 		E("csWeaponPopupController", inactive: true);
@@ -124,7 +139,7 @@ public static class Program {
 		E("csHorseUpgradePopup.mCompareSprite", size: 4);
 		E("csPetBaseController.mPopupController", size: 0);
 		E("csPetBaseController.mClassUpPopup", size: 0);
-		E("csPetBaseController", setup: (c, i) => ((csPetBaseController)c).mClassUpPopup = ((csPetBaseController)c).mUpgradePopup.mPetClassUpPopup);
+		E("csPetBaseController", setup: (c, i) => { csPetBaseController b = (csPetBaseController)c; b.mClassUpPopup = b.mUpgradePopup.mPetClassUpPopup; WrapRows(b.mWrapContent, 4, b.mWrapObj, b.mWrapListObj, (csPetItemListInfo r) => r.mPetItemListInfo); });
 		E("csPetUpgradePopup", inactive: true);
 		E("csPetUpgradePopup.mPetClassUpPopup", setup: (c, i) => c.transform.parent = c.transform.parent.parent);
 		E("csPetClassPopupController", inactive: true);
@@ -164,10 +179,13 @@ public static class Program {
 		E("csBlackSmithController.mBlacksmithEffectObj", inactive: true);
 		E("csBlackSmithController.mTabBase1", setup: (c, i) => c.gameObject.GetComponent<csBlackSmithItemController>().mTapType = "Weapon");
 		E("csBlackSmithController.mTabBase2", setup: (c, i) => c.gameObject.GetComponent<csBlackSmithItemController>().mTapType = "Armor");
+		E("csBlackSmithItemController.mWrapContent", inactive: true);
+		E("csBlackSmithItemController", setup: (c, i) => WrapRows(((csBlackSmithItemController)c).mWrapContent, 5, new List<GameObject>(), new List<csWeaponItemInfo>(), (csWeaponItemListInfo r) => r.mItemInfoList));
 		E("csBlackSmithSubItemController", setup: (c, i) => ((csBlackSmithSubItemController)c).mTapType = "Sub");
 		E("csBlackSmithSubItemController.mPopup", type: typeof(csBlackSmithSubItemPopup), inactive: true);
 		E("csQuestPopupController.mQuestListObj", inactive: true, setup: (c, i) => c.transform.parent.GetComponent<csQuestPopupController>().QuestWrap.transform.parent = c.transform);
 		E("csQuestPopupController.mWrapInfo", size: 20, setup: (c, i) => QuestRow((csQuestPopupInfo)c, i));
+		E("csQuestPopupInfo.mSuccessButton", inactive: true);
 		E("csArbeitBaseController", setup: (c, i) => ArbeitRows(c.transform));
 		E("csArbeitBaseController.mPoupObj", inactive: true);
 		E("csArbeitInfo.mLevelUpEffect", inactive: true);
@@ -200,6 +218,35 @@ public static class Program {
 		csQuestWrapContent wrap = row.mQuestController.QuestWrap;
 		row.transform.parent = wrap.transform;
 		row.transform.localPosition = new Vector3(0, -wrap.itemSize * index, 0);
+	}
+
+	// The hero house: each list sits in its tab, both gear lists open the house's item popup, and
+	// a close closes the open item, horse or pet popup first.
+	static void HeroHouse(csHeroHousePopupController h) {
+		h.mWeaponController.transform.parent = h.mTabBase1.transform;
+		h.mArmorController.transform.parent = h.mTabBase2.transform;
+		h.mPetController.transform.parent = h.mTabBase3.transform;
+		h.mHorseController.transform.parent = h.mTabBase4.transform;
+		h.mWeaponController.mWeaponPopupController = h.mArmorController.mWeaponPopupController = h.mItemPopupController;
+		h.mPetPopupController = h.mPetController.mUpgradePopup;
+		h.mPopupList.AddRange(new csEventReceiver[] { h.mItemPopupController, h.mHorseController.mUpgradePopup, h.mPetPopupController });
+	}
+
+	// A list's wrap content holds its prefab's rows (nested prefabs with a row script and four
+	// buttons), each one row (118) below the one before; the list keeps the rows and their
+	// buttons, row by row.
+	static void WrapRows<T>(UIWrapContent wrap, int rows, List<GameObject> rowList, System.Collections.IList buttons, Func<T, System.Collections.IList> slots) where T : Component {
+		wrap.itemSize = 118;
+		for (int i = 0; i < rows; i++) {
+			GameObject row = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/ItemListInfo", typeof(GameObject)));
+			row.name = "Row_" + i;
+			row.transform.parent = wrap.transform;
+			row.transform.localPosition = new Vector3(0, -118 * i, 0);
+			rowList.Add(row);
+			foreach (object slot in slots(row.GetComponent<T>())) {
+				buttons.Add(slot);
+			}
+		}
 	}
 
 	// The side-job popup holds four job rows (nested prefabs): job i, its name string 80 + i, the

@@ -62,6 +62,13 @@ public abstract class GameTest : IDisposable {
 		return csGameInfoController.GetInstance().GetItemTypeList(type).Count;
 	}
 
+	// Copies of a type's first item, up to the count.
+	protected static void FillTo(string type, int count) {
+		while (Items(type) < count) {
+			csGameInfoController.GetInstance().AddItemInfo(type, new Dictionary<string, string>(Item(type, 0)), true);
+		}
+	}
+
 	// The message layer's text while it shows (else null); the answer closes it.
 	protected string Answer(string button) {
 		GameObject layer = GameObject.Find("mMessageControllerLayer");

@@ -22,6 +22,7 @@ public class IntroTests : GameTest {
 		Assert.Equal(2, csGameInfoController.GetInstance().GetItemTypeList("Armor").Count);
 		Assert.Equal("Horse_1", csGameInfoController.GetInstance().GetItemInfo("Horse", 0)["Key"]);
 		Assert.True(csTimerCheckedUtill.GetInstance().ServerTimeState());
+		Assert.False(Active("Intro/mMessageController") || Active("Intro/mLoading"));
 
 		Tap("Intro", "ButtonActionStart");
 		Engine.Run(0.5f);

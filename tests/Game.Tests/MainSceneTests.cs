@@ -48,6 +48,7 @@ public class MainSceneTests : GameTest {
 		Assert.Equal(0f, main.mExpProgress.value);
 		Assert.False(main.mBuffList[0].gameObject.activeSelf);
 		Assert.True(main.mBlackSmithLockObj.activeSelf);
+		Assert.False(main.mMagicBoxButton.activeSelf || main.mHouseNewObj.activeSelf || main.mBlacksmithNewObj.activeSelf || main.mAvatarNewObj.activeSelf);
 		Assert.Equal(LO.String("TutorialStart")["Value_us"], main.mTutorialListener.mMessageLabel.text);
 
 		Buy("package_1");
@@ -66,6 +67,7 @@ public class MainSceneTests : GameTest {
 		Assert.Equal("Lv.1", Pref("SkillLv_2"));
 		Assert.Equal("", Pref("SkillOpen_3"));
 		Assert.True(main.mSkillNewObj.activeSelf);
+		Assert.True(main.mHouseNewObj.activeSelf);
 		Assert.False(main.mBlackSmithLockObj.activeSelf);
 		Assert.False(main.mArbeitButton.enabled);
 
@@ -87,6 +89,7 @@ public class MainSceneTests : GameTest {
 		Assert.Equal("Ui_Button_HeroInfo_off", main.mHeroInfoButton.normalSprite);
 		Tap("MainGameController", "Listener", "InfoCloseEnd");
 		Assert.False(main.mHeroInfoPopupObj.activeSelf);
+		Assert.False(main.mHeroInfoLabel[0].gameObject.activeInHierarchy);
 	}
 
 	[Fact]
@@ -94,34 +97,37 @@ public class MainSceneTests : GameTest {
 		EnterMain();
 		HeroHouseTab("TabActionType_1");
 		csHeroHousePopupController house = Find<csHeroHousePopupController>("HeroHousePopup(Clone)");
+		Assert.False(Active("mArmorController"));
 		Assert.Equal(new[] { "11", "4", "150", "0", "35", "2.5" }, house.mStatusLabel.ConvertAll(l => l.text).ToArray());
 		Assert.Equal("weapon_1", house.mItemSpriteList[0].spriteName);
 		Tap("ItemButton(Clone)", "ButtonAction");
-		csWeaponPopupController popup = Find<csWeaponPopupController>("mWeaponPopupController");
+		csWeaponPopupController popup = Find<csWeaponPopupController>("mItemPopupController");
 		Assert.Equal("Wood lance", popup.mNameLabel.text);
-		Tap("mWeaponPopupController", "ButtonActionStrong");
+		Tap("mItemPopupController", "ButtonActionStrong");
 		Assert.Equal(Text(22), Answer("ButtonActionNo"));
 		Assert.Equal("0", Item("Weapon", 0)["StrengthenCount"]);
-		Tap("mWeaponPopupController", "ButtonActionClose");
 		Tap("MainGameController", "ButtonActionHeroHouse");
+		Assert.False(Active("mItemPopupController"));
+		Tap("MainGameController", "ButtonActionHeroHouse");
+		Assert.False(Active("HeroHousePopup(Clone)"));
 
 		Buy("package_1");
 		Give("CurrentGold", "1000");
 		HeroHouseTab("TabActionType_1");
 		house = Find<csHeroHousePopupController>("HeroHousePopup(Clone)");
 		Tap("ItemButton(Clone)", "ButtonAction");
-		Tap("mWeaponPopupController", "ButtonActionStrong");
+		Tap("mItemPopupController", "ButtonActionStrong");
 		Assert.Equal(920, Count("CurrentGold"));
 		Assert.Equal(99, Count("PetItemCount"));
 		Assert.Equal("1", Item("Weapon", 0)["StrengthenCount"]);
 		Assert.Equal("11", Item("Weapon", 0)["Att"]);
 		Assert.Equal("12", Hero("AllAtt"));
 		Assert.Equal("12", house.mStatusLabel[0].text);
-		Tap("mWeaponPopupController", "ButtonActionClose");
+		Tap("mItemPopupController", "ButtonActionClose");
 
 		string lance = Item("Weapon", 1)["Att"];
 		Tap("ItemButton(Clone)#2", "ButtonAction");
-		Tap("mWeaponPopupController", "ButtonActionEquip");
+		Tap("mItemPopupController", "ButtonActionEquip");
 		Assert.Equal("Lance 18", Item("Weapon", 0)["Name"]);
 		Assert.Equal((12 - 11 + int.Parse(lance)).ToString(), Hero("AllAtt"));
 		Assert.Equal("weapon_18", house.mItemSpriteList[0].spriteName);
@@ -222,6 +228,44 @@ public class MainSceneTests : GameTest {
 	}
 
 	[Fact]
+	public void FromNineItemsTheListsFillTheirWrapRowsWhereItemsStrengthenAndSell() {
+		EnterMain();
+		Buy("package_1");
+		Buy("package_3");
+		Give("CurrentGold", "10000");
+		FillTo("Weapon", 10);
+		FillTo("Armor", 9);
+		FillTo("Horse", 9);
+		FillTo("Pet", 9);
+		HeroHouseTab("TabActionType_1");
+		string slot = "mWeaponController/mWrapContent/Row_2/mItemInfoList_1";
+		Tap(slot, "ButtonAction");
+		Tap("mItemPopupController", "ButtonActionStrong");
+		Assert.Equal("1", Item("Weapon", 9)["StrengthenCount"]);
+		Assert.Equal("+1", Label(slot + "/mStrongCount"));
+		Tap("mItemPopupController", "ButtonActionClose");
+		Tap("mWeaponController", "ButtonActionSell");
+		Tap(slot, "ButtonAction");
+		Tap("mWeaponController", "ButtonActionSell");
+		Assert.Equal(9, Items("Weapon"));
+		Assert.False(Active(slot));
+
+		Tap("HeroHousePopup(Clone)", "TabActionType_2");
+		Assert.Equal(Item("Armor", 8)["Name"], Label("mArmorController/mWrapContent/Row_2/mItemInfoList_0/mNameLabel"));
+		Tap("HeroHousePopup(Clone)", "TabActionType_4");
+		Tap("mHorseController", "ButtonActionSell");
+		Tap("mHorseController/mWrapContent/Row_2/mHorseItemListInfo_0", "ButtonAction");
+		Tap("mHorseController", "ButtonActionSell");
+		Assert.Equal(8, Items("Horse"));
+		Tap("HeroHousePopup(Clone)", "TabActionType_3");
+		Tap("mPetController", "ButtonActionSell");
+		Tap("mPetController/mWrapContent/Row_2/mPetItemListInfo_0", "ButtonAction");
+		Tap("mPetController", "ButtonActionSell");
+		Assert.Equal(8, Items("Pet"));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void AvatarsAreBoughtWithGemsOrGoldWornAndRemoved() {
 		EnterMain();
 		Tap("MainGameController", "ButtonActionAvatar");
@@ -299,7 +343,7 @@ public class MainSceneTests : GameTest {
 		Give("CurrentGold", "100000");
 		HeroHouseTab("TabActionType_1");
 		Tap("ItemButton(Clone)#2", "ButtonAction");
-		csWeaponPopupController popup = Find<csWeaponPopupController>("mWeaponPopupController");
+		csWeaponPopupController popup = Find<csWeaponPopupController>("mItemPopupController");
 		int[] stones = { 2, 2, 3 };
 		int[] prices = { 704, 809, 930 };
 		for (int i = 0; i < 3; i++) {
@@ -307,18 +351,18 @@ public class MainSceneTests : GameTest {
 			Assert.Equal(prices[i].ToString(), popup.mStrongPriceLabel.text);
 			int gold = Count("CurrentGold");
 			int owned = Count("PetItemCount");
-			Tap("mWeaponPopupController", "ButtonActionStrong");
+			Tap("mItemPopupController", "ButtonActionStrong");
 			Engine.Run(0.5f);
 			Assert.Equal(gold - prices[i], Count("CurrentGold"));
 			Assert.Equal(owned - stones[i], Count("PetItemCount"));
 		}
 		Assert.Equal("2.6", Item("Weapon", 1)["UpgradestoneCount"]);
 		Assert.Equal("11", Hero("AllAtt"));
-		Tap("mWeaponPopupController", "ButtonActionClose");
+		Tap("mItemPopupController", "ButtonActionClose");
 
 		Tap("ItemButton(Clone)", "ButtonAction");
 		for (int i = 0; i < 30; i++) {
-			Tap("mWeaponPopupController", "ButtonActionStrong");
+			Tap("mItemPopupController", "ButtonActionStrong");
 			Engine.Run(0.5f);
 		}
 		Assert.Equal("30", Item("Weapon", 0)["StrengthenCount"]);
@@ -372,7 +416,7 @@ public class MainSceneTests : GameTest {
 		Give("PetItemCount", "10");
 		HeroHouseTab("TabActionType_1");
 		Tap("ItemButton(Clone)", "ButtonAction");
-		Tap("mWeaponPopupController", "ButtonActionStrong");
+		Tap("mItemPopupController", "ButtonActionStrong");
 		Assert.Equal(Text(21), Answer("ButtonActionYes"));
 		Assert.Equal(csCashStorePopupController.CashPopupType.CashPopupType_Gold, main.mCashPopupController.mCurrentType);
 		Engine.Frame();

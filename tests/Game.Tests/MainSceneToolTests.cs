@@ -39,15 +39,16 @@ public class MainSceneToolTests : GameTest {
 
 		Give("CurrentGold", "150");
 		GiveStones("MagicStone_0_C", 2);
+		FillTo("Weapon", 9);
 		Tap("MainGameController", "ButtonActionBlackSmith");
-		Tap("ItemButton(Clone)", "ButtonAction");
+		Tap("BlacksmithPanel(Clone)/mTabBase1/mWrapContent/Row_2/mItemInfoList_0", "ButtonAction");
 		Tap("SubItemButton(Clone)", "ButtonAction");
 		Tap("mPopup", "SetSubItem");
 		Assert.Equal("5 - 10", Label("BlacksmithPanel(Clone)/mCurrentLabel_3"));
 		Assert.Equal("100", Label("BlacksmithPanel(Clone)/mPriceLabel"));
 		Tap("BlacksmithPanel(Clone)", "ButtonActionUpgrade");
 		Assert.Equal(50, Count("CurrentGold"));
-		Dictionary<string, string> weapon = Item("Weapon", 0);
+		Dictionary<string, string> weapon = Item("Weapon", 8);
 		Assert.Equal("Att", weapon["StrongType"]);
 		Assert.InRange(int.Parse(weapon["StrongValue"]), 5, 10);
 		Assert.Equal("1", weapon["StrongCount"]);
@@ -151,6 +152,7 @@ public class MainSceneToolTests : GameTest {
 		Assert.Equal(0f, GameObject.Find("mWrapInfo_14/mProgress").GetComponent<UISlider>().value);
 		Tap("mWrapInfo_14/mSuccessButton", "ButtonActionSuccess");
 		Assert.Equal(0, Count("CurrentGem"));
+		Assert.False(Active("mWrapInfo_0/mSuccessButton"));
 		Assert.False(main.mQuestController.mCheckObj.activeSelf);
 
 		Tap("MainGameController", "ButtonActionShowShop");
@@ -464,6 +466,7 @@ public class MainSceneToolTests : GameTest {
 	public void TheLevelUpPopupLeadsTheTutorialThroughTheScreensToItsEnd() {
 		FirstBattle();
 		Assert.Equal("ShowLevelUpEnd", Pref("TutorialState"));
+		Assert.True(Active("MainGameController/mMagicBoxButton"));
 		Assert.Equal("Lv.1", Label("mLevelUpPopup/mAgoLevel"));
 		Assert.Equal("Lv.2", Label("mLevelUpPopup/mCurrentLevel"));
 		Tap("mLevelUpPopup", "ButtonActionAccept");

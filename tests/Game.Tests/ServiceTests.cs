@@ -65,6 +65,9 @@ public class ServiceTests : GameTest {
 		Assert.Equal("Count_2", Pref("PremiumPackageCount"));
 		Assert.Equal("Y", Pref("Avatar_3"));
 		Assert.Equal((gems + 300 + 150 + 600).ToString(), main.mGemLabel.text);
+		Tap("MainGameController", "ButtonActionShowShop");
+		Tap("mCashPopupController", "TabActionType_5");
+		Assert.True(Active("mTabBase5/mSoldOutList_2"));
 		Assert.Empty(Engine.Errors);
 	}
 
