@@ -52,7 +52,10 @@ public class ServiceTests : GameTest {
 		// What only a verified purchase reaches, no tap sends.
 		log = Logged(() => {
 			Program.Command("MainGameController DisPatchPurchase inapp_29000");
-			Program.Command("mPackageReceiver Package_4 RESULT=Y");
+			Program.Command("MainGameController ButtonActionShowShop");
+			Program.Command("mCashPopupController TabActionType_5");
+			Program.Command("mTabBase5 Package_4 RESULT=Y");
+			Program.Command("mCashPopupController ButtonActionClose");
 			Program.Command("MainGameController ButtonactionPremium");
 			Program.Command("mPremiumPopupController Premium_1");
 		});
@@ -74,6 +77,9 @@ public class ServiceTests : GameTest {
 		Assert.Equal("Count_2", Pref("PremiumPackageCount"));
 		Assert.Equal("Y", Pref("Avatar_3"));
 		Assert.Equal((gems + 300 + 150 + 600).ToString(), main.mGemLabel.text);
+		Tap("MainGameController", "ButtonActionShowShop");
+		Tap("mCashPopupController", "TabActionType_5");
+		Assert.True(Active("mTabBase5/mSoldOutList_2"));
 		Assert.Empty(Engine.Errors);
 	}
 
