@@ -2,8 +2,9 @@
 // delivers typed taps, animation events and keys to the game's own scripts.
 //   dotnet run --project example [data folder] [scene, default SceneIntro]
 // Commands on standard input: "<object or path> <Method> [argument]", "wait <seconds>",
-// "key <KeyCode>", "show [object or path]", "pause"/"resume" (the app goes to the background and
-// back), "quit"; "name#n" names the n-th object so named.
+// "key <KeyCode>", "show [object or path]", "drag <object> <dx> <dy>" (a finger drag on the list
+// at or under it), "pause"/"resume" (the app goes to the background and back), "quit"; "name#n"
+// names the n-th object so named.
 // A tap on a button reaches the nearest script up from it that has the method as a public one;
 // "<object> ButtonActionListener KEY=VALUE" is a shop button that sends the object's receiver
 // (csEventReceiver) that tag and {KEY: VALUE}. What only a verified purchase reaches, no tap does.
@@ -121,9 +122,9 @@ public static class Program {
 		E("csHeroHousePopupController.mTabBase4", inactive: true);
 		E("csHeroHousePopupController", setup: (c, i) => HeroHouse((csHeroHousePopupController)c));
 		E("csWeaponBaseController.mWeaponPopupController", size: 0);
-		E("csWeaponBaseController", setup: (c, i) => { csWeaponBaseController b = (csWeaponBaseController)c; WrapRows(b.mWrapContent, 5, b.mWrapObj, b.mWrapListObj, (csWeaponItemListInfo r) => r.mItemInfoList); });
+		E("csWeaponBaseController", setup: (c, i) => { csWeaponBaseController b = (csWeaponBaseController)c; WrapRows(b.mScroolView, b.mWrapContent, 5, b.mWrapObj, b.mWrapListObj, (csWeaponItemListInfo r) => r.mItemInfoList); });
 		E("csWeaponItemListInfo.mItemInfoList", size: 4);
-		E("csHorseBaseController", setup: (c, i) => { csHorseBaseController b = (csHorseBaseController)c; WrapRows(b.mWrapContent, 4, b.mWrapObj, b.mWrapListObj, (csHorseItemListInfo r) => r.mHorseItemListInfo); });
+		E("csHorseBaseController", setup: (c, i) => { csHorseBaseController b = (csHorseBaseController)c; WrapRows(b.mScroolView, b.mWrapContent, 4, b.mWrapObj, b.mWrapListObj, (csHorseItemListInfo r) => r.mHorseItemListInfo); });
 		E("csHorseItemListInfo.mHorseItemListInfo", size: 4);
 		E("csPetItemListInfo.mPetItemListInfo", size: 4);
 		E("csHeroHousePopupController.mWeaponController", setup: (c, i) => ((csWeaponBaseController)c).mTapType = "Weapon");
@@ -141,7 +142,7 @@ public static class Program {
 		E("csHorseUpgradePopup.mCompareSprite", size: 4);
 		E("csPetBaseController.mPopupController", size: 0);
 		E("csPetBaseController.mClassUpPopup", size: 0);
-		E("csPetBaseController", setup: (c, i) => { csPetBaseController b = (csPetBaseController)c; b.mClassUpPopup = b.mUpgradePopup.mPetClassUpPopup; WrapRows(b.mWrapContent, 4, b.mWrapObj, b.mWrapListObj, (csPetItemListInfo r) => r.mPetItemListInfo); });
+		E("csPetBaseController", setup: (c, i) => { csPetBaseController b = (csPetBaseController)c; b.mClassUpPopup = b.mUpgradePopup.mPetClassUpPopup; WrapRows(b.mScroolView, b.mWrapContent, 4, b.mWrapObj, b.mWrapListObj, (csPetItemListInfo r) => r.mPetItemListInfo); });
 		E("csPetUpgradePopup", inactive: true);
 		E("csPetUpgradePopup.mPetClassUpPopup", setup: (c, i) => c.transform.parent = c.transform.parent.parent);
 		E("csPetClassPopupController", inactive: true);
@@ -153,8 +154,8 @@ public static class Program {
 		E("csSkillShopController.mButtonLvLabel", size: 6);
 		E("csSkillShopController.mOpenLabel", size: 6);
 		E("csSkillShopController.mSkillEffectObj", inactive: true);
-		E("csAvatarPopupController", setup: (c, i) => c.gameObject.AddComponent<csAvatarWrapContent>());
-		E("csAvatarPopupController.mAvatarInfoList", size: 10, setup: (c, i) => { c.transform.localPosition = new Vector3(-100 * i, 0, 0); ((csAvatarInfo)c).mListIndex = i.ToString(); });
+		E("csAvatarPopupController", setup: (c, i) => AvatarList((csAvatarPopupController)c));
+		E("csAvatarPopupController.mAvatarInfoList", size: 10, setup: (c, i) => ((csAvatarInfo)c).mListIndex = i.ToString());
 		// SceneMain, jobs 8-14
 		E("csMainGameController.mCashStorePopup", setup: (c, i) => c.transform.parent.GetComponent<csMainGameController>().mCashPopupController.mCashStorePopup = (csCashStorePopup)c);
 		E("csCashStorePopupController.mCashStorePopup", size: 0);
@@ -182,7 +183,7 @@ public static class Program {
 		E("csBlackSmithController.mTabBase1", setup: (c, i) => c.gameObject.GetComponent<csBlackSmithItemController>().mTapType = "Weapon");
 		E("csBlackSmithController.mTabBase2", setup: (c, i) => c.gameObject.GetComponent<csBlackSmithItemController>().mTapType = "Armor");
 		E("csBlackSmithItemController.mWrapContent", inactive: true);
-		E("csBlackSmithItemController", setup: (c, i) => WrapRows(((csBlackSmithItemController)c).mWrapContent, 5, new List<GameObject>(), new List<csWeaponItemInfo>(), (csWeaponItemListInfo r) => r.mItemInfoList));
+		E("csBlackSmithItemController", setup: (c, i) => WrapRows(((csBlackSmithItemController)c).mScroolView, ((csBlackSmithItemController)c).mWrapContent, 5, new List<GameObject>(), new List<csWeaponItemInfo>(), (csWeaponItemListInfo r) => r.mItemInfoList));
 		E("csBlackSmithSubItemController", setup: (c, i) => ((csBlackSmithSubItemController)c).mTapType = "Sub");
 		E("csBlackSmithSubItemController.mPopup", type: typeof(csBlackSmithSubItemPopup), inactive: true);
 		E("csQuestPopupController.mQuestListObj", inactive: true, setup: (c, i) => c.transform.parent.GetComponent<csQuestPopupController>().QuestWrap.transform.parent = c.transform);
@@ -241,11 +242,14 @@ public static class Program {
 		h.mPopupList.AddRange(new csEventReceiver[] { h.mItemPopupController, h.mHorseController.mUpgradePopup, h.mPetPopupController });
 	}
 
-	// A list's wrap content holds its prefab's rows (nested prefabs with a row script and four
-	// buttons), each one row (118) below the one before; the list keeps the rows and their
-	// buttons, row by row.
-	static void WrapRows<T>(UIWrapContent wrap, int rows, List<GameObject> rowList, System.Collections.IList buttons, Func<T, System.Collections.IList> slots) where T : Component {
-		wrap.itemSize = 118;
+	// A list's wrap content, under its scroll view, holds its prefab's rows (nested prefabs with a
+	// row script and four buttons), each one row (118) below the one before; the view shows all
+	// but one of them. The list keeps the rows and their buttons, row by row.
+	static void WrapRows<T>(UIScrollView view, UIWrapContent wrap, int rows, List<GameObject> rowList, System.Collections.IList buttons, Func<T, System.Collections.IList> slots) where T : Component {
+		ScrollList(view, wrap, 118, new Vector2(480, 118 * (rows - 1)), false);
+		// The place the lists put their scroll view back to, at their first row.
+		view.transform.localPosition = new Vector3(0, -16, 0);
+		view.GetComponent<UIPanel>().clipOffset = new Vector2(0, 2);
 		for (int i = 0; i < rows; i++) {
 			GameObject row = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/ItemListInfo", typeof(GameObject)));
 			row.name = "Row_" + i;
@@ -255,6 +259,32 @@ public static class Program {
 			foreach (object slot in slots(row.GetComponent<T>())) {
 				buttons.Add(slot);
 			}
+		}
+	}
+
+	// A scroll view whose panel clips a view of that size about it, with the wrap content under it
+	// so that the list's first item sits at the view's top (or right) end.
+	static void ScrollList(UIScrollView view, UIWrapContent wrap, int itemSize, Vector2 size, bool horizontal) {
+		view.GetComponent<UIPanel>().clipSize = size;
+		wrap.itemSize = itemSize;
+		wrap.transform.parent = view.transform;
+		float first = (horizontal ? size.x : size.y) / 2 - itemSize / 2;
+		wrap.transform.localPosition = horizontal ? new Vector3(first, 0, 0) : new Vector3(0, first, 0);
+	}
+
+	// The avatar popup's list: its ten slots, 100 apart, run to the left (slot i at -100 * i) in a
+	// wrap content under a scroll view nine slots wide, and show the 20 avatars of the table.
+	static void AvatarList(csAvatarPopupController popup) {
+		GameObject view = new GameObject("mScrollView");
+		view.transform.parent = popup.transform;
+		view.AddComponent<UIPanel>();
+		GameObject list = new GameObject("mWrapContent");
+		csAvatarWrapContent wrap = list.AddComponent<csAvatarWrapContent>();
+		wrap.minIndex = -19;
+		ScrollList(view.AddComponent<UIScrollView>(), wrap, 100, new Vector2(900, 200), true);
+		for (int i = 0; i < popup.mAvatarInfoList.Count; i++) {
+			popup.mAvatarInfoList[i].transform.parent = list.transform;
+			popup.mAvatarInfoList[i].transform.localPosition = new Vector3(-100 * i, 0, 0);
 		}
 	}
 
@@ -294,6 +324,10 @@ public static class Program {
 			Engine.Frame();
 		} else if (words[0] == "show") {
 			Console.Write(Show(words.Length > 1 ? words[1] : null));
+		} else if (words[0] == "drag" && words.Length == 3 && words[2].Contains(" ")) {
+			string[] by = words[2].Split(new char[] { ' ' }, 2);
+			Drag(words[1], new Vector2(float.Parse(by[0]), float.Parse(by[1])));
+			Engine.Frame();
 		} else if (words[0] == "pause") {
 			Engine.ApplicationMessage("OnApplicationFocus", false);
 			Engine.ApplicationMessage("OnApplicationPause", true);
@@ -349,6 +383,30 @@ public static class Program {
 			value = other.GetComponent<Collider2D>();
 		}
 		go.SendMessage(method, value);
+	}
+
+	// A finger drag by (dx, dy) on the list at or under the object: its scroll view moves.
+	static void Drag(string target, Vector2 by) {
+		GameObject go = Find(target);
+		UIScrollView view = go == null ? null : FindScrollView(go.transform);
+		if (view == null) {
+			Console.WriteLine("No list at or under " + target);
+			return;
+		}
+		view.Drag(by);
+	}
+
+	static UIScrollView FindScrollView(Transform t) {
+		foreach (UIScrollView view in t.gameObject.GetComponents<UIScrollView>()) {
+			return view;
+		}
+		foreach (Transform child in t) {
+			UIScrollView view = child.gameObject.activeSelf ? FindScrollView(child) : null;
+			if (view != null) {
+				return view;
+			}
+		}
+		return null;
 	}
 
 	// An object by name or path; "name#n" (or "path#n") is the n-th active one in the order show

@@ -1,7 +1,10 @@
-// Stands in for NGUI's UIWrapContent: when it is enabled, and whenever one of its children moves,
-// it hands every child to UpdateItem with the index its position gives (localPosition / itemSize
-// along the axis the children are laid out on). Nothing drags here, so children are never wrapped
-// round; minIndex is kept for the callers.
+// Stands in for NGUI's UIWrapContent, a list that shows many rows with a few children: the
+// children sit itemSize apart, from 0 down to the row minIndex (along y, or along x when they are
+// laid out along x). When it is enabled, and whenever one of its children or its scroll view's
+// panel moves, a child that has left the panel's view by more than half the children's length
+// moves to the other end, by the number of children times itemSize, as long as its index stays
+// within minIndex..0; then it hands every child to UpdateItem with the index its position gives
+// (localPosition / itemSize).
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -10,13 +13,15 @@ public class UIWrapContent : MonoBehaviour {
 	public int minIndex = 0;
 
 	List<Vector3> mPositions = new List<Vector3>();
+	Vector2 mClipOffset;
 
 	protected virtual void OnEnable () {
 		WrapContent();
 	}
 
 	protected virtual void Update () {
-		bool moved = mPositions.Count != transform.childCount;
+		UIPanel panel = Panel();
+		bool moved = mPositions.Count != transform.childCount || (panel != null && (panel.clipOffset.x != mClipOffset.x || panel.clipOffset.y != mClipOffset.y));
 		for (int i = 0; !moved && i < mPositions.Count; i++) {
 			Vector3 pos = transform.GetChild(i).localPosition;
 			moved = pos.x != mPositions[i].x || pos.y != mPositions[i].y;
@@ -25,13 +30,43 @@ public class UIWrapContent : MonoBehaviour {
 			WrapContent();
 	}
 
+	// The list runs along x when its children are laid out along x.
+	public bool Horizontal () {
+		foreach (Transform child in transform) {
+			if (child.localPosition.x != 0f)
+				return true;
+		}
+		return false;
+	}
+
+	// The clipping panel of the scroll view that holds the list, if it has one.
+	UIPanel Panel () {
+		UIPanel[] panels = transform.parent == null ? new UIPanel[0] : transform.parent.gameObject.GetComponents<UIPanel>();
+		return panels.Length > 0 && panels[0].clipSize.y > 0f ? panels[0] : null;
+	}
+
 	void WrapContent () {
+		bool horizontal = Horizontal();
+		UIPanel panel = Panel();
+		if (panel != null) {
+			mClipOffset = panel.clipOffset;
+			float center = horizontal ? panel.clipOffset.x - transform.localPosition.x : panel.clipOffset.y - transform.localPosition.y;
+			float extents = itemSize * transform.childCount / 2f;
+			foreach (Transform child in transform) {
+				Vector3 pos = child.localPosition;
+				float at = horizontal ? pos.x : pos.y;
+				float step = at > center ? -2f * extents : 2f * extents;
+				while (Mathf.Abs(at - center) > extents && Mathf.RoundToInt((at + step) / itemSize) >= minIndex && Mathf.RoundToInt((at + step) / itemSize) <= 0)
+					at += step;
+				child.localPosition = horizontal ? new Vector3(at, pos.y, pos.z) : new Vector3(pos.x, at, pos.z);
+			}
+		}
 		mPositions.Clear();
 		foreach (Transform child in transform)
 			mPositions.Add(child.localPosition);
 		for (int i = 0; i < mPositions.Count; i++) {
 			Vector3 pos = mPositions[i];
-			UpdateItem(transform.GetChild(i), Mathf.RoundToInt((pos.x != 0f ? pos.x : pos.y) / itemSize));
+			UpdateItem(transform.GetChild(i), Mathf.RoundToInt((horizontal ? pos.x : pos.y) / itemSize));
 		}
 	}
 

@@ -238,7 +238,7 @@ public class MainSceneTests : GameTest {
 		FillTo("Horse", 9);
 		FillTo("Pet", 9);
 		HeroHouseTab("TabActionType_1");
-		string slot = "mWeaponController/mWrapContent/Row_2/mItemInfoList_1";
+		string slot = "mWeaponController/mScroolView/mWrapContent/Row_2/mItemInfoList_1";
 		Tap(slot, "ButtonAction");
 		Tap("mItemPopupController", "ButtonActionStrong");
 		Assert.Equal("1", Item("Weapon", 9)["StrengthenCount"]);
@@ -251,18 +251,63 @@ public class MainSceneTests : GameTest {
 		Assert.False(Active(slot));
 
 		Tap("HeroHousePopup(Clone)", "TabActionType_2");
-		Assert.Equal(Item("Armor", 8)["Name"], Label("mArmorController/mWrapContent/Row_2/mItemInfoList_0/mNameLabel"));
+		Assert.Equal(Item("Armor", 8)["Name"], Label("mArmorController/mScroolView/mWrapContent/Row_2/mItemInfoList_0/mNameLabel"));
 		Tap("HeroHousePopup(Clone)", "TabActionType_4");
 		Tap("mHorseController", "ButtonActionSell");
-		Tap("mHorseController/mWrapContent/Row_2/mHorseItemListInfo_0", "ButtonAction");
+		Tap("mHorseController/mScroolView/mWrapContent/Row_2/mHorseItemListInfo_0", "ButtonAction");
 		Tap("mHorseController", "ButtonActionSell");
 		Assert.Equal(8, Items("Horse"));
 		Tap("HeroHousePopup(Clone)", "TabActionType_3");
 		Tap("mPetController", "ButtonActionSell");
-		Tap("mPetController/mWrapContent/Row_2/mPetItemListInfo_0", "ButtonAction");
+		Tap("mPetController/mScroolView/mWrapContent/Row_2/mPetItemListInfo_0", "ButtonAction");
 		Tap("mPetController", "ButtonActionSell");
 		Assert.Equal(8, Items("Pet"));
 		Assert.Empty(Engine.Errors);
+	}
+
+	// The item indices a wrap row's four buttons show.
+	static string[] RowItems(string row) {
+		return Find<csWeaponItemListInfo>(row).mItemInfoList.ConvertAll(b => b.mIndex).ToArray();
+	}
+
+	[Fact]
+	public void ADragScrollsTheWeaponRowsToTheLastItemsAndStopsThere() {
+		EnterMain();
+		FillTo("Weapon", 24);
+		HeroHouseTab("TabActionType_1");
+		string row = "mWeaponController/mScroolView/mWrapContent/Row_0";
+		Assert.Equal(new[] { "0", "1", "2", "3" }, RowItems(row));
+		Program.Command("drag mWeaponController 0 472");
+		Assert.Equal(new[] { "20", "21", "22", "23" }, RowItems(row));
+		Program.Command("mWeaponController ButtonActionSell");
+		Program.Command(row + "/mItemInfoList_3 ButtonAction");
+		Program.Command("mWeaponController ButtonActionSell");
+		Assert.Equal(23, Items("Weapon"));
+		Assert.Equal(new[] { "0", "1", "2", "3" }, RowItems(row));
+
+		// Dragged past the end, the list stays at its last row: three rows back show the first.
+		Program.Command("drag mWeaponController 0 5000");
+		Assert.Equal("20", RowItems(row)[0]);
+		Program.Command("drag mWeaponController 0 -354");
+		Assert.Equal(new[] { "0", "1", "2", "3" }, RowItems(row));
+	}
+
+	[Fact]
+	public void ADragBringsTheAvatarsPastTheTenthWhichAreBoughtAndWorn() {
+		EnterMain();
+		csPlayerInfoManager.GetInstance().SetHeroInfo("Level", "25");
+		Give("CurrentGold", "150000");
+		int gold = Count("CurrentGold");
+		Tap("MainGameController", "ButtonActionAvatar");
+		csAvatarPopupController avatars = Find<csAvatarPopupController>("AvatarPopupPanel(Clone)");
+		Program.Command("drag AvatarPopupPanel(Clone) 3000 0");
+		Assert.Equal(new[] { "11", "12", "13", "14", "15", "16", "17", "18", "19", "20" }, avatars.mAvatarInfoList.ConvertAll(a => a.mIndex).ToArray());
+		Program.Command("mAvatarInfoList_0 ButtonActionEquip");
+		Program.Command("MainGameController/mCashStorePopup ButtonActionAccept");
+		Assert.Equal(gold - 150000, Count("CurrentGold"));
+		Assert.Equal("Y", Pref("Avatar_11"));
+		Assert.Equal("Current_11", Pref("CurrentAvatar"));
+		Assert.Equal("Equip", avatars.mAvatarInfoList[0].mState);
 	}
 
 	[Fact]

@@ -41,7 +41,7 @@ public class MainSceneToolTests : GameTest {
 		GiveStones("MagicStone_0_C", 2);
 		FillTo("Weapon", 9);
 		Tap("MainGameController", "ButtonActionBlackSmith");
-		Tap("BlacksmithPanel(Clone)/mTabBase1/mWrapContent/Row_2/mItemInfoList_0", "ButtonAction");
+		Tap("BlacksmithPanel(Clone)/mTabBase1/mScroolView/mWrapContent/Row_2/mItemInfoList_0", "ButtonAction");
 		Tap("SubItemButton(Clone)", "ButtonAction");
 		Tap("mPopup", "SetSubItem");
 		Assert.Equal("5 - 10", Label("BlacksmithPanel(Clone)/mCurrentLabel_3"));
