@@ -47,7 +47,7 @@ public class UIScrollView : MonoBehaviour {
 		bool horizontal = wrap.Horizontal();
 		UIPanel panel = GetComponent<UIPanel>();
 		float half = (horizontal ? panel.clipSize.x : panel.clipSize.y) / 2f;
-		float center = horizontal ? panel.clipOffset.x - wrap.transform.localPosition.x : panel.clipOffset.y - wrap.transform.localPosition.y;
+		float center = wrap.ViewCenter(panel, horizontal);
 		float first = wrap.itemSize / 2f - half;
 		float last = (wrap.minIndex - 0.5f) * wrap.itemSize + half;
 		float move = center - Mathf.Min(Mathf.Max(center - (horizontal ? delta.x : delta.y), last), first);

@@ -39,6 +39,11 @@ public class UIWrapContent : MonoBehaviour {
 		return false;
 	}
 
+	// The centre of the panel's view along the list, in the list's own space.
+	public float ViewCenter (UIPanel panel, bool horizontal) {
+		return horizontal ? panel.clipOffset.x - transform.localPosition.x : panel.clipOffset.y - transform.localPosition.y;
+	}
+
 	// The clipping panel of the scroll view that holds the list, if it has one.
 	UIPanel Panel () {
 		UIPanel[] panels = transform.parent == null ? new UIPanel[0] : transform.parent.gameObject.GetComponents<UIPanel>();
@@ -50,7 +55,7 @@ public class UIWrapContent : MonoBehaviour {
 		UIPanel panel = Panel();
 		if (panel != null) {
 			mClipOffset = panel.clipOffset;
-			float center = horizontal ? panel.clipOffset.x - transform.localPosition.x : panel.clipOffset.y - transform.localPosition.y;
+			float center = ViewCenter(panel, horizontal);
 			float extents = itemSize * transform.childCount / 2f;
 			foreach (Transform child in transform) {
 				Vector3 pos = child.localPosition;
