@@ -1,9 +1,10 @@
 // The host program: it plays Unity's part. It builds each scene's root objects, runs frames and
-// delivers typed taps, animation events and keys to the game's own scripts.
+// delivers typed taps, animation events, keys and finger swipes to the game's own scripts.
 //   dotnet run --project example [data folder] [scene, default SceneIntro]
 // Commands on standard input: "<object or path> <Method> [argument]", "wait <seconds>",
-// "key <KeyCode>", "show [object or path]", "drag <object> <dx> <dy>" (a finger drag on the list
-// at or under it), "pause"/"resume" (the app goes to the background and back), "quit"; "name#n"
+// "key <KeyCode>", "show [object or path]", "where <object>" (its position), "drag <object> <dx>
+// <dy>" (a finger drag on the list at or under it), "swipe <x> <y> <dx> <dy>" (a finger from that
+// screen point), "pause"/"resume" (the app goes to the background and back), "quit"; "name#n"
 // names the n-th object so named.
 // A tap on a button reaches the nearest script up from it that has the method as a public one;
 // "<object> ButtonActionListener KEY=VALUE" is a shop button that sends the object's receiver
@@ -50,12 +51,14 @@ public static class Program {
 
 	// What the scenes would hold: the root objects and their components.
 	public static void LoadScene(string scene) {
-		GameObject camera = Engine.BuildRoot("Main Camera", typeof(Camera));
+		GameObject camera = scene == "SceneMain" ? Engine.BuildRoot("Main Camera", typeof(Camera), typeof(csMainCameraScrolling)) : Engine.BuildRoot("Main Camera", typeof(Camera));
 		camera.tag = "MainCamera";
 		if (scene == "SceneIntro") {
 			Engine.BuildRoot("Intro", typeof(csIntroGameController));
 		} else if (scene == "SceneMain") {
 			Engine.BuildRoot("MainGameController", typeof(csMainGameController), typeof(csTutorialFindObject), typeof(GoogleIABEventListener));
+			Engine.BuildRoot("MainCharacter", typeof(csMainCharacterMoveController));
+			Engine.BuildRoot("TalkBox", typeof(csTalkBoxController));
 		} else if (scene == "SceneBattle") {
 			Engine.BuildRoot("BattleGameController", typeof(csBattleGameController), typeof(csStageClearController));
 		} else if (scene == "SceneGoogleGameService") {
@@ -192,6 +195,12 @@ public static class Program {
 		E("csArbeitBaseController", setup: (c, i) => ArbeitRows(c.transform));
 		E("csArbeitBaseController.mPoupObj", inactive: true);
 		E("csArbeitInfo.mLevelUpEffect", inactive: true);
+		// The main screen's walking character keeps to the town's width, on its ground.
+		E("csMainCharacterMoveController", setup: (c, i) => { csMainCharacterMoveController m = (csMainCharacterMoveController)c; m.mMinPosx = -500; m.mMaxPosx = 500; c.transform.localPosition = new Vector3(0, -250, 0); });
+		E("csTalkBoxController", setup: (c, i) => TalkBox((csTalkBoxController)c));
+		E("csTalkBoxController.mTalkBoxObj", inactive: true);
+		E("csMainCameraScrolling", setup: (c, i) => Town((csMainCameraScrolling)c));
+		E("csMainCameraScrolling.mCam", size: 0);
 		// SceneBattle
 		// Each skill's button starts disabled; the battle enables the open skills' buttons.
 		E("csBattleGameController.mSkillSlider", size: 7, parent: "SkillButton", setup: (c, i) => c.transform.parent.gameObject.AddComponent<UIButton>().enabled = false);
@@ -303,6 +312,25 @@ public static class Program {
 		}
 	}
 
+	// The talk box: its bubble (hidden until a line shows) holds the child that pops up, which holds
+	// the sprite and the label. The walking character says the string table's Talk_1 to Talk_9.
+	static void TalkBox(csTalkBoxController talk) {
+		talk.mChildObj.transform.parent = talk.mTalkBoxObj.transform;
+		talk.mTalkSprite.transform.parent = talk.mTalkLabel.transform.parent = talk.mChildObj.transform;
+		talk.mMsgKey.Add("Talk_");
+		talk.mMainCharacterObj.Add(GameObject.Find("MainCharacter").transform);
+	}
+
+	// The camera pans the town's two background layers (its children, at its height) when a finger
+	// drags on the town: a box tagged "Camera" that covers the screen below the top bar.
+	static void Town(csMainCameraScrolling scrolling) {
+		scrolling.mCam = scrolling.GetComponent<Camera>();
+		GameObject town = new GameObject("Town");
+		town.tag = "Camera";
+		town.transform.position = new Vector3(0, -1, 0);
+		town.AddComponent<BoxCollider>().size = new Vector3(18, 8, 1);
+	}
+
 	// An animation of a battle panel that ends by sending its tag to the battle controller.
 	static void Receiver(Component c, string tag) {
 		csAnimationReceiver r = c.gameObject.AddComponent<csAnimationReceiver>();
@@ -328,6 +356,13 @@ public static class Program {
 			string[] by = words[2].Split(new char[] { ' ' }, 2);
 			Drag(words[1], new Vector2(float.Parse(by[0]), float.Parse(by[1])));
 			Engine.Frame();
+		} else if (words[0] == "swipe" && words.Length == 3 && words[2].Split(' ').Length == 3) {
+			string[] by = words[2].Split(' ');
+			Swipe(new Vector2(float.Parse(words[1]), float.Parse(by[0])), new Vector2(float.Parse(by[1]), float.Parse(by[2])));
+			Engine.Frame();
+		} else if (words[0] == "where" && words.Length == 2) {
+			GameObject go = Find(words[1]);
+			Console.WriteLine(go == null ? "No active object " + words[1] : words[1] + " " + go.transform.position);
 		} else if (words[0] == "pause") {
 			Engine.ApplicationMessage("OnApplicationFocus", false);
 			Engine.ApplicationMessage("OnApplicationPause", true);
@@ -394,6 +429,13 @@ public static class Program {
 			return;
 		}
 		view.Drag(by);
+	}
+
+	// A finger put down at a screen point on this frame, moved by (dx, dy) over the next two and
+	// lifted on the one after: the frames that follow (a wait) run the rest.
+	static void Swipe(Vector2 at, Vector2 by) {
+		Vector2 half = by * 0.5f;
+		Engine.Finger(new Touch { phase = TouchPhase.Began, position = at }, new Touch { phase = TouchPhase.Moved, position = at + half, deltaPosition = half }, new Touch { phase = TouchPhase.Moved, position = at + by, deltaPosition = half }, new Touch { phase = TouchPhase.Ended, position = at + by });
 	}
 
 	static UIScrollView FindScrollView(Transform t) {

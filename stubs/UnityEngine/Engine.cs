@@ -47,6 +47,8 @@ namespace UnityEngine {
 		internal static List<Coroutine> sCoroutines = new List<Coroutine>();
 		internal static List<AsyncOperation> sPendingLoads = new List<AsyncOperation>();
 		internal static HashSet<KeyCode> sKeys = new HashSet<KeyCode>();
+		internal static Queue<Touch> sFinger = new Queue<Touch>();
+		internal static Touch? sTouch;
 		internal static HashSet<Type> sRootTypes = new HashSet<Type>();
 		internal static int sNextOrder;
 		static int sDefer;
@@ -81,6 +83,8 @@ namespace UnityEngine {
 			sCoroutines.Clear();
 			sPendingLoads.Clear();
 			sKeys.Clear();
+			sFinger.Clear();
+			sTouch = null;
 			sOverlaps.Clear();
 			Errors.Clear();
 			QuitRequested = false;
@@ -99,6 +103,7 @@ namespace UnityEngine {
 			// Wired once all are on, so a field typed as another root component finds it.
 			foreach (Component c in go.mComponents.ToArray()) {
 				Wire(c);
+				ApplyEntry(go, c.GetType().Name, c);
 			}
 			sDefer--;
 			AwakeNew(go);
@@ -120,7 +125,15 @@ namespace UnityEngine {
 			sKeys.Add(key);
 		}
 
+		// The host's finger: one touch a frame, in the order given, for the frames that come next.
+		public static void Finger(params Touch[] touches) {
+			foreach (Touch t in touches) {
+				sFinger.Enqueue(t);
+			}
+		}
+
 		public static void Frame() {
+			sTouch = sFinger.Count > 0 ? sFinger.Dequeue() : (Touch?)null;
 			Time.Advance();
 			Overlaps();
 			List<Component> live = new List<Component>();

@@ -1,6 +1,7 @@
 // Stand-in for the rest of the UnityEngine surface the game's scripts use: time, logging, screen,
-// application, input, prefs, resources, scenes, WWW, rendering holders, camera maths, colliders,
-// the animator and the Social API. Plain holders where Unity would draw or play something.
+// application, input (the host's keys and finger), prefs, resources, scenes, WWW, rendering
+// holders, camera maths, colliders (rays hit a plain box test), the animator and the Social API.
+// Plain holders where Unity would draw or play something.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -112,13 +113,14 @@ namespace UnityEngine {
 		public Vector2 deltaPosition;
 	}
 
+	// The host's finger for this frame (Engine.Finger): one touch or none.
 	public static class Input {
 		public static int touchCount {
-			get { return 0; }
+			get { return Engine.sTouch.HasValue ? 1 : 0; }
 		}
 
 		public static Touch GetTouch(int index) {
-			return new Touch();
+			return Engine.sTouch.Value;
 		}
 
 		public static bool GetMouseButtonDown(int button) {
@@ -337,15 +339,28 @@ namespace UnityEngine {
 	}
 
 	public struct RaycastHit {
+		internal Collider mCollider;
+
 		public Collider collider {
-			get { return null; }
+			get { return mCollider; }
 		}
 	}
 
 	public static class Physics {
-		// No 3D physics: nothing is hit.
+		// No 3D physics: the ray hits the first active, enabled box collider whose box (about its
+		// object's position, of its size) holds the ray's x and y; depth is not weighed.
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) {
 			hit = new RaycastHit();
+			foreach (GameObject go in Engine.AllObjects()) {
+				foreach (Component c in go.mComponents) {
+					BoxCollider box = c as BoxCollider;
+					Vector3 at = go.transform.position;
+					if (box != null && box.enabled && go.activeInHierarchy && Math.Abs(ray.origin.x - at.x) <= box.size.x / 2 && Math.Abs(ray.origin.y - at.y) <= box.size.y / 2) {
+						hit.mCollider = box;
+						return true;
+					}
+				}
+			}
 			return false;
 		}
 	}
@@ -359,6 +374,7 @@ namespace UnityEngine {
 	}
 
 	public class BoxCollider : Collider {
+		public Vector3 size = new Vector3(1f, 1f, 1f);
 	}
 
 	public class Collider2D : Behaviour {

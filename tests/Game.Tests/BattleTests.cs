@@ -261,10 +261,10 @@ public class BattleTests : GameTest {
 		Until(() => Pref("TutorialState") == "Y");
 		Assert.Equal(LO.String("Tutorial_3")["Value_us"], GameObject.Find("TutorialMessagePanel(Clone)").GetComponent<csTutorialController>().mMessageLabel.text);
 		Assert.False(Hero.mIsPlay);
-		Vector3 at = mBattle.mMonsterContainer[0].transform.position;
+		Vector3[] at = mBattle.mMonsterContainer.Select(m => m.transform.position).ToArray();
 		Program.Command("key Escape");
 		Engine.Run(1f);
-		Assert.Equal(at, mBattle.mMonsterContainer[0].transform.position);
+		Assert.Equal(at, mBattle.mMonsterContainer.Select(m => m.transform.position).ToArray());
 		Assert.False(mBattle.mPausePanel.activeSelf);
 		Tap("TutorialMessagePanel(Clone)", "ButtonActionClose");
 		Assert.True(Hero.mIsPlay);

@@ -311,6 +311,60 @@ public class MainSceneTests : GameTest {
 	}
 
 	[Fact]
+	public void TheMainScreenCharacterWalksBothWaysWithinItsRangeAndPauses() {
+		EnterMain();
+		csMainCharacterMoveController walker = Find<csMainCharacterMoveController>("MainCharacter");
+		HashSet<float> xs = new HashSet<float>();
+		bool left = false, stopped = false;
+		for (int i = 0; i < 900; i++) {
+			Engine.Frame();
+			Assert.InRange(walker.transform.localPosition.x, walker.mMinPosx, walker.mMaxPosx);
+			xs.Add(walker.transform.localPosition.x);
+			left |= walker.transform.localRotation.y == 180;
+			stopped |= walker.mChildCom.mIsStop;
+		}
+		Assert.True(xs.Count > 100);
+		Assert.True(left && stopped);
+	}
+
+	[Fact]
+	public void TheTalkBubbleSaysATalkLineInThePlayersLanguageSizedToItAndHides() {
+		Program.DeviceLanguage = "ko";
+		try {
+			EnterMain();
+		} finally {
+			Program.DeviceLanguage = "en";
+		}
+		csTalkBoxController talk = Find<csTalkBoxController>("TalkBox");
+		Until(() => !Active("TalkBox/mTalkBoxObj"), 3);
+		Until(() => Active("TalkBox/mTalkBoxObj"), 5);
+		Dictionary<string, string> line = null;
+		for (int n = 1; n <= 9; n++) {
+			line = LO.String("Talk_" + n)["Value_kr"] == talk.mTalkLabel.text ? LO.String("Talk_" + n) : line;
+		}
+		Assert.NotNull(line);
+		Assert.Equal(int.Parse(line["Width_kr"]) * 35, talk.mTalkSprite.width);
+		Until(() => !Active("TalkBox/mTalkBoxObj"), 3);
+	}
+
+	[Fact]
+	public void ASwipeOnTheTownPansBothLayersTheFarOneMoreSlowlyAndElsewhereNothing() {
+		EnterMain();
+		csMainCameraScrolling pan = Find<csMainCameraScrolling>("Main Camera");
+		Program.Command("swipe 640 700 -300 0");
+		Engine.Run(1f);
+		Assert.Equal(Vector3.zero, pan.mTarget.transform.position);
+		Assert.Equal(Vector3.zero, pan.mTarget_1.transform.position);
+
+		Program.Command("swipe 640 360 -300 0");
+		Program.Command("wait 0.2");
+		Assert.True(pan.mTarget.transform.position.x < pan.mTarget_1.transform.position.x && pan.mTarget_1.transform.position.x < 0);
+		Program.Command("wait 3");
+		Assert.Equal(pan.mTarget.transform.position, pan.mTarget_1.transform.position);
+		Assert.True(pan.mTarget.transform.position.x < -1.5f);
+	}
+
+	[Fact]
 	public void AvatarsAreBoughtWithGemsOrGoldWornAndRemoved() {
 		EnterMain();
 		Tap("MainGameController", "ButtonActionAvatar");
