@@ -449,18 +449,24 @@ namespace UnityEngine {
 
 		// ---- the plain 2D overlap test ----
 
-		static void Overlaps() {
-			List<Collider2D> cols = new List<Collider2D>();
+		// The enabled components of a type on active objects, in the scene's order.
+		internal static List<T> Enabled<T>() where T : Component {
+			List<T> found = new List<T>();
 			foreach (GameObject go in AllObjects()) {
 				if (!go.activeInHierarchy) {
 					continue;
 				}
 				foreach (Component c in go.mComponents) {
-					if (c is Collider2D && c.IsEnabled()) {
-						cols.Add((Collider2D)c);
+					if (c is T && c.IsEnabled()) {
+						found.Add((T)c);
 					}
 				}
 			}
+			return found;
+		}
+
+		static void Overlaps() {
+			List<Collider2D> cols = Enabled<Collider2D>();
 			HashSet<long> now = new HashSet<long>();
 			for (int i = 0; i < cols.Count; i++) {
 				for (int j = i + 1; j < cols.Count; j++) {

@@ -351,14 +351,11 @@ namespace UnityEngine {
 		// object's position, of its size) holds the ray's x and y; depth is not weighed.
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) {
 			hit = new RaycastHit();
-			foreach (GameObject go in Engine.AllObjects()) {
-				foreach (Component c in go.mComponents) {
-					BoxCollider box = c as BoxCollider;
-					Vector3 at = go.transform.position;
-					if (box != null && box.enabled && go.activeInHierarchy && Math.Abs(ray.origin.x - at.x) <= box.size.x / 2 && Math.Abs(ray.origin.y - at.y) <= box.size.y / 2) {
-						hit.mCollider = box;
-						return true;
-					}
+			foreach (BoxCollider box in Engine.Enabled<BoxCollider>()) {
+				Vector3 at = box.transform.position;
+				if (Math.Abs(ray.origin.x - at.x) <= box.size.x / 2 && Math.Abs(ray.origin.y - at.y) <= box.size.y / 2) {
+					hit.mCollider = box;
+					return true;
 				}
 			}
 			return false;
