@@ -339,6 +339,9 @@ public class csWeaponBaseController : csEventReceiver
 				{
 					info.mStrongCount.gameObject.SetActive(true);
 					info.mStrongCount.text = "+" + strengthenCount;
+				}else
+				{
+					info.mStrongCount.gameObject.SetActive(false);
 				}
 				
 				info.mItemImage.spriteName = mWeaponList[index]["ImageName"];
@@ -528,6 +531,7 @@ public class csWeaponBaseController : csEventReceiver
 			mStoneCount = 0;
 			mGetStoneList.Clear();
 			mSell_Index.Clear();
+			mSell_Class.Clear();
 		}else
 		{
 			mSellState = false;

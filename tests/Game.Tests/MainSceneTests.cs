@@ -250,6 +250,19 @@ public class MainSceneTests : GameTest {
 		Assert.Equal(9, Items("Weapon"));
 		Assert.False(Active(slot));
 
+		// A sale that brings a plain item into a slot that showed "+1" clears the badge.
+		Tap("MainGameController", "ButtonActionHeroHouse");
+		FillTo("Weapon", 11);
+		HeroHouseTab("TabActionType_1");
+		Tap(slot, "ButtonAction");
+		Tap("mItemPopupController", "ButtonActionStrong");
+		Tap("mItemPopupController", "ButtonActionClose");
+		Tap("mWeaponController", "ButtonActionSell");
+		Tap("mWeaponController/mScroolView/mWrapContent/Row_0/mItemInfoList_1", "ButtonAction");
+		Tap("mWeaponController", "ButtonActionSell");
+		Assert.Equal("0", Item("Weapon", 9)["StrengthenCount"]);
+		Assert.False(Active(slot + "/mStrongCount"));
+
 		Tap("HeroHousePopup(Clone)", "TabActionType_2");
 		Assert.Equal(Item("Armor", 8)["Name"], Label("mArmorController/mScroolView/mWrapContent/Row_2/mItemInfoList_0/mNameLabel"));
 		Tap("HeroHousePopup(Clone)", "TabActionType_4");
