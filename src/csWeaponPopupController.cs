@@ -43,7 +43,7 @@ public class csWeaponPopupController : csEventReceiver
 
 	/// <summary>
 	/// Stat codes 0 to 4 (Att, Def, Cri, Hp, Mp), one per nonzero stat, in the order the stat rows
-	/// are filled. ButtonActionEquip pairs each code with mSelectLabelList at the same position.
+	/// are filled. ButtonActionEquip adds the selected value of each code from mTempInfo.
 	/// </summary>
 	private List<int> mValueIndex = new List<int>();
 
@@ -667,7 +667,7 @@ public class csWeaponPopupController : csEventReceiver
 
 	/// <summary>
 	/// Swaps this item into the equipped slot. It takes the old slot's stats off the hero totals
-	/// and adds the values shown in the rows. It then moves the item to the front with
+	/// and adds this item's selected stats. It then moves the item to the front with
 	/// ChangeIndexFirst.
 	/// </summary>
 	public void ButtonActionEquip()
@@ -712,33 +712,33 @@ public class csWeaponPopupController : csEventReceiver
 				int num10 = int.Parse(itemInfo["Mp"]);
 				num5 -= num10;
 			}
-			// Values are taken from the row labels by position, so rows and mValueIndex must stay
-			// in the same order.
+			// Values are taken by stat code from mTempInfo, because a stat matching StrongType is
+			// recorded in mValueIndex without a row of its own.
 			for (int i = 0; i < mValueIndex.Count; i++)
 			{
 				if (mValueIndex[i] == 0)
 				{
-					int num11 = int.Parse(mSelectLabelList[i].text);
+					int num11 = int.Parse(mTempInfo["SelectAtt"]);
 					num += num11;
 				}
 				else if (mValueIndex[i] == 1)
 				{
-					int num12 = int.Parse(mSelectLabelList[i].text);
+					int num12 = int.Parse(mTempInfo["SelectDef"]);
 					num2 += num12;
 				}
 				else if (mValueIndex[i] == 2)
 				{
-					float num13 = float.Parse(mSelectLabelList[i].text);
+					float num13 = float.Parse(mTempInfo["SelectCri"]);
 					num3 += num13;
 				}
 				else if (mValueIndex[i] == 3)
 				{
-					int num14 = int.Parse(mSelectLabelList[i].text);
+					int num14 = int.Parse(mTempInfo["SelectHp"]);
 					num4 += num14;
 				}
 				else if (mValueIndex[i] == 4)
 				{
-					int num15 = int.Parse(mSelectLabelList[i].text);
+					int num15 = int.Parse(mTempInfo["SelectMp"]);
 					num5 += num15;
 				}
 			}

@@ -60,6 +60,13 @@ public class MainSceneToolTests : GameTest {
 		Tap("mBlacksmithPopup", "ButtonActionAccept");
 		Tap("BlacksmithPanel(Clone)", "ButtonActionClose");
 		Assert.False(Active("BlacksmithPanel(Clone)"));
+
+		// Worn, the enchanted copy of the worn weapon adds its own attack, as the one it replaces.
+		Tap("MainGameController", "ButtonActionHeroHouse");
+		Tap("HeroHousePopup(Clone)", "TabActionType_1");
+		Tap("mWeaponController/mScroolView/mWrapContent/Row_2/mItemInfoList_0", "ButtonAction");
+		Tap("mItemPopupController", "ButtonActionEquip");
+		Assert.Equal("11", csPlayerInfoManager.GetInstance().GetHeroInfo("AllAtt"));
 		Assert.Empty(Engine.Errors);
 
 		// The spent stone stays spent in the save.
