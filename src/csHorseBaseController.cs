@@ -502,8 +502,8 @@ public class csHorseBaseController : csEventReceiver
 
     public void ButtonActionCancel(bool _sound = true)
     {
-		// The sound plays only when _sound is false; true stays silent.
-		if(_sound == false)
+		// The sound plays only when _sound is true; false (a tab change) stays silent.
+		if(_sound == true)
 		{
 			csBGMManager.PlayEffect("sound_0_06_inventory_off");
 		}

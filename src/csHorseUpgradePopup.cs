@@ -916,7 +916,7 @@ public class csHorseUpgradePopup : csEventReceiver
 	/// </summary>
 	public void ButtonActionCancel(bool _sound = true)
 	{
-		if (!_sound) 
+		if (_sound) 
 		{
 			csBGMManager.PlayEffect ("sound_0_06_inventory_off");
 		}

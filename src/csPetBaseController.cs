@@ -517,7 +517,7 @@ public class csPetBaseController : csEventReceiver
 	////////////// 판매 취소 ///////////////
 	public void ButtonActionCancel(bool _sound = true)
 	{
-		if(!_sound)
+		if(_sound)
 			csBGMManager.PlayEffect("sound_0_06_inventory_off");
 		
 		mSellState = false;

@@ -529,8 +529,8 @@ public class csPetUpgradePopup : csEventReceiver
 	
 	public void ButtonActionCancel( bool _sound = true )
 	{
-		// The close sound plays only when called with false; the default true stays silent.
-		if( _sound == false )
+		// The close sound plays with the default true; false (a tab change) stays silent.
+		if( _sound == true )
 		{
 			csBGMManager.PlayEffect( "sound_0_06_inventory_off" );
 		}
