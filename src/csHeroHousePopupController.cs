@@ -885,7 +885,7 @@ public class csHeroHousePopupController : csEventReceiver {
 		if(!mPetController.mUpgradePopup.mPetClassUpPopup.gameObject.activeSelf)
 		{
 			csBGMManager.PlayEffect("sound_0_09_ui_click");
-			mCurrentType = HouseType.HouseType_Horse;
+			mCurrentType = HouseType.HouseType_Pet;
 
 			mTabBase1.SetActive(false);
 			mTabBase2.SetActive(false);
@@ -905,7 +905,7 @@ public class csHeroHousePopupController : csEventReceiver {
 		if(!mPetController.mUpgradePopup.mPetClassUpPopup.gameObject.activeSelf)
 		{
 			csBGMManager.PlayEffect("sound_0_09_ui_click");
-			mCurrentType = HouseType.HouseType_Pet;
+			mCurrentType = HouseType.HouseType_Horse;
 
 			mTabBase1.SetActive(false);
 			mTabBase2.SetActive(false);
