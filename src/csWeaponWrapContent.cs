@@ -74,6 +74,10 @@ public class csWeaponWrapContent : UIWrapContent
 			{
 				csWeaponItemInfo2.mItemImage.gameObject.transform.rotation = Quaternion.Euler(0f, 0f, -150f);
 			}
+			else
+			{
+				csWeaponItemInfo2.mItemImage.gameObject.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+			}
 			// The slot whose index matches the stored current index is highlighted. An empty value
 			// gives -1, which matches no slot.
 			string text = csPlayerSecure.GetInstance().GetString("Current" + mWeaponList[num3]["Type"]);
