@@ -228,8 +228,8 @@ public class csPlayerInfoManager : MonoBehaviour
 				Dictionary<string, string> dicStatus = new Dictionary<string, string>();
 				
 				
-                // Every record's second child is parsed as a base-10 BigInteger and appended. The
-                // list position, not a key, is what GetLevelUpPoint indexes.
+                // Every record's second child is parsed as a base-10 BigInteger and appended once.
+                // The list position, not a key, is what GetLevelUpPoint indexes.
                 for (int j = 1; j < record.ChildNodes.Count; j++)
                 {
 				string Level=string.Empty;	
@@ -238,6 +238,7 @@ public class csPlayerInfoManager : MonoBehaviour
 					Level =  Level.Replace("\\t","\t");
 					BigInteger bReq = new BigInteger(Level,10);
 					mNextLevelPoint.Add(bReq);
+					break;
                 }
 				
             }
@@ -322,7 +323,7 @@ public class csPlayerInfoManager : MonoBehaviour
 				for(int j=0; j < node.ChildNodes.Count; j++)
 				{
 					string element_name = node.ChildNodes[j].Name;
-                    string value = node.ChildNodes[j].InnerXml;
+                    string value = node.ChildNodes[j].InnerText;
 					if(mHeroInfoContainer.ContainsKey(element_name))
 					{
 						mHeroInfoContainer[element_name] = value;
@@ -821,9 +822,9 @@ public class csPlayerInfoManager : MonoBehaviour
 		string strXml = "<root><item>";
 		foreach(string key in mHeroInfoContainer.Keys)
 		{
-			// Values are inserted as raw text. CustomInit reads them back with InnerXml, so a
-			// value is treated as markup when reloaded.
-			strXml += "<" + key + ">" + mHeroInfoContainer[key] + "</" + key + ">";
+			// Values are escaped as XML text. CustomInit reads them back with InnerText, so a
+			// value comes back as it was set.
+			strXml += "<" + key + ">" + System.Security.SecurityElement.Escape(mHeroInfoContainer[key]) + "</" + key + ">";
 		}
 		strXml += "</item></root>";
 		csPlayerSecure.GetInstance().SetString("HeroInfo",strXml);
@@ -851,7 +852,7 @@ public class csPlayerInfoManager : MonoBehaviour
 		string strXml = "<root><item>";
 		foreach(string key in mHeroInfoContainer.Keys)
 		{
-			strXml += "<" + key + ">" + mHeroInfoContainer[key] + "</" + key + ">";
+			strXml += "<" + key + ">" + System.Security.SecurityElement.Escape(mHeroInfoContainer[key]) + "</" + key + ">";
 		}
 		strXml += "</item></root>";
 		csPlayerSecure.GetInstance().SetString("HeroInfo",strXml);
@@ -885,7 +886,7 @@ public class csPlayerInfoManager : MonoBehaviour
 					for(int j=0; j < node.ChildNodes.Count; j++)
 					{
 						string element_name = node.ChildNodes[j].Name;
-	                    string value = node.ChildNodes[j].InnerXml;
+	                    string value = node.ChildNodes[j].InnerText;
 						if(mHeroInfoContainer.ContainsKey(element_name))
 						{
 							mHeroInfoContainer[element_name] = value;
@@ -911,7 +912,7 @@ public class csPlayerInfoManager : MonoBehaviour
 		/// 즉시 세이브
 		foreach(string key in mHeroInfoContainer.Keys)
 		{
-			strXml += "<" + key + ">" + mHeroInfoContainer[key] + "</" + key + ">";
+			strXml += "<" + key + ">" + System.Security.SecurityElement.Escape(mHeroInfoContainer[key]) + "</" + key + ">";
 		}
 		strXml += "</item></root>";
 		csPlayerSecure.GetInstance().SetString("HeroInfo",strXml);

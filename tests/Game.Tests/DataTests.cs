@@ -33,9 +33,11 @@ public class DataTests : GameTest {
 		Assert.Equal("S", csGameInfoController.GetInstance().GetItemXmlInfo("Helmet", "helm_46_S")["Class"]);
 
 		info.SetHeroInfo("Level", "7");
+		info.SetHeroInfo("Name", "Kim & <Lee>");
 		Engine.Frame();
 		Engine.Reset();
 		Assert.Equal("7", csPlayerInfoManager.GetInstance().GetHeroInfo("Level"));
+		Assert.Equal("Kim & <Lee>", csPlayerInfoManager.GetInstance().GetHeroInfo("Name"));
 	}
 
 	[Fact]
