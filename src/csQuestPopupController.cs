@@ -219,8 +219,10 @@ public class csQuestPopupController : csEventReceiver {
 			} else {
 				csPlayerSecure.GetInstance().SetString("Quest_State_" +index, "YY");
 			}
+			tagList.Add("Quest_State_" + index);
+			valueList.Add(csPlayerSecure.GetInstance().GetString("Quest_State_" + index));
 
-			RefreshQuestListState(index);
+			RefreshQuestListState();
 		}
 		if(tagList.Count > 0)
 			csGameInfoController.GetInstance().SetPlayerSecureData(tagList, valueList, false);

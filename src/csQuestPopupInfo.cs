@@ -78,6 +78,7 @@ public class csQuestPopupInfo : MonoBehaviour {
 			} else {
 
 				mResultObj.SetActive(true);
+				mSuccessButton.SetActive(false);
 				mProgress.gameObject.SetActive(false);
 				mKakaoButton.SetActive(true);
 				mEndSprite.SetActive(false);
@@ -189,6 +190,8 @@ public class csQuestPopupInfo : MonoBehaviour {
 			} else {
 				csPlayerSecure.GetInstance().SetString("Quest_State_" + mIndex, "YY");
 			}
+			tagList.Add("Quest_State_" + mIndex);
+			valueList.Add(csPlayerSecure.GetInstance().GetString("Quest_State_" + mIndex));
 			
 		}
 

@@ -167,7 +167,14 @@ public class MainSceneToolTests : GameTest {
 		Assert.Equal(0.2f, GameObject.Find("mWrapInfo_14/mProgress").GetComponent<UISlider>().value);
 		Assert.Equal("10", Label("mWrapInfo_14/mResultCountLabel"));
 		Assert.False(main.mQuestController.mCheckObj.activeSelf);
+		Assert.Contains("<Quest_State_14>N</Quest_State_14>", Pref("PlayerSecureInfo"));
 		Assert.Empty(Engine.Errors);
+
+		// A row refilled with the unshared share quest shows no claim button.
+		Dictionary<string, string> share = main.mQuestController.GetQuestInfo("0");
+		share.Add("Index", "0");
+		GameObject.Find("mWrapInfo_14").GetComponent<csQuestPopupInfo>().InintInfo(share);
+		Assert.False(Active("mWrapInfo_14/mSuccessButton"));
 	}
 
 	[Fact]
@@ -351,6 +358,14 @@ public class MainSceneToolTests : GameTest {
 		Engine.Run(1f);
 		Tap("MainGameController", "ButtonActionOption");
 		Assert.Equal("Ui_Button_Option_off", GameObject.Find("mOptionObject/mBGMSprite").GetComponent<UISprite>().spriteName);
+
+		// Options never saved default to on.
+		csPlayerSecure.GetInstance().SetString("BGM_AudioOption", "");
+		csPlayerSecure.GetInstance().SetString("Effect_AudioOption", "");
+		Engine.LoadScene("SceneMain");
+		Engine.Run(1f);
+		Assert.Equal(1f, Volume("BGM"));
+		Assert.Equal(1f, Volume("Effect"));
 		Tap("MainGameController", "ButtonActionExit");
 		Assert.True(Engine.QuitRequested);
 	}
