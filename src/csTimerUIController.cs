@@ -86,6 +86,7 @@ public class csTimerUIController : MonoBehaviour {
 		}
 		
 		mListener = _listener;
+		mTag = _tag;
 		
 		gameObject.SetActive(true);
 		CurrentLabelRefresh();
