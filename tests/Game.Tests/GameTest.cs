@@ -92,6 +92,11 @@ public abstract class GameTest : IDisposable {
 		return GameObject.Find(path) != null;
 	}
 
+	// A category's volume as the audio stand-in keeps it.
+	protected static float Volume(string category) {
+		return ((Dictionary<string, float>)typeof(AudioController).GetField("mCategoryVolume", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))[category];
+	}
+
 	protected static string Label(string path) {
 		return GameObject.Find(path).GetComponent<UILabel>().text;
 	}

@@ -22,6 +22,8 @@ public class IntroTests : GameTest {
 		Assert.Equal(2, csGameInfoController.GetInstance().GetItemTypeList("Armor").Count);
 		Assert.Equal("Horse_1", csGameInfoController.GetInstance().GetItemInfo("Horse", 0)["Key"]);
 		Assert.True(csTimerCheckedUtill.GetInstance().ServerTimeState());
+		Assert.Equal(1f, Volume("BGM"));
+		Assert.Equal(1f, Volume("Effect"));
 		Assert.Empty(Engine.Errors);
 		Assert.False(Active("Intro/mMessageController") || Active("Intro/mLoading"));
 
