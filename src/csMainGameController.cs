@@ -1456,15 +1456,22 @@ public class csMainGameController : csEventReceiver
 
             string mCurrentTutorial = csPlayerSecure.GetInstance().GetString("TutorialState");
 
-            // The final tutorial step. mTutorialListener must already exist, because this path
-            // never creates it. BlackSmithEvent "Y" keeps the step from running twice, and both
-            // values are sent to the server together.
+            // The final tutorial step. The message panel is created only if none exists yet, as
+            // when the main screen was entered again at this step. BlackSmithEvent "Y" keeps the
+            // step from running twice, and both values are sent to the server together.
             if (mCurrentTutorial == "BlackSmithGetItemEnd")
             {
                 string mBlackSmithEvent = csPlayerSecure.GetInstance().GetString("BlackSmithEvent");
                 if (mBlackSmithEvent != "Y")
                 {
                     mTutorialArrowObj.SetActive(false);
+                    if (mTutorialListener == null)
+                    {
+                        GameObject mTutorialMessagePrefab = csGameObjectManager.GetInstance().GetGameObjectFromPrefabString("TutorialMessagePanel");
+                        mTutorialMessagePrefab.transform.parent = mAnchor_Center;
+                        mTutorialMessagePrefab.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                        mTutorialListener = mTutorialMessagePrefab.GetComponent<csTutorialController>();
+                    }
                     mTutorialListener.Listener("Tutorial_18");
                     csPlayerSecure.GetInstance().SetString("TutorialState", "AllTutorialSuccess");
                     csPlayerSecure.GetInstance().SetString("BlackSmithEvent", "Y");
@@ -1658,7 +1665,8 @@ public class csMainGameController : csEventReceiver
         }
 
 		// Toggled by the controller's own popup flag. While the part-time-job tutorial is at
-		// "Start", opening the panel runs its second step through the existing message panel.
+		// "Start", opening the panel runs its second step through the message panel, which is
+		// created only if none exists yet (a level-up launch spawns none).
 		if (mArbeitController.mPopupState == false)
 		{
 			mArbeitController.ButtonActionShowArbeit();
@@ -1667,6 +1675,13 @@ public class csMainGameController : csEventReceiver
 
 			if (mArbeitTutorialState == "Start")
 			{
+				if (mTutorialListener == null)
+				{
+					GameObject mTutorialMessagePrefab = csGameObjectManager.GetInstance().GetGameObjectFromPrefabString("TutorialMessagePanel");
+					mTutorialMessagePrefab.transform.parent = mAnchor_Center;
+					mTutorialMessagePrefab.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+					mTutorialListener = mTutorialMessagePrefab.GetComponent<csTutorialController>();
+				}
 				mTutorialListener.Listener("ArbeitTutorial_2");
 			}
 

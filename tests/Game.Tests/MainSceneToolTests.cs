@@ -226,6 +226,18 @@ public class MainSceneToolTests : GameTest {
 		Tap("ArbeitInfo_1", "ButtonActionUpgrade");
 		Assert.Equal(Text(68), Answer("ButtonActionOk"));
 		Assert.Equal("Level_50", Pref("Arbeit_1_Level"));
+
+		// A launch after a level-up (as a stage clear leaves it) past the tutorial shows the level-up
+		// popup and no message panel; the job button still opens the jobs and the tutorial's second step.
+		csPlayerSecure.GetInstance().SetString("TutorialState", "AllTutorialSuccess");
+		csPlayerSecure.GetInstance().SetString("LevelUpState", "Y");
+		csPlayerSecure.GetInstance().SetString("AgoHeroStatus", "39_10_5_1.5_100_20");
+		Engine.LoadScene("SceneMain");
+		Engine.Run(1f);
+		Assert.False(Active("ArbeitInfo_1"));
+		Tap("mArbeitButton", "ButtonActionArbeit");
+		Assert.True(Active("ArbeitInfo_1"));
+		Assert.Equal(LO.String("ArbeitTutorial_2")["Value_us"], Label("TutorialMessagePanel(Clone)/mMessageLabel"));
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -515,6 +527,9 @@ public class MainSceneToolTests : GameTest {
 		Assert.Equal("MagicStone_4_C", Item("Sub", 0)["Key"]);
 		Tap("MagicBoxPopupPanel(Clone)", "ButtonActionAccept");
 		Assert.Equal("BlackSmithGetItemEnd", Pref("TutorialState"));
+		// A battle first: the main screen comes back at this step with no message panel.
+		Engine.LoadScene("SceneMain");
+		Engine.Run(1f);
 		Tap("MainGameController", "ButtonActionBlackSmith");
 		Assert.Equal("AllTutorialSuccess", Pref("TutorialState"));
 		Assert.Equal("Y", Pref("BlackSmithEvent"));
