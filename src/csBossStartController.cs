@@ -44,6 +44,8 @@ public class csBossStartController : MonoBehaviour
             // starts.
             csPlayerSecure.GetInstance().SetString("BattleBossCount", "Count_" + upcnt.ToString());
             csGameInfoController.GetInstance().SetPlayerSecureData("BattleBossCount", "Count_" + upcnt.ToString());
+            // The third entry blocks the next, as OnEnable does for a saved "3".
+            mEnterState = upcnt < 3;
             // Both entry paths set the boss stage before starting.
             csPlayerSecure.GetInstance().SetString("StageLevel", "Level_1001");
 

@@ -373,6 +373,9 @@ public class MainSceneToolTests : GameTest {
 		for (int i = 0; i < 3; i++) {
 			Tap("MainGameController", "ButtonActionBoss");
 			Assert.Equal("(" + i + "/3)", Label("BossPanel(Clone)/mCountLabel"));
+			if (i == 2) {
+				Program.Tap("BossPanel(Clone)", "ButtonActionEnter");
+			}
 			Tap("BossPanel(Clone)", "ButtonActionEnter");
 			Assert.Equal("Level_1001", Pref("StageLevel"));
 			Assert.NotNull(GameObject.Find("BattleGameController"));
