@@ -32,7 +32,7 @@ public class csMainCharacterMoveController : MonoBehaviour
 						}
 						else
 						{
-								this.gameObject.transform.localRotation = new Quaternion(0, 0, 0, 0);	
+								this.gameObject.transform.localRotation = Quaternion.identity;	
 						}
 						
 						mCurrentPosX = _rdX;

@@ -25,6 +25,10 @@ public class csTalkBoxController : MonoBehaviour {
 		InvokeRepeating("ShowTalkBox", 0f, 5f);
 	}
 
+	void OnDisable() {
+		CancelInvoke("ShowTalkBox");
+	}
+
 	void Update() {
 		if (mIsMove)
 		{

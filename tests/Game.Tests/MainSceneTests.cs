@@ -320,6 +320,8 @@ public class MainSceneTests : GameTest {
 			Engine.Frame();
 			Assert.InRange(walker.transform.localPosition.x, walker.mMinPosx, walker.mMaxPosx);
 			xs.Add(walker.transform.localPosition.x);
+			// Faces left (180 about y) or right (no turn), never an invalid zero rotation.
+			Assert.True(walker.transform.localRotation.y == 180 || walker.transform.localRotation.w == 1);
 			left |= walker.transform.localRotation.y == 180;
 			stopped |= walker.mChildCom.mIsStop;
 		}
@@ -345,6 +347,12 @@ public class MainSceneTests : GameTest {
 		Assert.NotNull(line);
 		Assert.Equal(int.Parse(line["Width_kr"]) * 35, talk.mTalkSprite.width);
 		Until(() => !Active("TalkBox/mTalkBoxObj"), 3);
+		// Off and on again: a bubble at once, then none until 5 seconds on.
+		talk.gameObject.SetActive(false);
+		talk.gameObject.SetActive(true);
+		Until(() => Active("TalkBox/mTalkBoxObj"), 0.1f);
+		Engine.Run(4f);
+		Assert.False(Active("TalkBox/mTalkBoxObj"));
 	}
 
 	[Fact]
