@@ -50,9 +50,9 @@ public class csMainCameraScrolling : MonoBehaviour
 										Debug.Log("TouchPhase.Moved =======================================================");
 										mNowPos = startPos - beforePos;
 										
-										// The drag offset is the change since the previous frame,
+										// The drag's x offset is the change since the previous frame,
 										// added to each layer's current position as its target.
-										mMovePos = mNowPos - mPrePos;
+										mMovePos = new Vector2(mNowPos.x - mPrePos.x, 0);
 
 										mTarget_1_Pos = mTarget.transform.position;
 										mTarget_1_Pos = mTarget_1_Pos + mMovePos;
@@ -79,7 +79,7 @@ public class csMainCameraScrolling : MonoBehaviour
 						float _y = mTarget.transform.position.y;
 						// Only x is taken from the step; y is restored from the saved value, so
 						// the layer scrolls horizontally at 20 units per second.
-						Vector2 _move = Vector2.MoveTowards(new Vector3(mTarget.transform.position.x, transform.position.y), mTarget_1_Pos, Time.deltaTime * 20);
+						Vector2 _move = Vector2.MoveTowards(new Vector3(mTarget.transform.position.x, mTarget.transform.position.y), mTarget_1_Pos, Time.deltaTime * 20);
 						mTarget.transform.position = new Vector3(_move.x, _y, 0);
 
 						// Moving stops once within 0.1 of the target.

@@ -100,6 +100,8 @@ public class csPopupMessage : MonoBehaviour {
 						string mTempString4 = mCurrentString.Substring(mTempString.Length + 7,1);
 						if(mTempString4 == "]"){
 							mTempString2 = mCurrentString.Substring(0,mTempString.Length + 8);
+						}else if(mCurrentString.Substring(mTempString.Length + 2,1) == "]"){
+							mTempString2 = mCurrentString.Substring(0,mTempString.Length + 3);
 						}else{
 							mTempString2 = mCurrentString.Substring(0,mTempString.Length + 1);
 						}
