@@ -137,7 +137,7 @@ public class csStageClearController : csEventReceiver
             count += _gold;
             csPlayerSecure.GetInstance().SetString("StageClearGetGold", "Count_" + count.ToString());
             dblist.Add("StageClearGetGold");
-            valuelist.Add(count.ToString());
+            valuelist.Add("Count_" + count.ToString());
             if (count >= 100000)
             {
                 csPlayerSecure.GetInstance().SetString("Achievement_3_State", "Y");
@@ -493,12 +493,10 @@ public class csStageClearController : csEventReceiver
                 }
 
 
-                if (_level != 800)
-                {
-                    // Passes 0 as the gained exp so it isn't added twice while carrying leftover
-                    // exp into the next level check.
-                    LevelUp(_level, _exp, 0);
-                }
+                // Passes 0 as the gained exp so it isn't added twice while carrying leftover
+                // exp into the next level check. At 800 that check fails on the reset exp, so the
+                // pass ends in the else branch, which saves it and starts the animations.
+                LevelUp(_level, _exp, 0);
             }
         }
         else

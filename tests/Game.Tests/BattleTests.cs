@@ -222,9 +222,13 @@ public class BattleTests : GameTest {
 		Until(() => mBattle.mMonsterContainer.Count > 0);
 		Assert.Equal(1f, Time.timeScale);
 
+		// The run's exp takes a hero one exp short of level 800, the last, up to it.
+		csPlayerInfoManager.GetInstance().SetHeroInfo("Level", "799");
+		csPlayerInfoManager.GetInstance().SetHeroInfo("Exp", "6455919");
 		Program.Command("key Escape");
 		Tap("BattleGameController", "ButtonActionExit");
 		ClearScreen();
+		Assert.Equal("800_0", csPlayerInfoManager.GetInstance().GetHeroInfo("Level") + "_" + csPlayerInfoManager.GetInstance().GetHeroInfo("Exp"));
 		Assert.Equal("Count_2", Pref("Quest_Count_1"));
 		Assert.Equal(max, Pref("MaxStageLevel"));
 		Assert.Equal("Level_2", Pref("Current_State_Level"));
