@@ -76,8 +76,8 @@ public class csBattleMonsterChicken : csBattleMonsterBase
             // = 3.6 and ending itself within 0.1 of it.
             if (mChargeMode == true)
             {
-                Vector2 newGoalPosition = Vector2.MoveTowards(new Vector3(this.transform.localPosition.x, this.transform.localPosition.y), new Vector2(3.6f, this.transform.position.y), Time.deltaTime * 20f);
-                this.transform.localPosition = new Vector3(newGoalPosition.x, newGoalPosition.y, newGoalPosition.y);
+                Vector2 newGoalPosition = Vector2.MoveTowards(new Vector3(this.transform.localPosition.x, this.transform.localPosition.y), new Vector2(3.6f, this.transform.localPosition.y), Time.deltaTime * 20f);
+                this.transform.localPosition = new Vector3(newGoalPosition.x, newGoalPosition.y, 0);
                 float distance = Vector2.Distance(this.transform.localPosition, new Vector2(3.6f, this.transform.localPosition.y));
 
                 if (distance < 0.1f)
@@ -219,6 +219,7 @@ public class csBattleMonsterChicken : csBattleMonsterBase
     #region Monster Life
     public virtual void MonsterDie()
     {
+        this.mIsDie = true;
         if ( this.mHpLabel != null)
         {
             this.mHpProgress.gameObject.SetActive(false);

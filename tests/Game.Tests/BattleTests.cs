@@ -132,6 +132,7 @@ public class BattleTests : GameTest {
 		Assert.True(first.transform.localPosition.x > back - 0.8f);
 
 		Until(() => !mBattle.mMonsterContainer.Contains(first.gameObject));
+		Assert.True(first.IsMonsterDie());
 		Until(() => mBattle.mGoldLabel.text != "0 / 600");
 		Assert.InRange(int.Parse(mBattle.mGoldLabel.text.Split(' ')[0]), 5, 10);
 		GameObject coin = GameObject.Find("Coin_Base(Clone)");
