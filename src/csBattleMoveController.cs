@@ -119,23 +119,23 @@ public class csBattleMoveController : MonoBehaviour
 				mSpeed = 0.6f;
 
 				mStart = false;
+				mState = string.Empty;
 
 				if(mListner != null)
 				{
-					// The listener and tag are cleared before the call, so a listener that sets a
-					// new goal inside its callback keeps its new values.
+					// The state, listener and tag are cleared before the call, so a listener that
+					// sets a new goal inside its callback keeps its new values.
 					csEventReceiver temp = mListner;
 					string t = mTag;
 					mListner = null;
 					mTag = string.Empty;
 					temp.Listener(t,null,null);
 				}
-
-				mState = string.Empty;
 			}
-
-			if(mState == "End")
+			else if(mState == "End")
 			{
+				mState = string.Empty;
+
 				if(mListner != null)
 				{
 					csEventReceiver temp = mListner;
@@ -144,8 +144,6 @@ public class csBattleMoveController : MonoBehaviour
 					mTag = string.Empty;
 					temp.Listener(t,null,null);
 				}
-
-				mState = string.Empty;
 			}
 		}
 	}

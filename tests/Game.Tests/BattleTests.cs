@@ -39,6 +39,14 @@ public class BattleTests : GameTest {
 		Until(() => mBattle.mMonsterContainer.Count > 0);
 	}
 
+	// A listener that hands each tag it gets to the test.
+	class Receiver : csEventReceiver {
+		public Action<string> mOnTag;
+		public override void Listener(string _tag = "", Dictionary<string, string> _info = null, Transform _transform = null) {
+			mOnTag(_tag);
+		}
+	}
+
 	csBattleHeroDefault Hero {
 		get { return mBattle.mHeroObject.GetComponent<csBattleHeroDefault>(); }
 	}
@@ -112,6 +120,19 @@ public class BattleTests : GameTest {
 		Assert.Equal(13, monster.mMaxAtt);
 		Assert.Equal("enemy_1_1", monster.mSpriteObject.GetComponent<SpriteRenderer>().sprite.name);
 		Assert.Equal(new string[0], Engine.Errors.Skip(mErrors));
+
+		// A listener that sets the next goal on a Start arrival, then on an End arrival, gets each call.
+		csBattleMoveController move = mBattle.mHeroMoveController;
+		Vector3 at = move.transform.localPosition;
+		Receiver chain = move.gameObject.AddComponent<Receiver>();
+		string tags = "";
+		chain.mOnTag = t => {
+			tags += t;
+			if (t == "a") move.SetGoalPos(at, "End", chain, "b");
+			if (t == "b") move.SetGoalPos(at, "Start", chain, "c");
+		};
+		move.SetGoalPos(at, "Start", chain, "a");
+		Until(() => tags == "abc", 1f);
 	}
 
 	[Fact]
