@@ -93,9 +93,9 @@ public class csCameraTracking : MonoBehaviour
 						var lTag		= mTag;
 						mListener		= null;
 						mTag			= string.Empty;
+						mIsSizeChanging = false;
 						
 						lTargeted.Listener( lTag );
-						mIsSizeChanging = false;
 						
 						// Skips this frame's size update once the callback has fired.
 						return;

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds the sprite on this object so its colour can be set from elsewhere.
+/// Holds the sprite on this object, or the one set in the inspector, so its colour can be set from
+/// elsewhere.
 /// </summary>
 public class csShadowController : MonoBehaviour {
 
@@ -13,7 +14,8 @@ public class csShadowController : MonoBehaviour {
 	void Start () {
 		// SetSpriteColor needs Start to have run, unless mSpriteComponent was set in the
 		// inspector.
-		mSpriteComponent = gameObject.GetComponent<UISprite>() as UISprite;
+		if(mSpriteComponent == null)
+			mSpriteComponent = gameObject.GetComponent<UISprite>() as UISprite;
 	}
 	
 	// Update is called once per frame

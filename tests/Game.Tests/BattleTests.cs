@@ -280,6 +280,23 @@ public class BattleTests : GameTest {
 	}
 
 	[Fact]
+	public void TheCameraAndTheShadowKeepWhatTheirCallersGive() {
+		// A zoom whose end asks for another zoom makes that one too.
+		csCameraTracking cam = Engine.BuildRoot("Camera", typeof(csCameraTracking)).GetComponent<csCameraTracking>();
+		Receiver zoom = cam.gameObject.AddComponent<Receiver>();
+		zoom.mOnTag = t => cam.ChangeCameraSize(2, 10);
+		cam.ChangeCameraSize(3, 10, zoom, "first");
+		Until(() => cam.mTargetCamera.orthographicSize < 2.1f, 5f);
+
+		// A sprite on another object, set in the inspector, stays the shadow's.
+		UISprite sprite = new GameObject("Sprite").AddComponent<UISprite>();
+		csShadowController shadow = new GameObject("Shadow").AddComponent<csShadowController>();
+		shadow.mSpriteComponent = sprite;
+		Engine.Frame();
+		Assert.Same(sprite, shadow.mSpriteComponent);
+	}
+
+	[Fact]
 	public void FirstBattleRunsTheTutorialToTheClearScreen() {
 		ToMain();
 		EnterBattle();
