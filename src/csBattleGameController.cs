@@ -420,8 +420,8 @@ public class csBattleGameController : csEventReceiver
 	void OnApplicationPause(bool _pauseStatus)
 	{
 		// Called with false when the app returns to the foreground. ButtonActionPause toggles, so
-		// it flips the current pause state.
-		if (!_pauseStatus)
+		// it is called only when the battle isn't already paused, which stays paused.
+		if (!_pauseStatus && !mPause)
 			ButtonActionPause ();
 	}
 
