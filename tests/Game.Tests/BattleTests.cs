@@ -39,6 +39,14 @@ public class BattleTests : GameTest {
 		Until(() => mBattle.mMonsterContainer.Count > 0);
 	}
 
+	// A listener that hands each tag it gets to the test.
+	class Receiver : csEventReceiver {
+		public Action<string> mOnTag;
+		public override void Listener(string _tag = "", Dictionary<string, string> _info = null, Transform _transform = null) {
+			mOnTag(_tag);
+		}
+	}
+
 	csBattleHeroDefault Hero {
 		get { return mBattle.mHeroObject.GetComponent<csBattleHeroDefault>(); }
 	}
@@ -112,6 +120,19 @@ public class BattleTests : GameTest {
 		Assert.Equal(13, monster.mMaxAtt);
 		Assert.Equal("enemy_1_1", monster.mSpriteObject.GetComponent<SpriteRenderer>().sprite.name);
 		Assert.Equal(new string[0], Engine.Errors.Skip(mErrors));
+
+		// A listener that sets the next goal on a Start arrival, then on an End arrival, gets each call.
+		csBattleMoveController move = mBattle.mHeroMoveController;
+		Vector3 at = move.transform.localPosition;
+		Receiver chain = move.gameObject.AddComponent<Receiver>();
+		string tags = "";
+		chain.mOnTag = t => {
+			tags += t;
+			if (t == "a") move.SetGoalPos(at, "End", chain, "b");
+			if (t == "b") move.SetGoalPos(at, "Start", chain, "c");
+		};
+		move.SetGoalPos(at, "Start", chain, "a");
+		Until(() => tags == "abc", 1f);
 	}
 
 	[Fact]
@@ -132,6 +153,7 @@ public class BattleTests : GameTest {
 		Assert.True(first.transform.localPosition.x > back - 0.8f);
 
 		Until(() => !mBattle.mMonsterContainer.Contains(first.gameObject));
+		Assert.True(first.IsMonsterDie());
 		Until(() => mBattle.mGoldLabel.text != "0 / 600");
 		Assert.InRange(int.Parse(mBattle.mGoldLabel.text.Split(' ')[0]), 5, 10);
 		GameObject coin = GameObject.Find("Coin_Base(Clone)");
@@ -222,9 +244,13 @@ public class BattleTests : GameTest {
 		Until(() => mBattle.mMonsterContainer.Count > 0);
 		Assert.Equal(1f, Time.timeScale);
 
+		// The run's exp takes a hero one exp short of level 800, the last, up to it.
+		csPlayerInfoManager.GetInstance().SetHeroInfo("Level", "799");
+		csPlayerInfoManager.GetInstance().SetHeroInfo("Exp", "6455919");
 		Program.Command("key Escape");
 		Tap("BattleGameController", "ButtonActionExit");
 		ClearScreen();
+		Assert.Equal("800_0", csPlayerInfoManager.GetInstance().GetHeroInfo("Level") + "_" + csPlayerInfoManager.GetInstance().GetHeroInfo("Exp"));
 		Assert.Equal("Count_2", Pref("Quest_Count_1"));
 		Assert.Equal(max, Pref("MaxStageLevel"));
 		Assert.Equal("Level_2", Pref("Current_State_Level"));
@@ -251,6 +277,23 @@ public class BattleTests : GameTest {
 		BackToMain();
 		Engine.Run(1f);
 		Assert.Equal(doubled, GameObject.Find("MainGameController").GetComponent<csMainGameController>().mGoldLabel.text);
+	}
+
+	[Fact]
+	public void TheCameraAndTheShadowKeepWhatTheirCallersGive() {
+		// A zoom whose end asks for another zoom makes that one too.
+		csCameraTracking cam = Engine.BuildRoot("Camera", typeof(csCameraTracking)).GetComponent<csCameraTracking>();
+		Receiver zoom = cam.gameObject.AddComponent<Receiver>();
+		zoom.mOnTag = t => cam.ChangeCameraSize(2, 10);
+		cam.ChangeCameraSize(3, 10, zoom, "first");
+		Until(() => cam.mTargetCamera.orthographicSize < 2.1f, 5f);
+
+		// A sprite on another object, set in the inspector, stays the shadow's.
+		UISprite sprite = new GameObject("Sprite").AddComponent<UISprite>();
+		csShadowController shadow = new GameObject("Shadow").AddComponent<csShadowController>();
+		shadow.mSpriteComponent = sprite;
+		Engine.Frame();
+		Assert.Same(sprite, shadow.mSpriteComponent);
 	}
 
 	[Fact]
