@@ -498,6 +498,11 @@ public class csStageClearController : csEventReceiver
                 // pass ends in the else branch, which saves it and starts the animations.
                 LevelUp(_level, _exp, 0);
             }
+            else
+            {
+                // At 800 a pool that reaches the cost is reset to 0, as on reaching 800.
+                LevelUp(_level, 0, 0);
+            }
         }
         else
         {

@@ -277,6 +277,16 @@ public class BattleTests : GameTest {
 		BackToMain();
 		Engine.Run(1f);
 		Assert.Equal(doubled, GameObject.Find("MainGameController").GetComponent<csMainGameController>().mGoldLabel.text);
+
+		// At level 800 a run whose exp brings the pool to the cost resets it and returns to main.
+		csPlayerInfoManager.GetInstance().SetHeroInfo("Exp", "6471999");
+		EnterBattle();
+		Until(() => mBattle.mStageLabel.text == "2");
+		Program.Command("key Escape");
+		Tap("BattleGameController", "ButtonActionExit");
+		ClearScreen();
+		Assert.Equal("800_0", csPlayerInfoManager.GetInstance().GetHeroInfo("Level") + "_" + csPlayerInfoManager.GetInstance().GetHeroInfo("Exp"));
+		BackToMain();
 	}
 
 	[Fact]
