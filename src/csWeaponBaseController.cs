@@ -263,6 +263,9 @@ public class csWeaponBaseController : csEventReceiver
 				{
 					info.mStrongCount.gameObject.SetActive(true);
 					info.mStrongCount.text = "+" + strengthenCount;
+				}else
+				{
+					info.mStrongCount.gameObject.SetActive(false);
 				}
 				
 				info.mItemImage.spriteName = mWeaponList[index]["ImageName"];
