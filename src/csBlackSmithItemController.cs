@@ -144,7 +144,7 @@ public class csBlackSmithItemController : csEventReceiver
     }
 
     /// <summary>
-    /// On a selection, reloads the list for the clicked item's type and sends its stats to the
+    /// On a selection, reloads the tab's list and sends the clicked item's stats and type to the
     /// controller. _info must hold "Type" and "INDEX", and INDEX must be inside that list.
     /// </summary>
     public override void Listener(string _tag = "", Dictionary<string, string> _info = null, Transform _transform = null)
@@ -158,13 +158,13 @@ public class csBlackSmithItemController : csEventReceiver
                 mController.SetCheck(_transform);
             }
 
-            // The tab type follows the clicked item, so later calls use the new type.
-            mTapType = _info["Type"];
+            // The button index belongs to the tab's list; the clicked item's own type goes to the controller.
+            string l_type = _info["Type"];
 
             mItemList = csGameInfoController.GetInstance().GetItemTypeList(mTapType);
 
             //  착용중인 아이템 정보(인포 패시브에 설정된 키값)
-            mCurrentItemKey = csPlayerSecure.GetInstance().GetString("Current" + mTapType);
+            mCurrentItemKey = csPlayerSecure.GetInstance().GetString("Current" + l_type);
             mCurrentItemKey = mCurrentItemKey.Replace("Current_", string.Empty);
 
             string l_index = _info["INDEX"];
@@ -186,7 +186,7 @@ public class csBlackSmithItemController : csEventReceiver
             l_dic.Add("StrengthenCount", mItemList[l_arrayIndex]["StrengthenCount"]);
             // SelectKey is the list index, the same numbering the buttons carry in mIndex.
             l_dic.Add("SelectKey", l_arrayIndex.ToString());
-            l_dic.Add("Type", mTapType);
+            l_dic.Add("Type", l_type);
 			
             mController.SetItem(l_dic);
         }

@@ -73,8 +73,13 @@ public class csPetBaseController : csEventReceiver
 	
 	public void StartSetting()
 	{
-		// Selections refer to list indices, so they are dropped before the list is rebuilt.
+		// Selections refer to list indices, so they are dropped, with their check marks, price and stone rolls, before the
+		// list is rebuilt.
 		mSell_Index.Clear();
+		mGetStoneList.Clear();
+		mCheckObj.Clear();
+		mSellPrice = 0;
+		mStoneCount = 0;
 		
 		for(int i=0; i<mListObj.Count; ++i)
 			GameObject.Destroy(mListObj[i]);
