@@ -73,9 +73,9 @@ public class csStageClearController : csEventReceiver
         string maxstr = _maxValue.ToString();
         string currentstr = _currentValue.ToString();
 
-        int manCount = maxstr.Length;
+        int maxCount = maxstr.Length;
         int currentCount = currentstr.Length;
-        int currentGap = manCount - currentCount;
+        int currentGap = maxCount - currentCount;
         if (currentGap > 3)
         {
             result = 0;
@@ -83,7 +83,7 @@ public class csStageClearController : csEventReceiver
         }
 
         // Below 5 digits in max, the plain ratio is exact enough. Example: 250/1000 gives 0.25.
-        if (manCount < 5)
+        if (maxCount < 5)
         {
             result = float.Parse(currentstr) / float.Parse(maxstr);
         }
@@ -91,7 +91,7 @@ public class csStageClearController : csEventReceiver
         {
             // For longer values, it divides the first two digits of current by a prefix of max cut
             // to the same scale. Example: max 1234567 and current 345678 give 34/123, about 0.276.
-            result = float.Parse(currentstr.Substring(0, 2)) / float.Parse(maxstr.Substring(0, manCount - (currentCount - 2)));
+            result = float.Parse(currentstr.Substring(0, 2)) / float.Parse(maxstr.Substring(0, maxCount - (currentCount - 2)));
         }
 
         return result;
@@ -126,14 +126,14 @@ public class csStageClearController : csEventReceiver
         // and only for normal runs: a boss run's _gold holds its gems.
         if (state3 != "Y" && !_boss)
         {
-            string g = csPlayerSecure.GetInstance().GetString("StageClearGetGold");
-            if (g == string.Empty)
+            string cleargold = csPlayerSecure.GetInstance().GetString("StageClearGetGold");
+            if (cleargold == string.Empty)
             {
-                g = "Count_0";
+                cleargold = "Count_0";
             }
             // Counters are stored as "Count_N". An empty value is treated as 0.
-            g = g.Replace("Count_", string.Empty);
-            int count = int.Parse(g);
+            cleargold = cleargold.Replace("Count_", string.Empty);
+            int count = int.Parse(cleargold);
             count += _gold;
             csPlayerSecure.GetInstance().SetString("StageClearGetGold", "Count_" + count.ToString());
             dblist.Add("StageClearGetGold");
@@ -148,20 +148,20 @@ public class csStageClearController : csEventReceiver
         }
 
 
-        string gg = csPlayerSecure.GetInstance().GetString("Quest_Count_8");
-        if (gg == string.Empty)
+        string itemquest = csPlayerSecure.GetInstance().GetString("Quest_Count_8");
+        if (itemquest == string.Empty)
         {
-            gg = "Count_0";
+            itemquest = "Count_0";
         }
-        gg = gg.Replace("Count_", string.Empty);
-        int gcount = int.Parse(gg);
-        gcount += mGetItemList.Count;
-        csPlayerSecure.GetInstance().SetString("Quest_Count_8", "Count_" + gcount.ToString());
+        itemquest = itemquest.Replace("Count_", string.Empty);
+        int itemquestcount = int.Parse(itemquest);
+        itemquestcount += mGetItemList.Count;
+        csPlayerSecure.GetInstance().SetString("Quest_Count_8", "Count_" + itemquestcount.ToString());
         dblist.Add("Quest_Count_8");
-        valuelist.Add("Count_" + gcount.ToString());
+        valuelist.Add("Count_" + itemquestcount.ToString());
         // The item achievement unlocks once at 100 items in total. The quest count keeps growing
         // past that.
-        if (gcount >= 100)
+        if (itemquestcount >= 100)
         {
             string state2 = csPlayerSecure.GetInstance().GetString("Achievement_2_State");
             if (state2 != "Y")
@@ -263,7 +263,7 @@ public class csStageClearController : csEventReceiver
                     float savegold = float.Parse(expgold);
                     getgold *= 1.5f;
                     savegold += (int)getgold;
-                    expgold = savegold.ToString(); ;
+                    expgold = savegold.ToString();
                 }
             
 
@@ -413,8 +413,7 @@ public class csStageClearController : csEventReceiver
 
                 int totalequipcount = int.Parse(getequipcount);
 
-                string c1 = tempdic["Count"];
-                totalequipcount += int.Parse(c1);
+                totalequipcount += int.Parse(tempdic["Count"]);
 
                 tempdic["Count"] = totalequipcount.ToString();
 
@@ -510,9 +509,9 @@ public class csStageClearController : csEventReceiver
             // starts the animations and the stat increase.
             if (mLeveUpInfo.Count != 0)
             {
-                string s = mLvLabel.text;
-                s = s.Replace("Lv.", string.Empty);
-                int lv = int.Parse(s);
+                string lvtext = mLvLabel.text;
+                lvtext = lvtext.Replace("Lv.", string.Empty);
+                int lv = int.Parse(lvtext);
 
                 string lvupcount = mLeveUpInfo["Count"];
                 int count = int.Parse(lvupcount);
@@ -890,8 +889,8 @@ public class csStageClearController : csEventReceiver
     {
         if (mDoubleGold > 0 && mGoldDouble)
         {
-            int mssg = int.Parse(csCashItemInfoManager.GetInstance().GetItemCount("CurrentGem"));
-            if (mssg >= 20)
+            int gemcount = int.Parse(csCashItemInfoManager.GetInstance().GetItemCount("CurrentGem"));
+            if (gemcount >= 20)
             {
                 mMessageController.ShowMessageSelectAlert(LO.GetInstance().mStringList[62], this, "DoubleGold");
             }
@@ -945,23 +944,23 @@ public class csStageClearController : csEventReceiver
 
         if (rootnode.HasChildNodes)
         {
-            XmlNodeList foodnodes = rootnode.ChildNodes;
+            XmlNodeList stagenodes = rootnode.ChildNodes;
 
-            for (int i = 0; i < foodnodes.Count; i++)
+            for (int i = 0; i < stagenodes.Count; i++)
             {
-                XmlNode foodnode = foodnodes[i];
+                XmlNode stagenode = stagenodes[i];
                 string key = string.Empty;
-                key = foodnode.ChildNodes[0].InnerXml;
+                key = stagenode.ChildNodes[0].InnerXml;
 
                 Dictionary<string, string> tempdic = new Dictionary<string, string>();
                 string childkey = string.Empty;
                 string childvalue = string.Empty;
 
-                for (int k = 1; k < foodnode.ChildNodes.Count; k++)
+                for (int k = 1; k < stagenode.ChildNodes.Count; k++)
                 {
 
-                    childkey = foodnode.ChildNodes[k].LocalName;
-                    childvalue = foodnode.ChildNodes[k].InnerXml;
+                    childkey = stagenode.ChildNodes[k].LocalName;
+                    childvalue = stagenode.ChildNodes[k].InnerXml;
 
                     childkey = childkey.Replace("\\n", "\n");
                     childkey = childkey.Replace("\\t", "\t");
