@@ -1080,11 +1080,11 @@ public class csBattleGameController : csEventReceiver
 		int zPer = int.Parse (zMonsterInfo ["GoldPer"]);
 		// Random.Range(1, 101) gives 1..100, so a GoldPer of 30 drops gold 30% of the time. No
 		// gold is rolled once the run cap is reached.
-		int zTempZer = Random.Range (1 , 101);
+		int zRandomValue = Random.Range (1 , 101);
 
 		string zTutorialState = csPlayerSecure.GetInstance ().GetString ("TutorialState");
 		
-		if (mStageGetGold < mMaxGetGold && zTempZer <= zPer) 
+		if (mStageGetGold < mMaxGetGold && zRandomValue <= zPer) 
 		{
 			csBGMManager.PlayEffect ("sound_1_11_Coin");
 
@@ -1134,9 +1134,9 @@ public class csBattleGameController : csEventReceiver
 		
 		if (zPer > 0) 
 		{
-			zTempZer = Random.Range (1 , 101);
+			zRandomValue = Random.Range (1 , 101);
 			
-			if (zTempZer <= zPer) 	
+			if (zRandomValue <= zPer) 	
 			{
 				string zMonsterGetGem = zMonsterInfo ["Gem"];
 				
@@ -2161,7 +2161,7 @@ public class csBattleGameController : csEventReceiver
 				mSkillSlider [1].value = 0;
 				mSkillOff [1].SetActive (true);
 				
-				int zNowAtt = mHeroObject.GetComponent<csBattleHeroDefault> ().mHeroHp;
+				int zNowHp = mHeroObject.GetComponent<csBattleHeroDefault> ().mHeroHp;
 				
 				string zValue = csPlayerInfoManager.GetInstance ().GetSkillInfo ("Skill_Charge" , "Level_" + zLevel);
 				

@@ -125,11 +125,11 @@ public class csBattleMoveController : MonoBehaviour
 				{
 					// The state, listener and tag are cleared before the call, so a listener that
 					// sets a new goal inside its callback keeps its new values.
-					csEventReceiver temp = mListner;
-					string t = mTag;
+					csEventReceiver listener = mListner;
+					string eventTag = mTag;
 					mListner = null;
 					mTag = string.Empty;
-					temp.Listener(t,null,null);
+					listener.Listener(eventTag,null,null);
 				}
 			}
 			else if(mState == "End")
@@ -138,11 +138,11 @@ public class csBattleMoveController : MonoBehaviour
 
 				if(mListner != null)
 				{
-					csEventReceiver temp = mListner;
-					string t = mTag;
+					csEventReceiver listener = mListner;
+					string eventTag = mTag;
 					mListner = null;
 					mTag = string.Empty;
-					temp.Listener(t,null,null);
+					listener.Listener(eventTag,null,null);
 				}
 			}
 		}
