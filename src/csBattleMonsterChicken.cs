@@ -165,7 +165,7 @@ public class csBattleMonsterChicken : csBattleMonsterBase
         }
         else
         {
-            this.mKnockBackPos = new Vector3(this.transform.localPosition.x + 0.8f, this.transform.localPosition.y, this.transform.localPosition.z); ;
+            this.mKnockBackPos = new Vector3(this.transform.localPosition.x + 0.8f, this.transform.localPosition.y, this.transform.localPosition.z);
             this.mIsKnockBack = true;
         }
 
@@ -260,7 +260,7 @@ public class csBattleMonsterChicken : csBattleMonsterBase
         
         // Float division avoids integer truncation, which would give 0 for any HP below max; 30 of
         // 40 gives 0.75.
-        this.mHpProgress.value = (float)((float)this.mEnemyHp / (float)this.mMaxHp);
+        this.mHpProgress.value = ((float)this.mEnemyHp / (float)this.mMaxHp);
        
         return this.mEnemyHp;
     }

@@ -48,7 +48,7 @@ public class csItemTableController : MonoBehaviour {
 				mDicContainer.Clear();
 			
 				XmlDocument xml = csXMLParserManager.GetInstance().GetXmlDocumentFileName("ItemTable_nabi");
-				XmlNode xRoot = (XmlNode)xml.DocumentElement;	
+				XmlNode xRoot = xml.DocumentElement;	
 			
 				
 				if (xRoot.HasChildNodes)
@@ -63,7 +63,7 @@ public class csItemTableController : MonoBehaviour {
 								// description key, 3 the mix flag; index 2 is not read here.
 								string _key = xNode.ChildNodes[0].InnerXml;
 								string _desc = xNode.ChildNodes[1].InnerXml;
-								string _mix = xNode.ChildNodes[03].InnerXml;
+								string _mix = xNode.ChildNodes[3].InnerXml;
 							
 								// Rows whose flag is neither "Y" nor "N" are skipped and never
 								// enter the table.

@@ -15,7 +15,7 @@ public class csShadowController : MonoBehaviour {
 		// SetSpriteColor needs Start to have run, unless mSpriteComponent was set in the
 		// inspector.
 		if(mSpriteComponent == null)
-			mSpriteComponent = gameObject.GetComponent<UISprite>() as UISprite;
+			mSpriteComponent = gameObject.GetComponent<UISprite>();
 	}
 	
 	// Update is called once per frame
