@@ -83,48 +83,48 @@ public class csPopupMessage : MonoBehaviour {
 
 			mCurrentString = mMessageContainer[0];
 
-			string mTempString = mLabel.text;
+			string mShownString = mLabel.text;
 			// Once the label holds the whole message, each tick does nothing until the next tap.
-			if(mTempString.Length < mCurrentString.Length){
+			if(mShownString.Length < mCurrentString.Length){
 
-				string mTempString2 = string.Empty;
+				string mNextString = string.Empty;
 				
-				string mTempString3 = mCurrentString.Substring(mTempString.Length,1);
+				string mNextLetter = mCurrentString.Substring(mShownString.Length,1);
 				// A "[" starts an NGUI markup tag, which is revealed whole so raw tag text never
 				// shows mid-typing.
-				if(mTempString3 == "["){
+				if(mNextLetter == "["){
 
 					// An eight-character tag such as a colour code "[rrggbb]" has "]" at offset 7
 					// and is added in one step.
-					if(mTempString.Length + 8 <= mCurrentString.Length){
-						string mTempString4 = mCurrentString.Substring(mTempString.Length + 7,1);
-						if(mTempString4 == "]"){
-							mTempString2 = mCurrentString.Substring(0,mTempString.Length + 8);
-						}else if(mCurrentString.Substring(mTempString.Length + 2,1) == "]"){
-							mTempString2 = mCurrentString.Substring(0,mTempString.Length + 3);
+					if(mShownString.Length + 8 <= mCurrentString.Length){
+						string mLongTagEnd = mCurrentString.Substring(mShownString.Length + 7,1);
+						if(mLongTagEnd == "]"){
+							mNextString = mCurrentString.Substring(0,mShownString.Length + 8);
+						}else if(mCurrentString.Substring(mShownString.Length + 2,1) == "]"){
+							mNextString = mCurrentString.Substring(0,mShownString.Length + 3);
 						}else{
-							mTempString2 = mCurrentString.Substring(0,mTempString.Length + 1);
+							mNextString = mCurrentString.Substring(0,mShownString.Length + 1);
 						}
 					}else{
 						// A three-character tag such as "[-]" has "]" at offset 2; otherwise the
 						// "[" is shown as a single letter.
-						if(mTempString.Length + 3 <= mCurrentString.Length){
-							string mTempString5 = mCurrentString.Substring(mTempString.Length + 2,1);
-							if(mTempString5 == "]"){
-								mTempString2 = mCurrentString.Substring(0,mTempString.Length + 3);
+						if(mShownString.Length + 3 <= mCurrentString.Length){
+							string mShortTagEnd = mCurrentString.Substring(mShownString.Length + 2,1);
+							if(mShortTagEnd == "]"){
+								mNextString = mCurrentString.Substring(0,mShownString.Length + 3);
 							}else{
-								mTempString2 = mCurrentString.Substring(0,mTempString.Length + 1);
+								mNextString = mCurrentString.Substring(0,mShownString.Length + 1);
 							}
 						}else{
-							mTempString2 = mCurrentString.Substring(0,mTempString.Length + 1);
+							mNextString = mCurrentString.Substring(0,mShownString.Length + 1);
 						}
 
 					}
 				}else{
-					mTempString2 = mCurrentString.Substring(0,mTempString.Length + 1);
+					mNextString = mCurrentString.Substring(0,mShownString.Length + 1);
 
 				}
-				mLabel.text = mTempString2;					
+				mLabel.text = mNextString;					
 			}else{
 
 			}
