@@ -25,9 +25,9 @@ public class csActionButtonItem : MonoBehaviour
 	{
 		if (mEventReceiver != null)
 		{
-			Dictionary<string, string> dictionary = new Dictionary<string, string>();
-			dictionary.Add("INDEX", mCurrentIndex);
-			mEventReceiver.Listener("ButtonClickAction", dictionary);
+			Dictionary<string, string> info = new Dictionary<string, string>();
+			info.Add("INDEX", mCurrentIndex);
+			mEventReceiver.Listener("ButtonClickAction", info);
 		}
 	}
 }

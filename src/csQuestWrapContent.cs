@@ -12,7 +12,7 @@ public class csQuestWrapContent : UIWrapContent {
 
 		// Row offset divided by row size gives the quest number, e.g. y = -240 with itemSize 80 ->
 		// 3.
-		int realIndex = Mathf.RoundToInt((float)item.localPosition.y / itemSize);
+		int realIndex = Mathf.RoundToInt(item.localPosition.y / itemSize);
 		realIndex = Mathf.Abs(realIndex);
 
 		string state = csPlayerSecure.GetInstance().GetString("Quest_State_" + realIndex.ToString());

@@ -60,7 +60,7 @@ public class csTalkBoxController : MonoBehaviour {
         // Integer Random.Range excludes the upper bound, giving message suffixes 1 to 9.
         int RandomMsg = Random.Range(1, 10);
 
-		Dictionary<string, string> Temp = LO.String(mMsgKey[mIndex] + RandomMsg.ToString());
+		Dictionary<string, string> _talkInfo = LO.String(mMsgKey[mIndex] + RandomMsg.ToString());
 		string _lan =  csPlayerSecure.GetInstance ().GetString ("CURRENT_PLAYER_LANGUAGE");
 		// English text is stored under the "us" suffix.
 		if(_lan == "en")
@@ -69,9 +69,9 @@ public class csTalkBoxController : MonoBehaviour {
 		}
 
 
-		mTalkLabel.text = Temp["Value_" + _lan]; 
-		int _width = int.Parse(Temp["Width_" + _lan]);
-		int _height = int.Parse(Temp["Height_" + _lan]);
+		mTalkLabel.text = _talkInfo["Value_" + _lan]; 
+		int _width = int.Parse(_talkInfo["Width_" + _lan]);
+		int _height = int.Parse(_talkInfo["Height_" + _lan]);
 
 
 
