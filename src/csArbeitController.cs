@@ -30,17 +30,17 @@ public class csArbeitController : MonoBehaviour
                 tempOpenStage = "1";
             }
 
-            string tempMaxStage = tempOpenStage;
+            string tempNextStage = tempOpenStage;
 
-            int maxValue = int.Parse(tempOpenStage);
+            int openStage = int.Parse(tempOpenStage);
             // Level 50 is treated as the top, so its next level is itself.
             if (tempOpenStage != "50")
             {
-                tempMaxStage = ((int.Parse(tempOpenStage) + 1)).ToString();
+                tempNextStage = (int.Parse(tempOpenStage) + 1).ToString();
             }
 
             int maxSecond = int.Parse(csPlayerInfoManager.GetInstance().GetArbeitInfo(tempOpenStage, "minute"));
-            int minSecond = int.Parse(csPlayerInfoManager.GetInstance().GetArbeitInfo(tempMaxStage, "minute"));
+            int nextMinute = int.Parse(csPlayerInfoManager.GetInstance().GetArbeitInfo(tempNextStage, "minute"));
             
             // The "minute" value becomes seconds: 30 gives 1800.
             maxSecond = maxSecond * 60;
