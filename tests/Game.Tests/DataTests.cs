@@ -4,7 +4,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// The save data, tables, currencies and strings (issue 3) and the message layer and Loom (issue 4).
+// The save data, tables, currencies and strings and the message layer and Loom.
 public class DataTests : GameTest {
 
 	static Dictionary<string, string> Item(string key) {
