@@ -94,7 +94,7 @@ public class csIntroGameController : MonoBehaviour
         EffectOption = EffectOption.Replace("Value_", string.Empty);
         if(EffectOption == "Y")
         {
-            AudioController.SetCategoryVolume("Effect", (float)1);
+            AudioController.SetCategoryVolume("Effect", 1);
         }
         else
         {
@@ -131,7 +131,7 @@ public class csIntroGameController : MonoBehaviour
                 Debug.Log("로그인 됨");
                 mLoading.ShowLoading(LO.GetInstance().mStringList[74], false);
                 mLoadingState = true;
-                base.Invoke("LoadingLabelRefresh", 0.8f);
+                Invoke("LoadingLabelRefresh", 0.8f);
                 csSolrofenAccountManager.GetInstance().TryToLogin(csSolrofenAccountManager.LoginType.LoginType_GOOGLE, this.LoginResult);
             });
             return;
@@ -151,7 +151,7 @@ public class csIntroGameController : MonoBehaviour
         }
         mLoadingDot = mLoadingDot % 3 + 1;
         mLoading.mLoadingLabel.text = LO.GetInstance().mStringList[74] + new string('.', mLoadingDot);
-        base.Invoke("LoadingLabelRefresh", 0.8f);
+        Invoke("LoadingLabelRefresh", 0.8f);
     }
 
     /// <summary>
@@ -221,8 +221,7 @@ public class csIntroGameController : MonoBehaviour
         SceneLoom.GetInstance().Loom.QueueOnMainThread(delegate ()
         {
             csPlayerSecure.GetInstance().SetString("CURRENT_PLAYER_LANGUAGE", mLanguage);
-            var NewLanguage = mLanguage;
-            LO.ScriptInitData(NewLanguage);
+            LO.ScriptInitData(mLanguage);
             LO.InitData();
             csPlayerSecure.GetInstance().SetString("PlayerDataState", "Y");
             // Each item list starts as an empty XML root, so later readers can parse it before any
@@ -245,11 +244,11 @@ public class csIntroGameController : MonoBehaviour
             csPlayerSecure.GetInstance().SetString("TutorialState", "N");
             UpdateKeyList.Add("TutorialState");
             UpdateValueList.Add("N");
-            var TutorialResult = csPlayerSecure.GetInstance().GetString("FirstPlay");
+            var FirstPlayState = csPlayerSecure.GetInstance().GetString("FirstPlay");
             // "FirstPlay" empty means the hero has never been created. This branch then sets it to
             // "Y", so the starter hero, skill and gear are added only once per save, even if
             // InitData runs again.
-            if (TutorialResult == string.Empty)
+            if (FirstPlayState == string.Empty)
             {
                 csPlayerSecure.GetInstance().SetString("HeroInfo", string.Empty);
                 var HeroInfoDic = new Dictionary<string, string>();
@@ -375,8 +374,7 @@ public class csIntroGameController : MonoBehaviour
         yield return www;
         if (www.text != string.Empty)
         {
-            var ServerTime = www.text;
-            csTimerCheckedUtill.GetInstance().SetServerTime(ServerTime);
+            csTimerCheckedUtill.GetInstance().SetServerTime(www.text);
         }
     }
 
@@ -676,8 +674,8 @@ public class csIntroGameController : MonoBehaviour
         // This is a one-time migration keyed on "UPdate_03_14". Once the flag is "Y", horse and
         // pet randoms are never reset again. The flag is stored both locally and through
         // SetPlayerSecureData.
-        var UPdate_03_13 = csPlayerSecure.GetInstance().GetString("UPdate_03_14");
-        if(UPdate_03_13 != "Y")
+        var UPdate_03_14 = csPlayerSecure.GetInstance().GetString("UPdate_03_14");
+        if(UPdate_03_14 != "Y")
         {
             csPlayerInfoManager.GetInstance().ResetHorseRandom();
             csPlayerInfoManager.GetInstance().ResetPetRandom();
