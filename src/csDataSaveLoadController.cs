@@ -24,21 +24,21 @@ public class csDataSaveLoadController : MonoBehaviour
 
 	public void DataSave()
 	{
-		List<string> temp = new List<string>();
-		temp.Add("Weapon");
-		temp.Add("Armor");
-		temp.Add("Horse");
-		temp.Add("Pet");
-		temp.Add("Sub");
+		List<string> itemTypes = new List<string>();
+		itemTypes.Add("Weapon");
+		itemTypes.Add("Armor");
+		itemTypes.Add("Horse");
+		itemTypes.Add("Pet");
+		itemTypes.Add("Sub");
 
 		// The item lists, then player info and hero info, are joined in this order; LoadDataSort
 		// maps child nodes back to keys by the same order.
 		mSaveLoadData = "<SuperRoot>";
 
-		for(int i=0;i<temp.Count;++i)
+		for(int i=0;i<itemTypes.Count;++i)
 		{
 			mSaveLoadData += csPlayerSecure.GetInstance().GetString("CurrentUser" + 
-			                                                        temp[i] + "ItemList");
+			                                                        itemTypes[i] + "ItemList");
 		}
 
 		mSaveLoadData += csPlayerSecure.GetInstance().GetString("PlayerSecureInfo");
@@ -98,11 +98,11 @@ public class csDataSaveLoadController : MonoBehaviour
 			{
 				// Each root child's inner nodes are joined into one string, so the i-th child goes
 				// to the i-th key in strList.
-				XmlNodeList l = list[i].ChildNodes;
+				XmlNodeList dataNodes = list[i].ChildNodes;
 				
 				string tempStr = string.Empty;
 				
-				int dataCount = l.Count;
+				int dataCount = dataNodes.Count;
 				
 				// An empty child still takes a slot, so later keys are not shifted.
 				if(dataCount == 0)
@@ -115,7 +115,7 @@ public class csDataSaveLoadController : MonoBehaviour
 				{
 					for(int j=0;j<dataCount;++j)
 					{
-						XmlNode n = l[j];
+						XmlNode n = dataNodes[j];
 						
 						tempStr = tempStr + n.OuterXml;
 					}
