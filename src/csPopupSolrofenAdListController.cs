@@ -176,9 +176,9 @@ public class csPopupSolrofenAdListController : MonoBehaviour {
 				                                            _fNodePosY
 				                                            , _obj.transform.localPosition.z);
 				
-				csPopupSolrofenAdListComponent mInfo = _obj.GetComponent<csPopupSolrofenAdListComponent>();
+				csPopupSolrofenAdListComponent _listItem = _obj.GetComponent<csPopupSolrofenAdListComponent>();
 				
-				mInfo.SettingData(mInfoList[_iTopNodeIdx + _iNodeIdx]);
+				_listItem.SettingData(mInfoList[_iTopNodeIdx + _iNodeIdx]);
 				
 			}
 		}
@@ -197,10 +197,9 @@ public class csPopupSolrofenAdListController : MonoBehaviour {
 	int GetTopNodeIdx (float fPosY) 
 	{
 	
-		float _ftemp = fPosY;
 		// Integer division by the 150 row height, floored at 0 for overscroll, e.g. 320 -> 2, -200
 		// -> 0.
-		int _iOutIndex = (int)_ftemp / 150;
+		int _iOutIndex = (int)fPosY / 150;
 		_iOutIndex = Mathf.Max(0,_iOutIndex);
 			
 	
