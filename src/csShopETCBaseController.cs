@@ -35,8 +35,6 @@ public class csShopETCBaseController : csEventReceiver
 	/// </summary>
 	bool CheckItemCount(string _type)
 	{
-		List<string> _key_list = new List<string>();
-		
 		string count = csPlayerSecure.GetInstance().GetString(_type+"_Count");
 		// Stored values carry a "Count_" prefix, which is removed before parsing.
 		count = count.Replace("Count_", string.Empty);
@@ -139,9 +137,9 @@ public class csShopETCBaseController : csEventReceiver
 				// more are added to the elapsed time. Example: elapsed 300, last tick at 1000, now
 				// 1120 gives 420 elapsed. A 1-second gap is ignored because the next tick adds it
 				// anyway.
-				int time_hour = now_time - save_time;
-				if(time_hour >= 2)
-					mPetTime = mPetTime + time_hour;
+				int time_gap = now_time - save_time;
+				if(time_gap >= 2)
+					mPetTime = mPetTime + time_gap;
 				
 				RefreshPetPrice();
 			}
@@ -193,9 +191,9 @@ public class csShopETCBaseController : csEventReceiver
 					save_time = int.Parse(temp_time);
 				}
 				
-				int time_hour = now_time - save_time;
-				if(time_hour >= 2)
-					mHorseTime = mHorseTime + time_hour;
+				int time_gap = now_time - save_time;
+				if(time_gap >= 2)
+					mHorseTime = mHorseTime + time_gap;
 				
 				RefreshHorsePrice();
 			}
@@ -363,8 +361,8 @@ public class csShopETCBaseController : csEventReceiver
 		if( _tag == "ButtonActionListener")
 		{
 			csBGMManager.PlayEffect("sound_0_08_ui_ok");
-			string _temp = _info["RESULT"];
-			if(_temp == "Horse_1")
+			string _result = _info["RESULT"];
+			if(_result == "Horse_1")
 			{
 				int cash_gem = int.Parse(csCashItemInfoManager.GetInstance().GetItemCount("CurrentGem"));		
 				if(cash_gem >= 100)
@@ -381,7 +379,7 @@ public class csShopETCBaseController : csEventReceiver
 				}
 				
 			}
-			else if(_temp == "Pet_1")
+			else if(_result == "Pet_1")
 			{
 				int cash_gem = int.Parse(csCashItemInfoManager.GetInstance().GetItemCount("CurrentGem"));		
 				if(cash_gem >= 100)
@@ -398,7 +396,7 @@ public class csShopETCBaseController : csEventReceiver
 				}
 
 			}
-			else if(_temp == "FreePet")
+			else if(_result == "FreePet")
 			{
 				// mPetState is cleared before any other work, so a second tap cannot grant a
 				// second free summon before the countdown restarts.
@@ -511,7 +509,7 @@ public class csShopETCBaseController : csEventReceiver
 					int journey_temp_count = int.Parse(journey_count);
 					journey_temp_count++;
 					
-					journey_count = ("Count_" + journey_temp_count).ToString();
+					journey_count = "Count_" + journey_temp_count;
 					
 					csPlayerSecure.GetInstance().SetString("Quest_Count_14", journey_count);
 					_key_list.Add("Quest_Count_14");
@@ -529,7 +527,7 @@ public class csShopETCBaseController : csEventReceiver
 				}
 				
 			}
-			else if(_temp == "FreeHorse")
+			else if(_result == "FreeHorse")
 			{
 				// Mount counterpart of the free pet summon. The count is incremented after the
 				// cooldown keys are written, and RefreshHorseCount runs once all of them are set.
@@ -625,7 +623,7 @@ public class csShopETCBaseController : csEventReceiver
 					int journey_temp_count = int.Parse(journey_count);
 					journey_temp_count++;
 					
-					journey_count = ("Count_" + journey_temp_count).ToString();
+					journey_count = "Count_" + journey_temp_count;
 					
 					csPlayerSecure.GetInstance().SetString("Quest_Count_15", journey_count);
 					_key_list.Add("Quest_Count_15");
@@ -643,7 +641,7 @@ public class csShopETCBaseController : csEventReceiver
 				}
 				
 			}
-			else if(_temp == "WeaponSummon")
+			else if(_result == "WeaponSummon")
 			{
 				int cash_gem = int.Parse(csCashItemInfoManager.GetInstance().GetItemCount("CurrentGem"));		
 				if(cash_gem >= 100)
@@ -659,7 +657,7 @@ public class csShopETCBaseController : csEventReceiver
 					return ;
 				}
 			}
-			else if(_temp == "HelmSummon")
+			else if(_result == "HelmSummon")
 			{
 				int cash_gem = int.Parse(csCashItemInfoManager.GetInstance().GetItemCount("CurrentGem"));		
 				if(cash_gem >= 100)
@@ -675,14 +673,14 @@ public class csShopETCBaseController : csEventReceiver
 					return ;
 				}
 			}
-			else if(_temp == "ArmorSummon")
+			else if(_result == "ArmorSummon")
 			{
 				// During the tutorial step "ShowShopSummon", the armor summon opens at the
 				// free-price label with no gem or inventory check. The state advances to
 				// "UseArmorSummon" so the confirm callback grants the fixed tutorial armor.
-				string _tempDataTutorial = csPlayerSecure.GetInstance().GetString("TutorialState");
+				string _tutorialState = csPlayerSecure.GetInstance().GetString("TutorialState");
 				
-				if(_tempDataTutorial == "ShowShopSummon") 
+				if(_tutorialState == "ShowShopSummon") 
 				{
 					csPlayerSecure.GetInstance().SetString("TutorialState", "UseArmorSummon");
 					mMainGameController.mTutorialArrowObj.SetActive(true);
@@ -737,11 +735,11 @@ public class csShopETCBaseController : csEventReceiver
 		{
 			// The state is read before the popup closes. Only "UseArmorSummon" takes the free
 			// tutorial path, which deducts no gems. Every other case costs 100 gems.
-			string _tempDataTutorial = csPlayerSecure.GetInstance().GetString("TutorialState");
+			string _tutorialState = csPlayerSecure.GetInstance().GetString("TutorialState");
 			
 			mMainGameController.mCashStorePopup.PopupClose();
 
-			if(_tempDataTutorial == "UseArmorSummon")
+			if(_tutorialState == "UseArmorSummon")
 			{
 				csPlayerSecure.GetInstance().SetString("TutorialState", "BuyArmorSummon");			
 				
@@ -774,16 +772,16 @@ public class csShopETCBaseController : csEventReceiver
 		}
 		else if(_tag == "GoGemShop")
 		{
-			string _temp = _info["RESULT"];
-			if(_temp == "Y")
+			string _result = _info["RESULT"];
+			if(_result == "Y")
 			{		
 				mMainGameController.ShowCashStorePopupController(csCashStorePopupController.CashPopupType.CashPopupType_Gem);	
 			}
 		}
 		else if(_tag == "GoGoldShop")
 		{
-			string _temp = _info["RESULT"];
-			if(_temp == "Y")
+			string _result = _info["RESULT"];
+			if(_result == "Y")
 			{		
 				mMainGameController.ShowCashStorePopupController(csCashStorePopupController.CashPopupType.CashPopupType_Gold);	
 			}
@@ -910,7 +908,7 @@ public class csShopETCBaseController : csEventReceiver
 			int journey_temp_count = int.Parse(journey_count);
 			journey_temp_count++;
 			
-			journey_count = ("Count_" + journey_temp_count).ToString();
+			journey_count = "Count_" + journey_temp_count;
 			
 			csPlayerSecure.GetInstance().SetString("Quest_Count_15", journey_count);
 			_key_list.Add("Quest_Count_15");
@@ -1035,7 +1033,7 @@ public class csShopETCBaseController : csEventReceiver
 			int journey_temp_count = int.Parse(journey_count);
 			journey_temp_count++;
 			
-			journey_count = ("Count_" + journey_temp_count).ToString();
+			journey_count = "Count_" + journey_temp_count;
 			
 			csPlayerSecure.GetInstance().SetString("Quest_Count_14", journey_count);
 			_key_list.Add("Quest_Count_14");
