@@ -423,14 +423,12 @@ public class csPackageController : csEventReceiver
 		Dictionary<string, string> _new1 = new Dictionary<string, string>();
 		//갑→ armor_┏갑■■_A		   //머→ helm_┏머■_B		 //무→ weapon_┏무■_C
 		string _key = string.Empty;
-		string _type1 = string.Empty;
-		int _type2 = _index;
-		int _typePara = _type;
-		if(_typePara == 0){_type1 = "Weapon"; _key = "weapon_" + _type2.ToString();}
-		else if(_typePara == 1){_type1 = "Helmet"; _key = "helm_" + _type2.ToString();}
-		else if(_typePara == 2){_type1 = "Armor"; _key = "armor_" + _type2.ToString();}
+		string _itemType = string.Empty;
+		if(_type == 0){_itemType = "Weapon"; _key = "weapon_" + _index.ToString();}
+		else if(_type == 1){_itemType = "Helmet"; _key = "helm_" + _index.ToString();}
+		else if(_type == 2){_itemType = "Armor"; _key = "armor_" + _index.ToString();}
 		
-		_info = csGameInfoController.GetInstance().GetItemXmlInfo(_type1, _key + "_" + _class);		
+		_info = csGameInfoController.GetInstance().GetItemXmlInfo(_itemType, _key + "_" + _class);		
 		
 		// Each stat is stored as "min_max" and is rolled between those bounds. Att, Def, Hp and Mp
 		// are truncated to whole numbers. Example: "10_20" can roll 17.8, which is stored as 17.
@@ -442,24 +440,24 @@ public class csPackageController : csEventReceiver
 		
 		int _newAtt = (int)RandomValueChange(_att[0], _att[1]);
 		int _newDef = (int)RandomValueChange(_def[0], _def[1]);
-		float _newCri1 = RandomValueChange(_cri[0], _cri[1]);
+		float _criValue = RandomValueChange(_cri[0], _cri[1]);
 		int _newHp = (int)RandomValueChange(_hp[0], _hp[1]);
 		int _newMp = (int)RandomValueChange(_mp[0], _mp[1]);
 		
 		string _newCri = string.Empty;
 		// Whole crit values print without decimals, others with one: 3.0 gives "3", and 2.47 gives
 		// "2.5".
-		if(_newCri1 != 0)
+		if(_criValue != 0)
 		{
-			float _checkNumber = _newCri1 * 10f;
+			float _checkNumber = _criValue * 10f;
 			_checkNumber = _checkNumber % 10f;
 			if(_checkNumber == 0)
 			{
-				_newCri = _newCri1.ToString();
+				_newCri = _criValue.ToString();
 			}
 			else
 			{
-				_newCri = _newCri1.ToString("N1");
+				_newCri = _criValue.ToString("N1");
 			}
 		}
 		else
@@ -477,7 +475,7 @@ public class csPackageController : csEventReceiver
 		_new1.Add("Cri", _newCri);
 		_new1.Add("Hp", _newHp.ToString());
 		_new1.Add("Mp", _newMp.ToString());
-		_new1.Add("Type", _type1);
+		_new1.Add("Type", _itemType);
 		// ImageName and the popup sprite use the key without the class; the stored Key keeps it.
 		_new1.Add("ImageName", _key);
 		_new1.Add("Class", _info["Class"]);
@@ -492,7 +490,7 @@ public class csPackageController : csEventReceiver
 		_new1.Add("Name", _info["Name_" + _language]);
 		_new1.Add("Key", _key + "_" + _class);
 		
-		csGameInfoController.GetInstance().AddItemInfo(_type1, _new1);
+		csGameInfoController.GetInstance().AddItemInfo(_itemType, _new1);
 		
 		//송년 이펙트를 위해 추가 ★
 		Dictionary<string, string> _popupInfo = new Dictionary<string, string>();
