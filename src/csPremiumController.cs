@@ -52,15 +52,15 @@ public class csPremiumController : MonoBehaviour {
 		
 		if ( _sCount == "1" )
 		{
-			string _sSelectIndex = LO.GetInstance().mStringList[53];
+			string _sSuffix = LO.GetInstance().mStringList[53];
 			// When entry 53 reads "time", an English ordinal suffix replaces it. Otherwise the
 			// localized text is appended unchanged after the number.
-			if ( _sSelectIndex == "time" )
+			if ( _sSuffix == "time" )
 			{
-				_sSelectIndex = "st";	
+				_sSuffix = "st";	
 			}
 			
-			mTitleCountLabel.text = "1" + _sSelectIndex;
+			mTitleCountLabel.text = "1" + _sSuffix;
 			mTitleNameLabel.text = LO.GetInstance().mStringList[54];
 			
 			mAvatarItemObj.gameObject.SetActive( true );
@@ -97,13 +97,13 @@ public class csPremiumController : MonoBehaviour {
 		}
 		else if ( _sCount == "2" )
 		{
-			string _sSelectIndex = LO.GetInstance().mStringList[53];
-			if ( _sSelectIndex == "time" )
+			string _sSuffix = LO.GetInstance().mStringList[53];
+			if ( _sSuffix == "time" )
 			{
-				_sSelectIndex = "nd";	
+				_sSuffix = "nd";	
 			}			
 			
-			mTitleCountLabel.text = "2" + _sSelectIndex;
+			mTitleCountLabel.text = "2" + _sSuffix;
 			mTitleNameLabel.text = LO.GetInstance().mStringList[54];
 			
 			mAvatarItemObj.gameObject.SetActive( false );
@@ -136,13 +136,13 @@ public class csPremiumController : MonoBehaviour {
 		}
 		else if ( _sCount == "3" )
 		{
-			string _sSelectIndex = LO.GetInstance().mStringList[53];
-			if ( _sSelectIndex == "time" )
+			string _sSuffix = LO.GetInstance().mStringList[53];
+			if ( _sSuffix == "time" )
 			{
-				_sSelectIndex = "rd";	
+				_sSuffix = "rd";	
 			}				
 			
-			mTitleCountLabel.text = "3" + _sSelectIndex;
+			mTitleCountLabel.text = "3" + _sSuffix;
 			mTitleNameLabel.text = LO.GetInstance().mStringList[54];
 			
 			mAvatarItemObj.gameObject.SetActive( true );
@@ -176,13 +176,13 @@ public class csPremiumController : MonoBehaviour {
 		}
 		else if ( _sCount == "4" )
 		{
-			string _sSelectIndex = LO.GetInstance().mStringList[53];
-			if ( _sSelectIndex == "time" )
+			string _sSuffix = LO.GetInstance().mStringList[53];
+			if ( _sSuffix == "time" )
 			{
-				_sSelectIndex = "th";	
+				_sSuffix = "th";	
 			}			
 			
-			mTitleCountLabel.text = "4" + _sSelectIndex;
+			mTitleCountLabel.text = "4" + _sSuffix;
 			mTitleNameLabel.text = LO.GetInstance().mStringList[54];
 			
 			mAvatarItemObj.gameObject.SetActive( false );
@@ -241,19 +241,19 @@ public class csPremiumController : MonoBehaviour {
 		csGameInfoController.GetInstance().SetPlayerSecureData("PremiumPackageCount", "Count_" + _nCount );
 
 
-		GameObject mMainGame = GameObject.Find("MainGameController");
+		GameObject _mainGameObj = GameObject.Find("MainGameController");
 
 		// Without a main game controller in the scene, the new count is still saved, but the
 		// charge display and button are not refreshed.
-		if(mMainGame!=null)
+		if(_mainGameObj!=null)
 		{
-			mMainGame.GetComponent<csMainGameController>().RefreshCharge();
+			_mainGameObj.GetComponent<csMainGameController>().RefreshCharge();
 
 			// Step 4's purchase raises the count to 5, the first value past the last package, so
 			// the entry button is hidden only then.
 			if ( _nCount == 5 )
 			{
-				mMainGame.GetComponent<csMainGameController>().mPremiumButton.SetActive(false);
+				_mainGameObj.GetComponent<csMainGameController>().mPremiumButton.SetActive(false);
 			}
 		}
 		
@@ -521,37 +521,37 @@ public class csPremiumController : MonoBehaviour {
 		
 		for ( int i = 0 ; i < 4 ; ++i )
 		{
-			string _sSelectIndex = LO.GetInstance().mStringList[53];
-			if ( _sSelectIndex.Equals("time") )
+			string _sSuffix = LO.GetInstance().mStringList[53];
+			if ( _sSuffix.Equals("time") )
 			{
 				if ( i == 0 )
 				{
-					_sSelectIndex = "st";
+					_sSuffix = "st";
 				}
 				else if ( i == 1 )
 				{
-					_sSelectIndex = "nd";
+					_sSuffix = "nd";
 				}
 				else if ( i == 2 )
 				{
-					_sSelectIndex = "rd";
+					_sSuffix = "rd";
 				}
 				else if ( i == 3 )
 				{
-					_sSelectIndex = "th";
+					_sSuffix = "th";
 				}
 			}
 			
 			if ( _nCount - 1 != i )
 			{
-				mCountLabelList[i].text = (i+1).ToString() + _sSelectIndex;
+				mCountLabelList[i].text = (i+1).ToString() + _sSuffix;
 				mCountLabelList[i].fontSize = 26;
 			}
 			else
 			{
 				// The current step is drawn in NGUI's color markup and a larger font, 30 against
 				// 26 for the others.
-				mCountLabelList[i].text = "[FFD852FF]" + (i+1).ToString() + _sSelectIndex; 
+				mCountLabelList[i].text = "[FFD852FF]" + (i+1).ToString() + _sSuffix; 
 				mCountLabelList[i].fontSize = 30;
 			}
 		}
