@@ -246,8 +246,8 @@ public class csSkillShopController : csEventReceiver {
 					
 					csBGMManager.PlayEffect("sound_0_13_ping");
 					
-					List<string> mIntData = new List<string>();
-					List<string> mStringData = new List<string>();
+					List<string> mKeyData = new List<string>();
+					List<string> mValueData = new List<string>();
 					
 					//스킬포인트 갱신
 					mCurrentSkillCount = mCurrentSkillCount - 1;
@@ -258,12 +258,12 @@ public class csSkillShopController : csEventReceiver {
 					//스킬 레벨 갱신
 					mCurrentSkillLv = mCurrentSkillLv + 1;
 					
-					// Each changed key and value is paired by position in mIntData and mStringData
+					// Each changed key and value is paired by position in mKeyData and mValueData
 					// for the save call below.
 					csPlayerSecure.GetInstance().SetString("SkillLv_" + mCurrentIndex,"Lv." + mCurrentSkillLv.ToString());
 					
-					mIntData.Add("SkillLv_" + mCurrentIndex);
-					mStringData.Add("Lv." + mCurrentSkillLv.ToString());
+					mKeyData.Add("SkillLv_" + mCurrentIndex);
+					mValueData.Add("Lv." + mCurrentSkillLv.ToString());
 					
 					//좌측 정보 다시 그리기
 					ShowLeftInfo(mCurrentKey,mCurrentSkillLv.ToString(),mCurrentIndex);
@@ -294,12 +294,12 @@ public class csSkillShopController : csEventReceiver {
 					
 					csPlayerSecure.GetInstance().SetString("Quest_Count_7","Count_" + mQuestCount.ToString());
 					
-					mIntData.Add("Quest_Count_7");
-					mStringData.Add("Count_" + mQuestCount.ToString());
+					mKeyData.Add("Quest_Count_7");
+					mValueData.Add("Count_" + mQuestCount.ToString());
 					
 					// The level and quest values are saved together after both entries are added,
 					// so they stay in step.
-					csGameInfoController.GetInstance().SetPlayerSecureData(mIntData, mStringData,false);
+					csGameInfoController.GetInstance().SetPlayerSecureData(mKeyData, mValueData,false);
 					
 					if(mGameController != null){
 						mGameController.GetComponent<csMainGameController>().mQuestController.RefreshQuestListState("7");						
