@@ -254,10 +254,10 @@ public class csCashStorePopup : csEventReceiver {
             // Listener and tag are cleared before the callback, so a callback that opens a new
             // popup through ShowCashPopup keeps its own listener.
             csEventReceiver _receiver = mListener;
-            string _temp = mTag;
+            string _pendingTag = mTag;
             mListener = null;
             mTag = string.Empty;
-            _receiver.Listener(_temp);
+            _receiver.Listener(_pendingTag);
             mCashSummonPopup.SetActive(false);
 
             mEffectState = false;
@@ -272,7 +272,6 @@ public class csCashStorePopup : csEventReceiver {
             csBGMManager.PlayEffect("sound_0_06_inventory_off");
 
             csEventReceiver _receiver = mListener;
-            string _temp = mTag;
             mListener = null;
             mTag = string.Empty;
 
@@ -307,10 +306,10 @@ public class csCashStorePopup : csEventReceiver {
                 this.SummonButtonActionClose();
 
                 csEventReceiver _receiver = mListener;
-                string _temp = mTag;
+                string _pendingTag = mTag;
                 mListener = null;
                 mTag = string.Empty;
-                _receiver.Listener(_temp);
+                _receiver.Listener(_pendingTag);
                 mCashStorePopup.SetActive(false);
             }
             else
@@ -318,10 +317,10 @@ public class csCashStorePopup : csEventReceiver {
                 Debug.Log("CashStorePopup Listener ====="+mListener);
 
                 csEventReceiver _receiver = mListener;
-                string _temp = mTag;
+                string _pendingTag = mTag;
                 mListener = null;
                 mTag = string.Empty;
-                _receiver.Listener(_temp);
+                _receiver.Listener(_pendingTag);
 
                 mCashStorePopup.SetActive(false);
             }
