@@ -70,34 +70,34 @@ public class csPackageController : csEventReceiver
 		{
 			//총7개 ★ 위치상 앱스토어에서 가져온 정보를 뿌려주는 데이터가 아니기 때문에
 			//최대로 들어가는 갯수만큼 딕션어리를 만들어서 팝업에 보내주는 데이터를 마련한다.
-			Dictionary<string, string> _new1 = new Dictionary<string, string>();
+			Dictionary<string, string> _rewardInfo = new Dictionary<string, string>();
 			// The header Count must match the rewards added below: three counters, three parts and
 			// one mount make seven.
-			_new1.Add("Count", "7");
-			mPopupInfo.Add(_new1);
+			_rewardInfo.Add("Count", "7");
+			mPopupInfo.Add(_rewardInfo);
 			
 			//젬x100 ★
 			csCashItemInfoManager.GetInstance().AddItemCount("CurrentGem", "100");
-			_new1 = new Dictionary<string, string>();
-			_new1.Add("Type", "Cash");
-			_new1.Add("CashItemSprite", "icon_dia");
-			_new1.Add("Name", "100" + LO.GetInstance().mStringList[40]);
-			mPopupInfo.Add(_new1);
+			_rewardInfo = new Dictionary<string, string>();
+			_rewardInfo.Add("Type", "Cash");
+			_rewardInfo.Add("CashItemSprite", "icon_dia");
+			_rewardInfo.Add("Name", "100" + LO.GetInstance().mStringList[40]);
+			mPopupInfo.Add(_rewardInfo);
 			
 			//소환주x100 ★
 			csCashItemInfoManager.GetInstance().AddItemCount("PetItemCount", "100");
-			_new1 = new Dictionary<string, string>();
-			_new1.Add("Type", "Cash");
-			_new1.Add("CashItemSprite", "icon_leaf");
-			_new1.Add("Name", "100" + LO.GetInstance().mStringList[40]);
-			mPopupInfo.Add(_new1);
+			_rewardInfo = new Dictionary<string, string>();
+			_rewardInfo.Add("Type", "Cash");
+			_rewardInfo.Add("CashItemSprite", "icon_leaf");
+			_rewardInfo.Add("Name", "100" + LO.GetInstance().mStringList[40]);
+			mPopupInfo.Add(_rewardInfo);
 			
 			//초식포인트x5 ★
 			csCashItemInfoManager.GetInstance().AddItemCount("CurrentSkillPoint", "5");
-			_new1 = new Dictionary<string, string>();
-			_new1.Add("Type", "Skill");
-			_new1.Add("Name", "5" + LO.GetInstance().mStringList[40]);
-			mPopupInfo.Add(_new1);
+			_rewardInfo = new Dictionary<string, string>();
+			_rewardInfo.Add("Type", "Skill");
+			_rewardInfo.Add("Name", "5" + LO.GetInstance().mStringList[40]);
+			mPopupInfo.Add(_rewardInfo);
 			
 			//B랭크 ★
 			//파츠
@@ -135,10 +135,10 @@ public class csPackageController : csEventReceiver
 			List<string> _now = new List<string>();
 			
 			//총4개 ★
-			Dictionary<string, string> _new1 = new Dictionary<string, string>();
+			Dictionary<string, string> _rewardInfo = new Dictionary<string, string>();
 			// Four buffs, so the popup uses its four-slot layout.
-			_new1.Add("Count", "4");
-			mPopupInfo.Add(_new1);
+			_rewardInfo.Add("Count", "4");
+			mPopupInfo.Add(_rewardInfo);
 			csPlayerSecure.GetInstance().SetString("GoldBuffState", "Y");
 			csPlayerSecure.GetInstance().SetString("ExpBuffState", "Y");
 			csPlayerSecure.GetInstance().SetString("ManaBuffState", "Y");
@@ -148,33 +148,33 @@ public class csPackageController : csEventReceiver
 			_key.Add("ManaBuffState"); _now.Add("Y");
 			_key.Add("AtkBuffState"); _now.Add("Y");
 			
-			_new1 = new Dictionary<string, string>();
-			_new1.Add("Type", "Cash");
-			_new1.Add("CashItemSprite", "buff_coin");
-			_new1.Add("UpPer", "buff_arrow_text_1");
-			_new1.Add("Name", LO.GetInstance().mStringList[32]);
-			mPopupInfo.Add(_new1);
+			_rewardInfo = new Dictionary<string, string>();
+			_rewardInfo.Add("Type", "Cash");
+			_rewardInfo.Add("CashItemSprite", "buff_coin");
+			_rewardInfo.Add("UpPer", "buff_arrow_text_1");
+			_rewardInfo.Add("Name", LO.GetInstance().mStringList[32]);
+			mPopupInfo.Add(_rewardInfo);
 			
-			_new1 = new Dictionary<string, string>();
-			_new1.Add("Type", "Cash");
-			_new1.Add("CashItemSprite", "buff_exp");
-			_new1.Add("UpPer", "buff_arrow_text_1");
-			_new1.Add("Name", LO.GetInstance().mStringList[33]);
-			mPopupInfo.Add(_new1);
+			_rewardInfo = new Dictionary<string, string>();
+			_rewardInfo.Add("Type", "Cash");
+			_rewardInfo.Add("CashItemSprite", "buff_exp");
+			_rewardInfo.Add("UpPer", "buff_arrow_text_1");
+			_rewardInfo.Add("Name", LO.GetInstance().mStringList[33]);
+			mPopupInfo.Add(_rewardInfo);
 			
-			_new1 = new Dictionary<string, string>();
-			_new1.Add("Type", "Cash");
-			_new1.Add("CashItemSprite", "buff_mana");
-			_new1.Add("UpPer", "buff_arrow_text_2");
-			_new1.Add("Name", LO.GetInstance().mStringList[34]);
-			mPopupInfo.Add(_new1);
+			_rewardInfo = new Dictionary<string, string>();
+			_rewardInfo.Add("Type", "Cash");
+			_rewardInfo.Add("CashItemSprite", "buff_mana");
+			_rewardInfo.Add("UpPer", "buff_arrow_text_2");
+			_rewardInfo.Add("Name", LO.GetInstance().mStringList[34]);
+			mPopupInfo.Add(_rewardInfo);
 			
-			_new1 = new Dictionary<string, string>();
-			_new1.Add("Type", "Cash");
-			_new1.Add("CashItemSprite", "buff_atk");
-			_new1.Add("UpPer", "buff_arrow_text_2");
-			_new1.Add("Name", LO.GetInstance().mStringList[35]);
-			mPopupInfo.Add(_new1);
+			_rewardInfo = new Dictionary<string, string>();
+			_rewardInfo.Add("Type", "Cash");
+			_rewardInfo.Add("CashItemSprite", "buff_atk");
+			_rewardInfo.Add("UpPer", "buff_arrow_text_2");
+			_rewardInfo.Add("Name", LO.GetInstance().mStringList[35]);
+			mPopupInfo.Add(_rewardInfo);
 			
 			//팝업 띄우기.
 			if(_info == null)
@@ -191,18 +191,18 @@ public class csPackageController : csEventReceiver
 		else if(_tag == "Package_3")
 		{
 			//총4개 ★
-			Dictionary<string, string> _new1 = new Dictionary<string, string>();
+			Dictionary<string, string> _rewardInfo = new Dictionary<string, string>();
 			// Four rewards: gems, one A mount, one A pet and one magic stone.
-			_new1.Add("Count", "4");
-			mPopupInfo.Add(_new1);
+			_rewardInfo.Add("Count", "4");
+			mPopupInfo.Add(_rewardInfo);
 			
 			//젬300 ★
 			csCashItemInfoManager.GetInstance().AddItemCount("CurrentGem", "300");
-			_new1 = new Dictionary<string, string>();
-			_new1.Add("Type", "Cash");
-			_new1.Add("CashItemSprite", "icon_dia");
-			_new1.Add("Name", "300" + LO.GetInstance().mStringList[40]);
-			mPopupInfo.Add(_new1);
+			_rewardInfo = new Dictionary<string, string>();
+			_rewardInfo.Add("Type", "Cash");
+			_rewardInfo.Add("CashItemSprite", "icon_dia");
+			_rewardInfo.Add("Name", "300" + LO.GetInstance().mStringList[40]);
+			mPopupInfo.Add(_rewardInfo);
 			
 			HorseSummon("A");
 			PetSummon("A");
@@ -223,18 +223,18 @@ public class csPackageController : csEventReceiver
 		else if(_tag == "Package_4")
 		{
 			//총4개 ★
-			Dictionary<string, string> _new1 = new Dictionary<string, string>();
+			Dictionary<string, string> _rewardInfo = new Dictionary<string, string>();
 			// Four rewards: gems and three S parts that share one set number from 13 to 26.
-			_new1.Add("Count", "4");
-			mPopupInfo.Add(_new1);
+			_rewardInfo.Add("Count", "4");
+			mPopupInfo.Add(_rewardInfo);
 			
 			//젬900 ★
 			csCashItemInfoManager.GetInstance().AddItemCount("CurrentGem", "900");
-			_new1 = new Dictionary<string, string>();
-			_new1.Add("Type", "Cash");
-			_new1.Add("CashItemSprite", "icon_dia");
-			_new1.Add("Name", "900" + LO.GetInstance().mStringList[40]);
-			mPopupInfo.Add(_new1);
+			_rewardInfo = new Dictionary<string, string>();
+			_rewardInfo.Add("Type", "Cash");
+			_rewardInfo.Add("CashItemSprite", "icon_dia");
+			_rewardInfo.Add("Name", "900" + LO.GetInstance().mStringList[40]);
+			mPopupInfo.Add(_rewardInfo);
 			
 			//S급 장비셋
 			//파츠
@@ -277,15 +277,15 @@ public class csPackageController : csEventReceiver
 		Dictionary<string, string> _info = csGameInfoController.GetInstance().GetItemXmlInfo("Sub", "MagicStone_" + _random.ToString() + "_" + _class);
 		string _key = "MagicStone_" + _random.ToString() + "_" + _class;
 		
-		Dictionary<string, string> _new1 = new Dictionary<string, string>();
-		_new1.Add("ImageName", _info["ImageName"]);
-		_new1.Add("Name", _info["Name_" + _language]);
-		_new1.Add("Class", _info["Class"]);
-		_new1.Add("Count", "3");
-		_new1.Add("StrongType", _info["StrongType"]);
-		_new1.Add("StrongValue", _info["StrongValue"]);
-		_new1.Add("Dec", _info["Dec_" + _language]);
-		_new1.Add("Key", _key);
+		Dictionary<string, string> _rewardInfo = new Dictionary<string, string>();
+		_rewardInfo.Add("ImageName", _info["ImageName"]);
+		_rewardInfo.Add("Name", _info["Name_" + _language]);
+		_rewardInfo.Add("Class", _info["Class"]);
+		_rewardInfo.Add("Count", "3");
+		_rewardInfo.Add("StrongType", _info["StrongType"]);
+		_rewardInfo.Add("StrongValue", _info["StrongValue"]);
+		_rewardInfo.Add("Dec", _info["Dec_" + _language]);
+		_rewardInfo.Add("Key", _key);
 		
 		//1. 값을 초기화해주고
 		int _position = csGameInfoController.GetInstance().GetListIndex("Sub", _key);
@@ -302,12 +302,12 @@ public class csPackageController : csEventReceiver
 		
 		//2. 추가되는 값을 더해주고
 		int _sum = int.Parse(_already);
-		string _newValue = _new1["Count"];
+		string _newValue = _rewardInfo["Count"];
 		_sum += int.Parse(_newValue);
-		_new1["Count"] = _sum.ToString();
+		_rewardInfo["Count"] = _sum.ToString();
 		
 		//3. 위치에 해당하는 데이터를 차례로 넣어준다.
-		csGameInfoController.GetInstance().SetItemInfo("Sub", _position, _new1);
+		csGameInfoController.GetInstance().SetItemInfo("Sub", _position, _rewardInfo);
 		
 		//송년 이펙트를 위해 추가 ★
 		Dictionary<string, string> _popupInfo = new Dictionary<string, string>();
@@ -343,19 +343,19 @@ public class csPackageController : csEventReceiver
 		
 		Dictionary<string, string> _info = csPlayerInfoManager.GetInstance().GetPetInfo("Pet_" + _index.ToString());
 		
-		Dictionary<string, string> _new1 = new Dictionary<string, string>();
-		_new1.Add("Name", _info["Name_" + _language]);
-		_new1.Add("Type", _info["Type"]);
-		_new1.Add("Class", _class);
-		_new1.Add("Level", "1");
-		_new1.Add("ImageName", _info["ImageName"] + _rating);
-		_new1.Add("Dec", _info["Dec_" + _language]);
-		_new1.Add("ValueDec", _info["ValueDec"]);
-		_new1.Add("StrengthenPrice", _info["StrengthenPrice"]);
-		_new1.Add("Price", _info["Price_" + _class]);
-		_new1.Add("Key", "Pet_" + _index.ToString());
+		Dictionary<string, string> _rewardInfo = new Dictionary<string, string>();
+		_rewardInfo.Add("Name", _info["Name_" + _language]);
+		_rewardInfo.Add("Type", _info["Type"]);
+		_rewardInfo.Add("Class", _class);
+		_rewardInfo.Add("Level", "1");
+		_rewardInfo.Add("ImageName", _info["ImageName"] + _rating);
+		_rewardInfo.Add("Dec", _info["Dec_" + _language]);
+		_rewardInfo.Add("ValueDec", _info["ValueDec"]);
+		_rewardInfo.Add("StrengthenPrice", _info["StrengthenPrice"]);
+		_rewardInfo.Add("Price", _info["Price_" + _class]);
+		_rewardInfo.Add("Key", "Pet_" + _index.ToString());
 		
-		csGameInfoController.GetInstance().AddItemInfo("Pet", _new1);
+		csGameInfoController.GetInstance().AddItemInfo("Pet", _rewardInfo);
 		
 		//송년 이펙트를 위해 추가 ★
 		Dictionary<string, string> _popupInfo = new Dictionary<string, string>();
@@ -386,23 +386,23 @@ public class csPackageController : csEventReceiver
 		
 		Dictionary<string, string> _info = csPlayerInfoManager.GetInstance().GetHorseInfo("Horse_" + _name1 + "_" + _class);
 		
-		Dictionary<string, string> _new1 = new Dictionary<string, string>();
-		_new1.Add("Name", _info["Name_" + _language]);
-		_new1.Add("Level", "1");
-		_new1.Add("Class", _class);
-		_new1.Add("ImageName", _info["ImageName"]);
-		_new1.Add("Cri", _info["Cri"]);
-		_new1.Add("Mp", _info["Mp"]);
-		_new1.Add("Speed", _info["Speed"]);
-		_new1.Add("KnockBack", _info["KnockBack"]);
-		_new1.Add("Push", _info["Push"]);
-		_new1.Add("Price", _info["Price"]);
+		Dictionary<string, string> _rewardInfo = new Dictionary<string, string>();
+		_rewardInfo.Add("Name", _info["Name_" + _language]);
+		_rewardInfo.Add("Level", "1");
+		_rewardInfo.Add("Class", _class);
+		_rewardInfo.Add("ImageName", _info["ImageName"]);
+		_rewardInfo.Add("Cri", _info["Cri"]);
+		_rewardInfo.Add("Mp", _info["Mp"]);
+		_rewardInfo.Add("Speed", _info["Speed"]);
+		_rewardInfo.Add("KnockBack", _info["KnockBack"]);
+		_rewardInfo.Add("Push", _info["Push"]);
+		_rewardInfo.Add("Price", _info["Price"]);
 		// The stored Key drops the class, unlike the key used for the data lookup above.
-		_new1.Add("Key", "Horse_" + _name1);
-		_new1.Add("GoldPocket", _info["GoldPocket"]);
-		_new1.Add("StrengthenPrice", _info["StrengthenPrice"]);
+		_rewardInfo.Add("Key", "Horse_" + _name1);
+		_rewardInfo.Add("GoldPocket", _info["GoldPocket"]);
+		_rewardInfo.Add("StrengthenPrice", _info["StrengthenPrice"]);
 		
-		csGameInfoController.GetInstance().AddItemInfo("Horse", _new1);
+		csGameInfoController.GetInstance().AddItemInfo("Horse", _rewardInfo);
 		
 		//송년 이펙트를 위해 추가 ★
 		Dictionary<string, string> _popupInfo = new Dictionary<string, string>();
@@ -420,7 +420,7 @@ public class csPackageController : csEventReceiver
 	private void ItemSummon(int _type, string _class,int _index)
 	{
 		Dictionary<string, string> _info = new Dictionary<string, string>();
-		Dictionary<string, string> _new1 = new Dictionary<string, string>();
+		Dictionary<string, string> _rewardInfo = new Dictionary<string, string>();
 		//갑→ armor_┏갑■■_A		   //머→ helm_┏머■_B		 //무→ weapon_┏무■_C
 		string _key = string.Empty;
 		string _itemType = string.Empty;
@@ -470,27 +470,27 @@ public class csPackageController : csEventReceiver
 		{
 			_language = "us";
 		}
-		_new1.Add("Att", _newAtt.ToString());
-		_new1.Add("Def", _newDef.ToString());
-		_new1.Add("Cri", _newCri);
-		_new1.Add("Hp", _newHp.ToString());
-		_new1.Add("Mp", _newMp.ToString());
-		_new1.Add("Type", _itemType);
+		_rewardInfo.Add("Att", _newAtt.ToString());
+		_rewardInfo.Add("Def", _newDef.ToString());
+		_rewardInfo.Add("Cri", _newCri);
+		_rewardInfo.Add("Hp", _newHp.ToString());
+		_rewardInfo.Add("Mp", _newMp.ToString());
+		_rewardInfo.Add("Type", _itemType);
 		// ImageName and the popup sprite use the key without the class; the stored Key keeps it.
-		_new1.Add("ImageName", _key);
-		_new1.Add("Class", _info["Class"]);
-		_new1.Add("Price", _info["Price"]);
-		_new1.Add("StrongCount", "0");
-		_new1.Add("StrongType", "N");
-		_new1.Add("StrongValue", "0");
-		_new1.Add("StrengthenCount", "0");
-		_new1.Add("StrengthenPrice", _info["StrengthenPrice"]);
-		_new1.Add("UpgradestoneCount", _info["UpgradestoneCount"]);
-		_new1.Add("UpgradestoneCountPlus", _info["UpgradestoneCountPlus"]);
-		_new1.Add("Name", _info["Name_" + _language]);
-		_new1.Add("Key", _key + "_" + _class);
+		_rewardInfo.Add("ImageName", _key);
+		_rewardInfo.Add("Class", _info["Class"]);
+		_rewardInfo.Add("Price", _info["Price"]);
+		_rewardInfo.Add("StrongCount", "0");
+		_rewardInfo.Add("StrongType", "N");
+		_rewardInfo.Add("StrongValue", "0");
+		_rewardInfo.Add("StrengthenCount", "0");
+		_rewardInfo.Add("StrengthenPrice", _info["StrengthenPrice"]);
+		_rewardInfo.Add("UpgradestoneCount", _info["UpgradestoneCount"]);
+		_rewardInfo.Add("UpgradestoneCountPlus", _info["UpgradestoneCountPlus"]);
+		_rewardInfo.Add("Name", _info["Name_" + _language]);
+		_rewardInfo.Add("Key", _key + "_" + _class);
 		
-		csGameInfoController.GetInstance().AddItemInfo(_itemType, _new1);
+		csGameInfoController.GetInstance().AddItemInfo(_itemType, _rewardInfo);
 		
 		//송년 이펙트를 위해 추가 ★
 		Dictionary<string, string> _popupInfo = new Dictionary<string, string>();

@@ -803,15 +803,15 @@ public class csShopETCBaseController : csEventReceiver
 			
 			int _randitem = UnityEngine.Random.Range(0, tokens.Length);
 			
-			string _itemtype = tokens[_randitem];
-			Debug.Log("Horse_Class === " + _itemtype);
+			string _itemclass = tokens[_randitem];
+			Debug.Log("Horse_Class === " + _itemclass);
 			// An empty token, which can come from a leading, trailing or doubled underscore, falls
 			// back to class B.
-			if(_itemtype == string.Empty)
+			if(_itemclass == string.Empty)
 			{
 				Debug.Log("Horse_ItemType === " + _randitem);
 				Debug.Log("Horse_RandomType === " + _randomtype);
-				_itemtype = "B";
+				_itemclass = "B";
 			}
 			
 			string _changerandom_value = string.Empty;
@@ -851,7 +851,7 @@ public class csShopETCBaseController : csEventReceiver
 			string _itemrand = string.Empty;
 			
 			// Class S mounts come in kinds 1..12, and other classes in kinds 1..8.
-			if(_itemtype == "S")
+			if(_itemclass == "S")
 			{
 				int randomitem = UnityEngine.Random.Range(1, 13);
 				_itemrand = randomitem.ToString();
@@ -869,13 +869,13 @@ public class csShopETCBaseController : csEventReceiver
 				_language_type = "us";
 			}
 			
-			Dictionary<string, string> _iteminfo = csPlayerInfoManager.GetInstance().GetHorseInfo("Horse_" + _itemrand + "_" + _itemtype);
+			Dictionary<string, string> _iteminfo = csPlayerInfoManager.GetInstance().GetHorseInfo("Horse_" + _itemrand + "_" + _itemclass);
 			
 			Dictionary<string, string> _itemValue = new Dictionary<string, string>();
 			
 			_itemValue.Add("Name", _iteminfo["Name_" + _language_type]);
 			_itemValue.Add("Level", "1");
-			_itemValue.Add("Class", _itemtype);
+			_itemValue.Add("Class", _itemclass);
 			_itemValue.Add("ImageName", _iteminfo["ImageName"]);
 			
 			_itemValue.Add("Cri", _iteminfo["Cri"]);
@@ -894,7 +894,7 @@ public class csShopETCBaseController : csEventReceiver
 			RefreshCharge();
 			
 			csBGMManager.PlayEffect("sound_0_3_pop");
-			mMainGameController.mCashStorePopup.ShowSummonPopup(LO.GetInstance().mStringList[8], _iteminfo["Name_" + _language_type], _iteminfo["ImageName"], _itemtype);
+			mMainGameController.mCashStorePopup.ShowSummonPopup(LO.GetInstance().mStringList[8], _iteminfo["Name_" + _language_type], _iteminfo["ImageName"], _itemclass);
 			
 			List<string> _key_list = new List<string>();
 			List<string> _value_list = new List<string>();
@@ -935,13 +935,13 @@ public class csShopETCBaseController : csEventReceiver
 			
 			int _randitem = UnityEngine.Random.Range(0, tokens.Length);
 			
-			string _itemtype = tokens[_randitem];
-			Debug.Log("Pet_Class === " + _itemtype);
-			if(_itemtype == string.Empty)
+			string _itemclass = tokens[_randitem];
+			Debug.Log("Pet_Class === " + _itemclass);
+			if(_itemclass == string.Empty)
 			{
 				Debug.Log("Pet_ItemType === " + _randitem);
 				Debug.Log("Pet_RandomType === " + _randomtype);
-				_itemtype = "B";
+				_itemclass = "B";
 			}
 			
 			string _changerandom_value = string.Empty;
@@ -979,13 +979,13 @@ public class csShopETCBaseController : csEventReceiver
 			// suffix.
 			string item_class_int = string.Empty;
 			
-			if(_itemtype == "C")
+			if(_itemclass == "C")
 				item_class_int = "1";
-			else if(_itemtype == "B")
+			else if(_itemclass == "B")
 				item_class_int = "2";
-			else if(_itemtype == "A")
+			else if(_itemclass == "A")
 				item_class_int = "3";
-			else if(_itemtype == "S")
+			else if(_itemclass == "S")
 				item_class_int = "4";
 			
 			int item_type = UnityEngine.Random.Range(1, 10);
@@ -1006,7 +1006,7 @@ public class csShopETCBaseController : csEventReceiver
 			
 			_itemValue.Add("Name", _iteminfo["Name_" + _language_type]);
 			_itemValue.Add("Type", _iteminfo["Type"]);
-			_itemValue.Add("Class", _itemtype);
+			_itemValue.Add("Class", _itemclass);
 			_itemValue.Add("Level", "1");
 			_itemValue.Add("ImageName", _iteminfo["ImageName"] + item_class_int);
 			
@@ -1014,12 +1014,12 @@ public class csShopETCBaseController : csEventReceiver
 			_itemValue.Add("ValueDec", _iteminfo["ValueDec"]);
 			
 			_itemValue.Add("StrengthenPrice", _iteminfo["StrengthenPrice"]);
-			_itemValue.Add("Price", _iteminfo["Price_" + _itemtype]);
+			_itemValue.Add("Price", _iteminfo["Price_" + _itemclass]);
 			
 			_itemValue.Add("Key", "Pet_" + item_type.ToString());
 			RefreshCharge();
 			csBGMManager.PlayEffect("sound_0_3_pop");
-			mMainGameController.mCashStorePopup.ShowSummonPopup(LO.GetInstance().mStringList[9], _iteminfo["Name_" + _language_type], _iteminfo["ImageName"] + item_class_int, _itemtype);
+			mMainGameController.mCashStorePopup.ShowSummonPopup(LO.GetInstance().mStringList[9], _iteminfo["Name_" + _language_type], _iteminfo["ImageName"] + item_class_int, _itemclass);
 			
 			List<string> _key_list = new List<string>();
 			List<string> _value_list = new List<string>();
@@ -1145,15 +1145,15 @@ public class csShopETCBaseController : csEventReceiver
 		
 		int _randitem = UnityEngine.Random.Range(0, tokens.Length);
 		
-		string _itemtype = tokens[_randitem];
-		Debug.Log("Item Class == " + _itemtype);
+		string _itemclass = tokens[_randitem];
+		Debug.Log("Item Class == " + _itemclass);
 		// Besides empty tokens, any token longer than one character also falls back to class B.
-		if(_itemtype == string.Empty || _itemtype.Length > 1)
+		if(_itemclass == string.Empty || _itemclass.Length > 1)
 		{
 			Debug.Log("ItemClass == NULL");
 			Debug.Log("ItemType == " + _randitem);
 			Debug.Log("ItemTypeLength == " + tokens.Length);
-			_itemtype = "B";
+			_itemclass = "B";
 		}
 		
 		string _changerandom_value = string.Empty;
@@ -1205,9 +1205,9 @@ public class csShopETCBaseController : csEventReceiver
 			item_image_name = "armor_" + item_sub_type.ToString();
 		}
 
-		Debug.Log("WeaponSummon ======" + item_type + item_image_name + _itemtype);
+		Debug.Log("WeaponSummon ======" + item_type + item_image_name + _itemclass);
 		
-		_iteminfo = csGameInfoController.GetInstance().GetItemXmlInfo(item_type, item_image_name + "_" + _itemtype);
+		_iteminfo = csGameInfoController.GetInstance().GetItemXmlInfo(item_type, item_image_name + "_" + _itemclass);
 		
 		// Each stat in the item XML is a "min_max" range, split on '_', and the value is rolled
 		// within it. Att, Def, Hp and Mp are truncated toward zero, and Cri stays a float.
@@ -1275,11 +1275,11 @@ public class csShopETCBaseController : csEventReceiver
 		_itemValue.Add("UpgradestoneCountPlus", _iteminfo["UpgradestoneCountPlus"]);
 		_itemValue.Add("Name", _iteminfo["Name_" + _language_type]);
 		
-		_itemValue.Add("Key", item_image_name + "_" + _itemtype);
+		_itemValue.Add("Key", item_image_name + "_" + _itemclass);
 				
 		csGameInfoController.GetInstance().AddItemInfo(item_type, _itemValue, true);
 		
 		csBGMManager.PlayEffect("sound_0_3_pop");
-		mMainGameController.mCashStorePopup.ShowItemSummonPopup(LO.GetInstance().mStringList[10], _itemValue["Name"], _itemValue["ImageName"], _itemtype);
+		mMainGameController.mCashStorePopup.ShowItemSummonPopup(LO.GetInstance().mStringList[10], _itemValue["Name"], _itemValue["ImageName"], _itemclass);
 	}
 }
