@@ -51,88 +51,88 @@ public class csWeaponWrapContent : UIWrapContent
 	{
 		// Row number comes from the row's height. For example, y = -2 × itemSize gives row 2 and
 		// items 8 to 11.
-		int num = Mathf.RoundToInt(item.localPosition.y / itemSize);
-		num = Mathf.Abs(num);
-		int num2 = num;
-		if (num != 0)
+		int rowIndex = Mathf.RoundToInt(item.localPosition.y / itemSize);
+		rowIndex = Mathf.Abs(rowIndex);
+		int firstIndex = rowIndex;
+		if (rowIndex != 0)
 		{
-			num2 *= 4;
+			firstIndex *= 4;
 		}
-		csWeaponItemListInfo component = item.gameObject.GetComponent<csWeaponItemListInfo>();
+		csWeaponItemListInfo itemListInfo = item.gameObject.GetComponent<csWeaponItemListInfo>();
 		for (int i = 0; i < 4; i++)
 		{
-			int num3 = num2 + i;
+			int itemIndex = firstIndex + i;
 			// Slots past the end of the list are hidden, so the last row can be partial.
-			if (mWeaponList.Count <= num3)
+			if (mWeaponList.Count <= itemIndex)
 			{
-				component.mItemInfoList[i].gameObject.SetActive(false);
+				itemListInfo.mItemInfoList[i].gameObject.SetActive(false);
 				continue;
 			}
-			component.mItemInfoList[i].gameObject.SetActive(true);
-			csWeaponItemInfo csWeaponItemInfo2 = component.mItemInfoList[i];
+			itemListInfo.mItemInfoList[i].gameObject.SetActive(true);
+			csWeaponItemInfo itemInfo = itemListInfo.mItemInfoList[i];
 			if (mType == "Weapon")
 			{
-				csWeaponItemInfo2.mItemImage.gameObject.transform.rotation = Quaternion.Euler(0f, 0f, -150f);
+				itemInfo.mItemImage.gameObject.transform.rotation = Quaternion.Euler(0f, 0f, -150f);
 			}
 			else
 			{
-				csWeaponItemInfo2.mItemImage.gameObject.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+				itemInfo.mItemImage.gameObject.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
 			}
 			// The slot whose index matches the stored current index is highlighted. An empty value
 			// gives -1, which matches no slot.
-			string text = csPlayerSecure.GetInstance().GetString("Current" + mWeaponList[num3]["Type"]);
-			text = text.Replace("Current_", string.Empty);
-			int num4 = -1;
-			if (text != string.Empty)
+			string currentWeapon = csPlayerSecure.GetInstance().GetString("Current" + mWeaponList[itemIndex]["Type"]);
+			currentWeapon = currentWeapon.Replace("Current_", string.Empty);
+			int currentIndex = -1;
+			if (currentWeapon != string.Empty)
 			{
-				num4 = int.Parse(text);
+				currentIndex = int.Parse(currentWeapon);
 			}
-			csWeaponItemInfo2.GetComponent<UIButton>().normalSprite = ((num4 != num3) ? "equip_slot" : "equip_slot_select");
-			if (mWeaponList[num3]["Type"] == "Armor")
+			itemInfo.GetComponent<UIButton>().normalSprite = ((currentIndex != itemIndex) ? "equip_slot" : "equip_slot_select");
+			if (mWeaponList[itemIndex]["Type"] == "Armor")
 			{
-				csWeaponItemInfo2.mItemImage.gameObject.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
+				itemInfo.mItemImage.gameObject.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
 			}
-			else if (mWeaponList[num3]["Type"] != "Armor")
+			else if (mWeaponList[itemIndex]["Type"] != "Armor")
 			{
-				csWeaponItemInfo2.mItemImage.gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+				itemInfo.mItemImage.gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 			}
 			if (mBaseController != null)
 			{
 				// The check mark shows only in sell state, and only for indices the base
 				// controller reports.
-				if (csWeaponItemInfo2.mSellState)
+				if (itemInfo.mSellState)
 				{
-					if (mBaseController.CheckObj(num3))
+					if (mBaseController.CheckObj(itemIndex))
 					{
-						csWeaponItemInfo2.mCheckObj.SetActive(true);
+						itemInfo.mCheckObj.SetActive(true);
 					}
 					else
 					{
-						csWeaponItemInfo2.mCheckObj.SetActive(false);
+						itemInfo.mCheckObj.SetActive(false);
 					}
 				}
 				else
 				{
-					csWeaponItemInfo2.mCheckObj.SetActive(false);
+					itemInfo.mCheckObj.SetActive(false);
 				}
 			}
-			csWeaponItemInfo2.mItemImage.spriteName = mWeaponList[num3]["ImageName"];
-			csWeaponItemInfo2.mNameLabel.text = mWeaponList[num3]["Name"];
-			csWeaponItemInfo2.mClassSprite.spriteName = ConverterClass(mWeaponList[num3]["Class"]);
-			csWeaponItemInfo2.mListener = mListener;
-			csWeaponItemInfo2.mIndex = num3.ToString();
-			if (mWeaponList[num3]["StrengthenCount"] != "0")
+			itemInfo.mItemImage.spriteName = mWeaponList[itemIndex]["ImageName"];
+			itemInfo.mNameLabel.text = mWeaponList[itemIndex]["Name"];
+			itemInfo.mClassSprite.spriteName = ConverterClass(mWeaponList[itemIndex]["Class"]);
+			itemInfo.mListener = mListener;
+			itemInfo.mIndex = itemIndex.ToString();
+			if (mWeaponList[itemIndex]["StrengthenCount"] != "0")
 			{
-				csWeaponItemInfo2.mStrongCount.gameObject.SetActive(true);
-				csWeaponItemInfo2.mStrongCount.text = "+" + mWeaponList[num3]["StrengthenCount"];
+				itemInfo.mStrongCount.gameObject.SetActive(true);
+				itemInfo.mStrongCount.text = "+" + mWeaponList[itemIndex]["StrengthenCount"];
 			}
 			else
 			{
-				csWeaponItemInfo2.mStrongCount.gameObject.SetActive(false);
+				itemInfo.mStrongCount.gameObject.SetActive(false);
 			}
 			// The tag decides which Listener action a press sends.
-			csWeaponItemInfo2.mTag = ((!mSelectMode) ? "ButtonActionSell" : "ButtonActionSelect");
-			csWeaponItemInfo2.mType = mWeaponList[num3]["Type"];
+			itemInfo.mTag = ((!mSelectMode) ? "ButtonActionSell" : "ButtonActionSelect");
+			itemInfo.mType = mWeaponList[itemIndex]["Type"];
 		}
 	}
 
