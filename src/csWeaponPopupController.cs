@@ -97,28 +97,28 @@ public class csWeaponPopupController : csEventReceiver
 		}
 		if (_tag == "GoGoldShop")
 		{
-			string text = _info["RESULT"];
-			if (text == "Y")
+			string result = _info["RESULT"];
+			if (result == "Y")
 			{
 				ButtonActionClose();
-				GameObject gameObject = GameObject.Find("MainGameController");
-				if (gameObject != null)
+				GameObject mainController = GameObject.Find("MainGameController");
+				if (mainController != null)
 				{
-					gameObject.GetComponent<csMainGameController>().ShowCashStorePopupController(csCashStorePopupController.CashPopupType.CashPopupType_Gold, null);
+					mainController.GetComponent<csMainGameController>().ShowCashStorePopupController(csCashStorePopupController.CashPopupType.CashPopupType_Gold, null);
 				}
 			}
 			return;
 		}
 		if (_tag == "GoItemShop")
 		{
-			string text2 = _info["RESULT"];
-			if (text2 == "Y")
+			string result = _info["RESULT"];
+			if (result == "Y")
 			{
 				ButtonActionClose();
-				GameObject gameObject2 = GameObject.Find("MainGameController");
-				if (gameObject2 != null)
+				GameObject mainController = GameObject.Find("MainGameController");
+				if (mainController != null)
 				{
-					gameObject2.GetComponent<csMainGameController>().ShowCashStorePopupController(csCashStorePopupController.CashPopupType.CashPopupType_Grow, null);
+					mainController.GetComponent<csMainGameController>().ShowCashStorePopupController(csCashStorePopupController.CashPopupType.CashPopupType_Grow, null);
 				}
 			}
 			return;
@@ -179,11 +179,11 @@ public class csWeaponPopupController : csEventReceiver
 		mClassSprite.spriteName = ConverterClass(_info["ClassSprite"]);
 		mItemSprite.spriteName = _info["ItemSprite"];
 		mStrongPriceLabel.text = _info["StrengthenPrice"];
-		string text = _info["StrengthenCount"];
-		if (text != "0")
+		string strengthenCount = _info["StrengthenCount"];
+		if (strengthenCount != "0")
 		{
 			mStrongCountLabel.gameObject.SetActive(true);
-			mStrongCountLabel.text = "+" + text;
+			mStrongCountLabel.text = "+" + strengthenCount;
 		}
 		else
 		{
@@ -192,23 +192,23 @@ public class csWeaponPopupController : csEventReceiver
 		// Strengthen cap by grade: C 30, B 40, A 50, S 60. An unknown grade leaves this empty, so
 		// MAX is never shown for it. ButtonActionStrong keeps the same table, so change both
 		// together.
-		string empty = string.Empty;
+		string maxCount = string.Empty;
 		switch (_info["ClassSprite"])
 		{
 		case "C":
-			empty = "30";
+			maxCount = "30";
 			break;
 		case "B":
-			empty = "40";
+			maxCount = "40";
 			break;
 		case "A":
-			empty = "50";
+			maxCount = "50";
 			break;
 		case "S":
-			empty = "60";
+			maxCount = "60";
 			break;
 		}
-		if (text == empty)
+		if (strengthenCount == maxCount)
 		{
 			mUpgradeCountLabel.text = "[EBC33CFF]MAX[-]";
 			mStrongPriceLabel.text = "MAX";
@@ -218,157 +218,157 @@ public class csWeaponPopupController : csEventReceiver
 		{
 			// Stone cost is UpgradestoneCount times UpgradestoneCountPlus, rounded half up. For
 			// example, 3.0 × 1.5 = 4.5 gives 5, and 3.0 × 1.4 = 4.2 gives 4.
-			float num = float.Parse(_info["UpgradestoneCount"]);
-			float num2 = float.Parse(_info["UpgradestoneCountPlus"]);
-			int num3 = int.Parse(text);
-			num3++;
-			float num4 = num * num2;
-			int num5 = (int)num4;
-			num4 -= (float)num5;
-			if (num4 >= 0.5f)
+			float stoneCount = float.Parse(_info["UpgradestoneCount"]);
+			float stoneCountPlus = float.Parse(_info["UpgradestoneCountPlus"]);
+			int nextStrengthenCount = int.Parse(strengthenCount);
+			nextStrengthenCount++;
+			float stoneCost = stoneCount * stoneCountPlus;
+			int wholeStoneCost = (int)stoneCost;
+			stoneCost -= wholeStoneCost;
+			if (stoneCost >= 0.5f)
 			{
-				num = (int)(num * num2);
-				num += 1f;
+				stoneCount = (int)(stoneCount * stoneCountPlus);
+				stoneCount += 1f;
 			}
 			else
 			{
-				num = (int)(num * num2);
+				stoneCount = (int)(stoneCount * stoneCountPlus);
 			}
-			mUpgradeCountLabel.text = "[EBC33CFF]" + num + "[-] " + LO.GetInstance().mStringList[18];
-			mLevelUpItemCount = (int)num;
+			mUpgradeCountLabel.text = "[EBC33CFF]" + stoneCount + "[-] " + LO.GetInstance().mStringList[18];
+			mLevelUpItemCount = (int)stoneCount;
 			mItemSprite.gameObject.SetActive(true);
 			mStrongButton.enabled = true;
 		}
-		string text2 = _info["CurrentAtt"];
-		string text3 = _info["CurrentDef"];
-		string text4 = _info["CurrentCri"];
-		string text5 = _info["CurrentHp"];
-		string text6 = _info["CurrentMp"];
-		string text7 = _info["SelectAtt"];
-		string text8 = _info["SelectDef"];
-		string text9 = _info["SelectCri"];
-		string text10 = _info["SelectHp"];
-		string text11 = _info["SelectMp"];
-		string text12 = _info["StrongType"];
-		string text13 = _info["StrongValue"];
+		string currentAtt = _info["CurrentAtt"];
+		string currentDef = _info["CurrentDef"];
+		string currentCri = _info["CurrentCri"];
+		string currentHp = _info["CurrentHp"];
+		string currentMp = _info["CurrentMp"];
+		string selectAtt = _info["SelectAtt"];
+		string selectDef = _info["SelectDef"];
+		string selectCri = _info["SelectCri"];
+		string selectHp = _info["SelectHp"];
+		string selectMp = _info["SelectMp"];
+		string strongType = _info["StrongType"];
+		string strongValue = _info["StrongValue"];
 		// Row counter. Up to five stat rows plus one bonus row can be shown, so the label and
 		// sprite lists need that many entries or indexing throws.
-		int num6 = 0;
-		if (text7 != "0")
+		int rowCount = 0;
+		if (selectAtt != "0")
 		{
 			mValueIndex.Add(0);
 			// A stat whose name matches StrongType is still recorded in mValueIndex, but gets no
 			// row of its own.
-			if (text12 != "Att")
+			if (strongType != "Att")
 			{
-				mSelectLabelList[num6].gameObject.SetActive(true);
-				mAddSpriteList[num6].gameObject.SetActive(true);
-				mValueNameList[num6].spriteName = "equip_Att";
-				mSelectLabelList[num6].text = text7;
-				mAddSpriteList[num6].spriteName = CompareString(text2, text7);
-				num6++;
+				mSelectLabelList[rowCount].gameObject.SetActive(true);
+				mAddSpriteList[rowCount].gameObject.SetActive(true);
+				mValueNameList[rowCount].spriteName = "equip_Att";
+				mSelectLabelList[rowCount].text = selectAtt;
+				mAddSpriteList[rowCount].spriteName = CompareString(currentAtt, selectAtt);
+				rowCount++;
 			}
 		}
-		if (text8 != "0")
+		if (selectDef != "0")
 		{
 			mValueIndex.Add(1);
-			if (text12 != "Def")
+			if (strongType != "Def")
 			{
-				mSelectLabelList[num6].gameObject.SetActive(true);
-				mAddSpriteList[num6].gameObject.SetActive(true);
-				mValueNameList[num6].spriteName = "equip_Def";
-				mSelectLabelList[num6].text = text8;
-				mAddSpriteList[num6].spriteName = CompareString(text3, text8);
-				num6++;
+				mSelectLabelList[rowCount].gameObject.SetActive(true);
+				mAddSpriteList[rowCount].gameObject.SetActive(true);
+				mValueNameList[rowCount].spriteName = "equip_Def";
+				mSelectLabelList[rowCount].text = selectDef;
+				mAddSpriteList[rowCount].spriteName = CompareString(currentDef, selectDef);
+				rowCount++;
 			}
 		}
-		if (text9 != "0")
+		if (selectCri != "0")
 		{
 			mValueIndex.Add(2);
-			if (text12 != "Cri")
+			if (strongType != "Cri")
 			{
-				mSelectLabelList[num6].gameObject.SetActive(true);
-				mAddSpriteList[num6].gameObject.SetActive(true);
-				mValueNameList[num6].spriteName = "equip_Cri";
-				mSelectLabelList[num6].text = text9;
+				mSelectLabelList[rowCount].gameObject.SetActive(true);
+				mAddSpriteList[rowCount].gameObject.SetActive(true);
+				mValueNameList[rowCount].spriteName = "equip_Cri";
+				mSelectLabelList[rowCount].text = selectCri;
 				// Crit may hold one decimal, so it is compared as a float.
-				mAddSpriteList[num6].spriteName = CompareString(text4, text9, _float: true);
-				num6++;
+				mAddSpriteList[rowCount].spriteName = CompareString(currentCri, selectCri, _float: true);
+				rowCount++;
 			}
 		}
-		if (text10 != "0")
+		if (selectHp != "0")
 		{
 			mValueIndex.Add(3);
-			if (text12 != "Hp")
+			if (strongType != "Hp")
 			{
-				mSelectLabelList[num6].gameObject.SetActive(true);
-				mAddSpriteList[num6].gameObject.SetActive(true);
-				mValueNameList[num6].spriteName = "equip_Hp";
-				mSelectLabelList[num6].text = text10;
-				mAddSpriteList[num6].spriteName = CompareString(text5, text10);
-				num6++;
+				mSelectLabelList[rowCount].gameObject.SetActive(true);
+				mAddSpriteList[rowCount].gameObject.SetActive(true);
+				mValueNameList[rowCount].spriteName = "equip_Hp";
+				mSelectLabelList[rowCount].text = selectHp;
+				mAddSpriteList[rowCount].spriteName = CompareString(currentHp, selectHp);
+				rowCount++;
 			}
 		}
-		if (text11 != "0")
+		if (selectMp != "0")
 		{
 			mValueIndex.Add(4);
-			if (text12 != "Mp")
+			if (strongType != "Mp")
 			{
-				mSelectLabelList[num6].gameObject.SetActive(true);
-				mAddSpriteList[num6].gameObject.SetActive(true);
-				mValueNameList[num6].spriteName = "equip_Mp";
-				mSelectLabelList[num6].text = text11;
-				mAddSpriteList[num6].spriteName = CompareString(text6, text11);
-				num6++;
+				mSelectLabelList[rowCount].gameObject.SetActive(true);
+				mAddSpriteList[rowCount].gameObject.SetActive(true);
+				mValueNameList[rowCount].spriteName = "equip_Mp";
+				mSelectLabelList[rowCount].text = selectMp;
+				mAddSpriteList[rowCount].spriteName = CompareString(currentMp, selectMp);
+				rowCount++;
 			}
 		}
 		// An empty StrongType or "N" means there is no bonus row. The bonus row takes its icon
 		// from StrongType and has no arrow.
-		if (text12 != string.Empty && text12 != "N")
+		if (strongType != string.Empty && strongType != "N")
 		{
-			string text14 = string.Empty;
-			if (text12 == "Att")
+			string strongText = string.Empty;
+			if (strongType == "Att")
 			{
-				text14 = text13;
+				strongText = strongValue;
 			}
-			else if (text12 == "Def")
+			else if (strongType == "Def")
 			{
-				text14 = text13;
+				strongText = strongValue;
 			}
-			else if (text12 == "Cri")
+			else if (strongType == "Cri")
 			{
-				text14 = text13;
+				strongText = strongValue;
 			}
-			else if (text12 == "Hp")
+			else if (strongType == "Hp")
 			{
-				text14 = text13;
+				strongText = strongValue;
 			}
-			else if (text12 == "Mp")
+			else if (strongType == "Mp")
 			{
-				text14 = text13;
+				strongText = strongValue;
 			}
-			mSelectLabelList[num6].gameObject.SetActive(true);
-			mValueNameList[num6].spriteName = "equip_strong_" + text12;
-			mSelectLabelList[num6].text = text14;
-			if (num6 < mAddSpriteList.Count)
+			mSelectLabelList[rowCount].gameObject.SetActive(true);
+			mValueNameList[rowCount].spriteName = "equip_strong_" + strongType;
+			mSelectLabelList[rowCount].text = strongText;
+			if (rowCount < mAddSpriteList.Count)
 			{
-				mAddSpriteList[num6].gameObject.SetActive(false);
+				mAddSpriteList[rowCount].gameObject.SetActive(false);
 			}
-			num6++;
+			rowCount++;
 		}
 		// Each row after the first lifts the block by 16. For example, three rows give y = -60 +
 		// 32 = -28.
 		Vector3 localPosition = mInfoBaseObj.transform.localPosition;
-		for (int i = 1; i < num6; i++)
+		for (int i = 1; i < rowCount; i++)
 		{
 			localPosition.y += 16f;
 		}
 		mInfoBaseObj.transform.localPosition = localPosition;
 		// The equipped index is stored as "Current_<index>". When it matches this item, the button
 		// takes the gray look.
-		string @string = csPlayerSecure.GetInstance().GetString("Current" + mType);
-		@string = @string.Replace("Current_", string.Empty);
-		if (@string == mIndex)
+		string currentIndex = csPlayerSecure.GetInstance().GetString("Current" + mType);
+		currentIndex = currentIndex.Replace("Current_", string.Empty);
+		if (currentIndex == mIndex)
 		{
 			mSelectButton.normalSprite = "trophy_gray_button";
 			mSelectButtonLabel.text = LO.GetInstance().mStringList[19];
@@ -407,13 +407,13 @@ public class csWeaponPopupController : csEventReceiver
 	/// </summary>
 	private string CompareString(string _current, string _select)
 	{
-		int num = int.Parse(_current);
-		int num2 = int.Parse(_select);
-		if (num > num2)
+		int currentValue = int.Parse(_current);
+		int selectValue = int.Parse(_select);
+		if (currentValue > selectValue)
 		{
 			return "item_info_status_down_arrow";
 		}
-		if (num < num2)
+		if (currentValue < selectValue)
 		{
 			return "item_info_status_up_arrow";
 		}
@@ -422,13 +422,13 @@ public class csWeaponPopupController : csEventReceiver
 
 	private string CompareString(string _current, string _select, bool _float)
 	{
-		float num = float.Parse(_current);
-		float num2 = float.Parse(_select);
-		if (num > num2)
+		float currentValue = float.Parse(_current);
+		float selectValue = float.Parse(_select);
+		if (currentValue > selectValue)
 		{
 			return "item_info_status_down_arrow";
 		}
-		if (num < num2)
+		if (currentValue < selectValue)
 		{
 			return "item_info_status_up_arrow";
 		}
