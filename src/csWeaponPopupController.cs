@@ -457,121 +457,120 @@ public class csWeaponPopupController : csEventReceiver
 		}
 		mLevelUpButtonState = false;
 		string itemCount = csCashItemInfoManager.GetInstance().GetItemCount("PetItemCount");
-		int num = int.Parse(itemCount);
-		if (num >= mLevelUpItemCount)
+		int ownedStones = int.Parse(itemCount);
+		if (ownedStones >= mLevelUpItemCount)
 		{
 			// The price is read back from the label, so the label must hold a number. At the cap
 			// it reads MAX and the button is disabled.
-			int num2 = int.Parse(mStrongPriceLabel.text);
-			int num3 = int.Parse(csCashItemInfoManager.GetInstance().GetItemCount("CurrentGold"));
-			if (num2 <= num3)
+			int price = int.Parse(mStrongPriceLabel.text);
+			int gold = int.Parse(csCashItemInfoManager.GetInstance().GetItemCount("CurrentGold"));
+			if (price <= gold)
 			{
 				csBGMManager.PlayEffect("sound_0_13_ping");
 				Dictionary<string, string> itemInfo = csGameInfoController.GetInstance().GetItemInfo(mType, int.Parse(mIndex));
 				Dictionary<string, string> itemXmlInfo = csGameInfoController.GetInstance().GetItemXmlInfo(mType, itemInfo["Key"]);
-				string obj = itemInfo["StrengthenCount"];
-				int num4 = int.Parse(obj);
-				int num5 = 0;
+				int strengthenCount = int.Parse(itemInfo["StrengthenCount"]);
+				int maxCount = 0;
 				switch (itemInfo["Class"])
 				{
 				case "C":
-					num5 = 30;
+					maxCount = 30;
 					break;
 				case "B":
-					num5 = 40;
+					maxCount = 40;
 					break;
 				case "A":
-					num5 = 50;
+					maxCount = 50;
 					break;
 				case "S":
-					num5 = 60;
+					maxCount = 60;
 					break;
 				}
 				// The cap is checked against stored item data, not against the popup's copy.
-				if (num4 < num5)
+				if (strengthenCount < maxCount)
 				{
 					mUpEffectObj.SetActive(true);
-					csCashItemInfoManager.GetInstance().SubItemCount("CurrentGold", num2.ToString());
+					csCashItemInfoManager.GetInstance().SubItemCount("CurrentGold", price.ToString());
 					csCashItemInfoManager.GetInstance().SubItemCount("PetItemCount", mLevelUpItemCount.ToString());
 					WeaponUpgradeCount();
-					num4++;
-					itemInfo["StrengthenCount"] = num4.ToString();
+					strengthenCount++;
+					itemInfo["StrengthenCount"] = strengthenCount.ToString();
 					int strengthenPrice = int.Parse(itemInfo["StrengthenPrice"]);
 					// Price grows 15% per level and is truncated: 1000 becomes 1150, then 1322.
-					strengthenPrice = (int)((float)strengthenPrice * 1.15f);
+					strengthenPrice = (int)(strengthenPrice * 1.15f);
 					itemInfo["StrengthenPrice"] = strengthenPrice.ToString();
 					// The stone count is stored unrounded with one decimal, so fractions carry
 					// forward. For example, 4.5 × 1.5 = 6.75 is shown as a cost of 7.
-					float num6 = float.Parse(itemInfo["UpgradestoneCount"]);
-					float num7 = float.Parse(itemInfo["UpgradestoneCountPlus"]);
-					num6 *= num7;
-					itemInfo["UpgradestoneCount"] = num6.ToString("N1");
-					mTempInfo["UpgradestoneCount"] = num6.ToString("N1");
-					int num8 = int.Parse(itemInfo["Att"]);
-					int num9 = int.Parse(itemInfo["Def"]);
-					float num10 = float.Parse(itemInfo["Cri"]);
-					int num11 = int.Parse(itemInfo["Hp"]);
-					int num12 = int.Parse(itemInfo["Mp"]);
-					int num13 = int.Parse(itemXmlInfo["AddAtt"]);
-					int num14 = int.Parse(itemXmlInfo["AddDef"]);
+					float nextStoneCount = float.Parse(itemInfo["UpgradestoneCount"]);
+					float stoneCountPlus = float.Parse(itemInfo["UpgradestoneCountPlus"]);
+					nextStoneCount *= stoneCountPlus;
+					itemInfo["UpgradestoneCount"] = nextStoneCount.ToString("N1");
+					mTempInfo["UpgradestoneCount"] = nextStoneCount.ToString("N1");
+					int att = int.Parse(itemInfo["Att"]);
+					int def = int.Parse(itemInfo["Def"]);
+					float cri = float.Parse(itemInfo["Cri"]);
+					int hp = int.Parse(itemInfo["Hp"]);
+					int mp = int.Parse(itemInfo["Mp"]);
+					int addAtt = int.Parse(itemXmlInfo["AddAtt"]);
+					int addDef = int.Parse(itemXmlInfo["AddDef"]);
 					// AddCri is parsed as an int, so the crit gain per level must be a whole
 					// number in the data.
-					float num15 = int.Parse(itemXmlInfo["AddCri"]);
-					int num16 = int.Parse(itemXmlInfo["AddHp"]);
-					int num17 = int.Parse(itemXmlInfo["AddMp"]);
-					num8 += num13;
-					num9 += num14;
-					num10 += num15;
-					num11 += num16;
-					num12 += num17;
-					string text = string.Empty;
+					float addCri = int.Parse(itemXmlInfo["AddCri"]);
+					int addHp = int.Parse(itemXmlInfo["AddHp"]);
+					int addMp = int.Parse(itemXmlInfo["AddMp"]);
+					att += addAtt;
+					def += addDef;
+					cri += addCri;
+					hp += addHp;
+					mp += addMp;
+					string criText = string.Empty;
 					// A whole crit value is written without decimals and any other with one: 5
 					// gives "5", 5.5 gives "5.5".
-					float num18 = num10 * 10f;
-					num18 %= 10f;
-					text = ((num18 == 0f) ? num10.ToString() : num10.ToString("N1"));
-					itemInfo["Att"] = num8.ToString();
-					itemInfo["Def"] = num9.ToString();
-					itemInfo["Cri"] = text;
-					itemInfo["Hp"] = num11.ToString();
-					itemInfo["Mp"] = num12.ToString();
+					float criFraction = cri * 10f;
+					criFraction %= 10f;
+					criText = ((criFraction == 0f) ? cri.ToString() : cri.ToString("N1"));
+					itemInfo["Att"] = att.ToString();
+					itemInfo["Def"] = def.ToString();
+					itemInfo["Cri"] = criText;
+					itemInfo["Hp"] = hp.ToString();
+					itemInfo["Mp"] = mp.ToString();
 					csGameInfoController.GetInstance().SetItemInfo(mType, int.Parse(mIndex), itemInfo);
-					int num19 = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllAtt"));
-					int num20 = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllDef"));
-					float num21 = float.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllCri"));
-					int num22 = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllHp"));
-					int num23 = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllMp"));
+					int heroAtt = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllAtt"));
+					int heroDef = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllDef"));
+					float heroCri = float.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllCri"));
+					int heroHp = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllHp"));
+					int heroMp = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllMp"));
 					// Hero totals change only for the item in the equipped slot. That slot is
 					// index 0, except for helmets, whose slot is index 1, as in ButtonActionEquip.
-					string text2 = mIndex;
+					string slotIndex = mIndex;
 					if (mType == "Helmet" && mIndex == "1")
 					{
-						text2 = "0";
+						slotIndex = "0";
 					}
-					if (text2 == "0")
+					if (slotIndex == "0")
 					{
-						num19 += num13;
-						num20 += num14;
-						num21 += num15;
-						num22 += num16;
-						num23 += num17;
-						string text3 = string.Empty;
-						float num24 = num21 * 10f;
-						num24 %= 10f;
-						text3 = ((num24 == 0f) ? num21.ToString() : num21.ToString("N1"));
-						List<string> list = new List<string>();
-						List<string> list2 = new List<string>();
-						list.Add("AllAtt");
-						list2.Add(num19.ToString());
-						list.Add("AllDef");
-						list2.Add(num20.ToString());
-						list.Add("AllCri");
-						list2.Add(text3);
-						list.Add("AllHp");
-						list2.Add(num22.ToString());
-						list.Add("AllMp");
-						list2.Add(num23.ToString());
-						csPlayerInfoManager.GetInstance().SetHeroInfo(list, list2);
+						heroAtt += addAtt;
+						heroDef += addDef;
+						heroCri += addCri;
+						heroHp += addHp;
+						heroMp += addMp;
+						string heroCriText = string.Empty;
+						float heroCriFraction = heroCri * 10f;
+						heroCriFraction %= 10f;
+						heroCriText = ((heroCriFraction == 0f) ? heroCri.ToString() : heroCri.ToString("N1"));
+						List<string> keyList = new List<string>();
+						List<string> valueList = new List<string>();
+						keyList.Add("AllAtt");
+						valueList.Add(heroAtt.ToString());
+						keyList.Add("AllDef");
+						valueList.Add(heroDef.ToString());
+						keyList.Add("AllCri");
+						valueList.Add(heroCriText);
+						keyList.Add("AllHp");
+						valueList.Add(heroHp.ToString());
+						keyList.Add("AllMp");
+						valueList.Add(heroMp.ToString());
+						csPlayerInfoManager.GetInstance().SetHeroInfo(keyList, valueList);
 						mHouseController.RefreshItemSpirte();
 						mHouseController.RefreshStatusLabel();
 					}
@@ -582,7 +581,7 @@ public class csWeaponPopupController : csEventReceiver
 					mTempInfo["SelectCri"] = itemInfo["Cri"];
 					mTempInfo["SelectHp"] = itemInfo["Hp"];
 					mTempInfo["SelectMp"] = itemInfo["Mp"];
-					if (text2 == "0")
+					if (slotIndex == "0")
 					{
 						mTempInfo["CurrentAtt"] = itemInfo["Att"];
 						mTempInfo["CurrentDef"] = itemInfo["Def"];
@@ -590,41 +589,41 @@ public class csWeaponPopupController : csEventReceiver
 						mTempInfo["CurrentHp"] = itemInfo["Hp"];
 						mTempInfo["CurrentMp"] = itemInfo["Mp"];
 					}
-					mTempInfo["StrengthenCount"] = num4.ToString();
+					mTempInfo["StrengthenCount"] = strengthenCount.ToString();
 					mTempInfo["StrengthenPrice"] = strengthenPrice.ToString();
 					// _first false keeps the strengthen effect visible during the redraw.
 					ShowSelectItemPopup(mTempInfo, mBaseController, _first: false);
 					mBaseController.RefreshStrengthen(int.Parse(mIndex));
-					GameObject gameObject = GameObject.Find("MainGameController");
-					if (gameObject != null)
+					GameObject mainController = GameObject.Find("MainGameController");
+					if (mainController != null)
 					{
-						gameObject.GetComponent<csMainGameController>().RefreshCharge();
+						mainController.GetComponent<csMainGameController>().RefreshCharge();
 					}
 				}
 				else
 				{
-					GameObject gameObject2 = GameObject.Find("MainGameController");
-					if (gameObject2 != null)
+					GameObject mainController = GameObject.Find("MainGameController");
+					if (mainController != null)
 					{
-						gameObject2.GetComponent<csMainGameController>().ShowMessage(LO.GetInstance().mStringList[48], null, string.Empty);
+						mainController.GetComponent<csMainGameController>().ShowMessage(LO.GetInstance().mStringList[48], null, string.Empty);
 					}
 				}
 			}
 			else
 			{
-				GameObject gameObject3 = GameObject.Find("MainGameController");
-				if (gameObject3 != null)
+				GameObject mainController = GameObject.Find("MainGameController");
+				if (mainController != null)
 				{
-					gameObject3.GetComponent<csMainGameController>().ShowMessageAlert(LO.GetInstance().mStringList[21], this, "GoGoldShop");
+					mainController.GetComponent<csMainGameController>().ShowMessageAlert(LO.GetInstance().mStringList[21], this, "GoGoldShop");
 				}
 			}
 		}
 		else
 		{
-			GameObject gameObject4 = GameObject.Find("MainGameController");
-			if (gameObject4 != null)
+			GameObject mainController = GameObject.Find("MainGameController");
+			if (mainController != null)
 			{
-				gameObject4.GetComponent<csMainGameController>().ShowMessageAlert(LO.GetInstance().mStringList[22], this, "GoItemShop");
+				mainController.GetComponent<csMainGameController>().ShowMessageAlert(LO.GetInstance().mStringList[22], this, "GoItemShop");
 			}
 		}
 	}
@@ -635,34 +634,34 @@ public class csWeaponPopupController : csEventReceiver
 	/// </summary>
 	private void WeaponUpgradeCount()
 	{
-		List<string> list = new List<string>();
-		List<string> list2 = new List<string>();
-		string text = csPlayerSecure.GetInstance().GetString("WeaponUpgradeCount");
-		if (text == string.Empty)
+		List<string> keyList = new List<string>();
+		List<string> valueList = new List<string>();
+		string countText = csPlayerSecure.GetInstance().GetString("WeaponUpgradeCount");
+		if (countText == string.Empty)
 		{
-			text = "Count_0";
+			countText = "Count_0";
 		}
-		text = text.Replace("Count_", string.Empty);
-		int num = int.Parse(text);
-		num++;
-		csPlayerSecure.GetInstance().SetString("Quest_Count_10", "Count_" + num.ToString());
-		list.Add("Quest_Count_10");
-		list2.Add("Count_" + num);
-		GameObject gameObject = GameObject.Find("MainGameController");
-		if (gameObject != null)
+		countText = countText.Replace("Count_", string.Empty);
+		int count = int.Parse(countText);
+		count++;
+		csPlayerSecure.GetInstance().SetString("Quest_Count_10", "Count_" + count.ToString());
+		keyList.Add("Quest_Count_10");
+		valueList.Add("Count_" + count);
+		GameObject mainController = GameObject.Find("MainGameController");
+		if (mainController != null)
 		{
-			gameObject.GetComponent<csMainGameController>().mQuestController.RefreshQuestListState("10");
+			mainController.GetComponent<csMainGameController>().mQuestController.RefreshQuestListState("10");
 		}
-		csPlayerSecure.GetInstance().SetString("WeaponUpgradeCount", "Count_" + num.ToString());
-		list.Add("WeaponUpgradeCount");
-		list2.Add("Count_" + num);
+		csPlayerSecure.GetInstance().SetString("WeaponUpgradeCount", "Count_" + count.ToString());
+		keyList.Add("WeaponUpgradeCount");
+		valueList.Add("Count_" + count);
 		// Fires at exactly 60 strengthens. The count only grows, so it fires at most once per
 		// count history.
-		if (num == 60)
+		if (count == 60)
 		{
 			csGoogleplayGameServiceManager.GoogleAchievement(100f, "ACHIEVEMENT_ID_PLACEHOLDER");
 		}
-		csGameInfoController.GetInstance().SetPlayerSecureData(list, list2, _save: false);
+		csGameInfoController.GetInstance().SetPlayerSecureData(keyList, valueList, _save: false);
 	}
 
 	/// <summary>
@@ -672,45 +671,40 @@ public class csWeaponPopupController : csEventReceiver
 	/// </summary>
 	public void ButtonActionEquip()
 	{
-		int num = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllAtt"));
-		int num2 = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllDef"));
-		float num3 = float.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllCri"));
-		int num4 = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllHp"));
-		int num5 = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllMp"));
-		string defaultHelmet = "0";
+		int heroAtt = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllAtt"));
+		int heroDef = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllDef"));
+		float heroCri = float.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllCri"));
+		int heroHp = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllHp"));
+		int heroMp = int.Parse(csPlayerInfoManager.GetInstance().GetHeroInfo("AllMp"));
+		string equippedSlot = "0";
 		if (mType == "Helmet")
 		{
-			defaultHelmet = "1";
+			equippedSlot = "1";
 		}
-		Dictionary<string, string> itemInfo = csGameInfoController.GetInstance().GetItemInfo(mType, int.Parse(defaultHelmet));
+		Dictionary<string, string> itemInfo = csGameInfoController.GetInstance().GetItemInfo(mType, int.Parse(equippedSlot));
 		// Pressing on the item already in the slot skips straight to the refresh and close.
-		if (mIndex != defaultHelmet)
+		if (mIndex != equippedSlot)
 		{
 			csBGMManager.PlayEffect("sound_0_6_metal_put_down");
 			if (itemInfo["Att"] != "0")
 			{
-				int num6 = int.Parse(itemInfo["Att"]);
-				num -= num6;
+				heroAtt -= int.Parse(itemInfo["Att"]);
 			}
 			if (itemInfo["Def"] != "0")
 			{
-				int num7 = int.Parse(itemInfo["Def"]);
-				num2 -= num7;
+				heroDef -= int.Parse(itemInfo["Def"]);
 			}
 			if (itemInfo["Cri"] != "0")
 			{
-				float num8 = float.Parse(itemInfo["Cri"]);
-				num3 -= num8;
+				heroCri -= float.Parse(itemInfo["Cri"]);
 			}
 			if (itemInfo["Hp"] != "0")
 			{
-				int num9 = int.Parse(itemInfo["Hp"]);
-				num4 -= num9;
+				heroHp -= int.Parse(itemInfo["Hp"]);
 			}
 			if (itemInfo["Mp"] != "0")
 			{
-				int num10 = int.Parse(itemInfo["Mp"]);
-				num5 -= num10;
+				heroMp -= int.Parse(itemInfo["Mp"]);
 			}
 			// Values are taken by stat code from mTempInfo, because a stat matching StrongType is
 			// recorded in mValueIndex without a row of its own.
@@ -718,88 +712,83 @@ public class csWeaponPopupController : csEventReceiver
 			{
 				if (mValueIndex[i] == 0)
 				{
-					int num11 = int.Parse(mTempInfo["SelectAtt"]);
-					num += num11;
+					heroAtt += int.Parse(mTempInfo["SelectAtt"]);
 				}
 				else if (mValueIndex[i] == 1)
 				{
-					int num12 = int.Parse(mTempInfo["SelectDef"]);
-					num2 += num12;
+					heroDef += int.Parse(mTempInfo["SelectDef"]);
 				}
 				else if (mValueIndex[i] == 2)
 				{
-					float num13 = float.Parse(mTempInfo["SelectCri"]);
-					num3 += num13;
+					heroCri += float.Parse(mTempInfo["SelectCri"]);
 				}
 				else if (mValueIndex[i] == 3)
 				{
-					int num14 = int.Parse(mTempInfo["SelectHp"]);
-					num4 += num14;
+					heroHp += int.Parse(mTempInfo["SelectHp"]);
 				}
 				else if (mValueIndex[i] == 4)
 				{
-					int num15 = int.Parse(mTempInfo["SelectMp"]);
-					num5 += num15;
+					heroMp += int.Parse(mTempInfo["SelectMp"]);
 				}
 			}
-			string text = string.Empty;
+			string criText = string.Empty;
 			// Crit total uses the same whole-or-one-decimal format as in ButtonActionStrong.
-			float num16 = num3 * 10f;
-			num16 %= 10f;
-			text = ((num16 == 0f) ? num3.ToString() : num3.ToString("N1"));
-			List<string> list = new List<string>();
-			List<string> list2 = new List<string>();
-			list.Add("AllAtt");
-			list2.Add(num.ToString());
-			list.Add("AllDef");
-			list2.Add(num2.ToString());
-			list.Add("AllCri");
-			list2.Add(text);
-			list.Add("AllHp");
-			list2.Add(num4.ToString());
-			list.Add("AllMp");
-			list2.Add(num5.ToString());
-			csPlayerInfoManager.GetInstance().SetHeroInfo(list, list2);
+			float criFraction = heroCri * 10f;
+			criFraction %= 10f;
+			criText = ((criFraction == 0f) ? heroCri.ToString() : heroCri.ToString("N1"));
+			List<string> keyList = new List<string>();
+			List<string> valueList = new List<string>();
+			keyList.Add("AllAtt");
+			valueList.Add(heroAtt.ToString());
+			keyList.Add("AllDef");
+			valueList.Add(heroDef.ToString());
+			keyList.Add("AllCri");
+			valueList.Add(criText);
+			keyList.Add("AllHp");
+			valueList.Add(heroHp.ToString());
+			keyList.Add("AllMp");
+			valueList.Add(heroMp.ToString());
+			csPlayerInfoManager.GetInstance().SetHeroInfo(keyList, valueList);
 			csGameInfoController.GetInstance().ChangeIndexFirst(mType, int.Parse(mIndex));
-			List<string> list3 = new List<string>();
-			List<string> list4 = new List<string>();
+			List<string> questKeyList = new List<string>();
+			List<string> questValueList = new List<string>();
 			// Quest counters 3 to 5 (and 6 for armor and helmets) hold the best Att, Def, Hp (and
 			// Mp) ever reached. They only ever rise.
 			if (mType == "Weapon")
 			{
 				for (int j = 3; j < 6; j++)
 				{
-					int num17 = 0;
+					int statValue = 0;
 					switch (j)
 					{
 					case 3:
-						num17 = num;
+						statValue = heroAtt;
 						break;
 					case 4:
-						num17 = num2;
+						statValue = heroDef;
 						break;
 					case 5:
-						num17 = num4;
+						statValue = heroHp;
 						break;
 					}
-					string @string = csPlayerSecure.GetInstance().GetString("Quest_Count_" + j);
-					if (@string == string.Empty)
+					string questCountText = csPlayerSecure.GetInstance().GetString("Quest_Count_" + j);
+					if (questCountText == string.Empty)
 					{
-						@string = "Count_0";
+						questCountText = "Count_0";
 					}
-					@string = @string.Replace("Count_", string.Empty);
-					int num18 = int.Parse(@string);
-					if (num18 < num17)
+					questCountText = questCountText.Replace("Count_", string.Empty);
+					int questCount = int.Parse(questCountText);
+					if (questCount < statValue)
 					{
-						num18 = num17;
-						csPlayerSecure.GetInstance().SetString("Quest_Count_" + j, "Count_" + num18.ToString());
-						list3.Add("Quest_Count_" + j);
-						list4.Add("Count_" + num18);
-						GameObject gameObject = GameObject.Find("MainGameController");
-						if (gameObject != null)
+						questCount = statValue;
+						csPlayerSecure.GetInstance().SetString("Quest_Count_" + j, "Count_" + questCount.ToString());
+						questKeyList.Add("Quest_Count_" + j);
+						questValueList.Add("Count_" + questCount);
+						GameObject mainController = GameObject.Find("MainGameController");
+						if (mainController != null)
 						{
-							csMainGameController component = gameObject.GetComponent<csMainGameController>();
-							component.mQuestController.RefreshQuestListState(j.ToString());
+							csMainGameController mainGameController = mainController.GetComponent<csMainGameController>();
+							mainGameController.mQuestController.RefreshQuestListState(j.ToString());
 						}
 					}
 				}
@@ -808,55 +797,55 @@ public class csWeaponPopupController : csEventReceiver
 			{
 				for (int k = 3; k < 7; k++)
 				{
-					int num19 = 0;
+					int statValue = 0;
 					switch (k)
 					{
 					case 3:
-						num19 = num;
+						statValue = heroAtt;
 						break;
 					case 4:
-						num19 = num2;
+						statValue = heroDef;
 						break;
 					case 5:
-						num19 = num4;
+						statValue = heroHp;
 						break;
 					case 6:
-						num19 = num5;
+						statValue = heroMp;
 						break;
 					}
-					string string2 = csPlayerSecure.GetInstance().GetString("Quest_Count_" + k);
-					if (string2 == string.Empty)
+					string questCountText = csPlayerSecure.GetInstance().GetString("Quest_Count_" + k);
+					if (questCountText == string.Empty)
 					{
-						string2 = "Count_0";
+						questCountText = "Count_0";
 					}
-					string2 = string2.Replace("Count_", string.Empty);
-					int num20 = int.Parse(string2);
-					if (num20 < num19)
+					questCountText = questCountText.Replace("Count_", string.Empty);
+					int questCount = int.Parse(questCountText);
+					if (questCount < statValue)
 					{
-						num20 = num19;
-						csPlayerSecure.GetInstance().SetString("Quest_Count_" + k, "Count_" + num20.ToString());
-						list3.Add("Quest_Count_" + k);
-						list4.Add("Count_" + num20);
-						GameObject gameObject2 = GameObject.Find("MainGameController");
-						if (gameObject2 != null)
+						questCount = statValue;
+						csPlayerSecure.GetInstance().SetString("Quest_Count_" + k, "Count_" + questCount.ToString());
+						questKeyList.Add("Quest_Count_" + k);
+						questValueList.Add("Count_" + questCount);
+						GameObject mainController = GameObject.Find("MainGameController");
+						if (mainController != null)
 						{
-							csMainGameController component2 = gameObject2.GetComponent<csMainGameController>();
-							component2.mQuestController.RefreshQuestListState(k.ToString());
+							csMainGameController mainGameController = mainController.GetComponent<csMainGameController>();
+							mainGameController.mQuestController.RefreshQuestListState(k.ToString());
 						}
 					}
 				}
 			}
 			// Only the counters that rose are saved, all in one batch.
-			if (list3.Count > 0)
+			if (questKeyList.Count > 0)
 			{
-				csGameInfoController.GetInstance().SetPlayerSecureData(list3, list4, _save: false);
+				csGameInfoController.GetInstance().SetPlayerSecureData(questKeyList, questValueList, _save: false);
 			}
 			// If this item was not marked current, it now sits in the slot, so it is marked as
 			// Current_0 (Current_1 for helmets). Otherwise the mark becomes "Current_" with no
 			// index, which the item grid reads as nothing equipped.
-			string string3 = csPlayerSecure.GetInstance().GetString("Current" + mType);
-			string3 = string3.Replace("Current_", string.Empty);
-			if (mIndex != string3)
+			string currentIndex = csPlayerSecure.GetInstance().GetString("Current" + mType);
+			currentIndex = currentIndex.Replace("Current_", string.Empty);
+			if (mIndex != currentIndex)
 			{
 				if (mType != "Helmet")
 				{
