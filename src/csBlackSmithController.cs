@@ -415,7 +415,7 @@ public class csBlackSmithController : csEventReceiver
 				float _average = UnityEngine.Random.Range( _start , _end );
 				_average *= 10f;
 				int _getAvg = (int)_average;
-				_average = (float)((float)_getAvg * 0.1f);
+				_average = _getAvg * 0.1f;
 
 				// Incremented before the charge, so count × price equals the (count + 1) × price
 				// checked above.

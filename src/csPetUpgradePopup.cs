@@ -234,7 +234,7 @@ public class csPetUpgradePopup : csEventReceiver
 			
 		// The price shown and charged is the stored price times 1.2, truncated: a stored 100
 		// charges 120. The stored price then becomes 120, so the next level charges 144.
-		tempprice = (int)((float)tempprice * 1.2f );
+		tempprice = (int)(tempprice * 1.2f );
 			
 		// 아직 만렙이 아닐 때 
 		if( level < 5 )
@@ -396,7 +396,7 @@ public class csPetUpgradePopup : csEventReceiver
 						iteminfo["Level"] = level.ToString();
 					
 						int tempprice = int.Parse(iteminfo["StrengthenPrice"]);
-						tempprice = (int)((float)tempprice * 1.2f );
+						tempprice = (int)(tempprice * 1.2f );
 						iteminfo["StrengthenPrice"] = tempprice.ToString();
 					
 						csGameInfoController.GetInstance().SetItemInfo( "Pet", int.Parse(mIndex), iteminfo );
