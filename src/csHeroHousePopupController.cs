@@ -451,9 +451,9 @@ public class csHeroHousePopupController : csEventReceiver {
 			{
 				// Attack, defence and HP are read back from the labels with int.Parse, so they
 				// depend on those totals being whole numbers.
-				int mValue = int.Parse(mStatusLabel[1].text);
-				mValue += 10;
-				mStatusLabel[1].text = mValue.ToString();
+				int defValue = int.Parse(mStatusLabel[1].text);
+				defValue += 10;
+				mStatusLabel[1].text = defValue.ToString();
 			}
 		}
 

@@ -146,14 +146,14 @@ public class csHorseBaseController : csEventReceiver
                 // Minimum wrap index is minus (rows - 1) at 4 horses per row. Example: 10 horses
                 // gives 10/4 = 2 with remainder 2, so -2 (three rows). 12 horses gives 3 with no
                 // remainder, reduced to 2, so also -2.
-                int cc = mHorseList.Count / 4;
-                float mod = mHorseList.Count % 4;
-                if (mod == 0)
+                int minIndex = mHorseList.Count / 4;
+                float remainder = mHorseList.Count % 4;
+                if (remainder == 0)
                 {
-                    cc--;
+                    minIndex--;
                 }
-                cc *= -1;
-                mWrapContent.minIndex = cc;
+                minIndex *= -1;
+                mWrapContent.minIndex = minIndex;
                 mWrapContent.SettingInfo(mHorseList, mHorseList.Count, this);
                 // Pooled buttons are refreshed here only when the scroll view is already enabled
                 // from an earlier setup.
@@ -615,9 +615,9 @@ public class csHorseBaseController : csEventReceiver
                     // bound, hence the +1: "2_5" yields 2 to 5. Unmarking and marking again rolls
                     // anew.
                     string stone = csPlayerInfoManager.GetInstance().GetHorseInfo(name + "_" + rank, "Upgradestone");
-                    string[] temp1 = stone.Split('_');
+                    string[] stoneRange = stone.Split('_');
 
-                    int rand = UnityEngine.Random.Range(int.Parse(temp1[0]), int.Parse(temp1[1]) + 1);
+                    int rand = UnityEngine.Random.Range(int.Parse(stoneRange[0]), int.Parse(stoneRange[1]) + 1);
 
                     mGetStoneList.Add(rand);
 

@@ -552,8 +552,8 @@ public class csMagicBoxController : csEventReceiver
 		else if(_type == 1)
 		{
 			mGoldType.SetActive(true);
-			string mLevel = csPlayerInfoManager.GetInstance().GetHeroInfo("Level");
-			int intLevel = int.Parse(mLevel);
+			string level = csPlayerInfoManager.GetInstance().GetHeroInfo("Level");
+			int intLevel = int.Parse(level);
 
 			// Gold scales with hero level; level 12 gives 1200.
 			int getgold = intLevel * 100;
@@ -706,9 +706,9 @@ public class csMagicBoxController : csEventReceiver
 			string randClass = _class;
 			string num = string.Empty;
 			
-			//Class random
-			int randClass2 = Random.Range(1, 9);
-			num = randClass2.ToString();
+			//Horse random
+			int horseNumber = Random.Range(1, 9);
+			num = horseNumber.ToString();
 			
 			string language = csPlayerSecure.GetInstance().GetString("CURRENT_PLAYER_LANGUAGE");
 			if(language == "en")

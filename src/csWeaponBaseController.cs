@@ -161,15 +161,15 @@ public class csWeaponBaseController : csEventReceiver
 			// Four items per row, and minIndex is minus (rows - 1). For example, 10 items gives
 			// 10/4 = 2 remainder 2, so -2 (three rows); 12 items gives 3 remainder 0, reduced to
 			// 2, so -2 (three rows).
-			int col = mWeaponList.Count / 4;
-			float col2 = mWeaponList.Count % 4;
+			int minIndex = mWeaponList.Count / 4;
+			float remainder = mWeaponList.Count % 4;
 
-			if(col2 == 0)
-				col--;
+			if(remainder == 0)
+				minIndex--;
 
-			col = (col * -1);
+			minIndex = (minIndex * -1);
 			
-			mWrapContent.minIndex = col;
+			mWrapContent.minIndex = minIndex;
 			mWrapContent.SettingInfo(mWeaponList, mWeaponList.Count, mTapType, this);
 			mScroolView.enabled = true;
 			
@@ -441,9 +441,9 @@ public class csWeaponBaseController : csEventReceiver
 		{
 			// The front entry is index 0, or 1 for Helmet. The equipped-stat lookup in Listener
 			// uses the same rule.
-			int forWand = 0;
+			int frontIndex = 0;
 			if(_type == "Helmet")
-				forWand = 1;
+				frontIndex = 1;
 			
 			mWeaponList = csGameInfoController.GetInstance().GetItemTypeList(mTapType);
 			
@@ -451,19 +451,19 @@ public class csWeaponBaseController : csEventReceiver
 			{
 				csWeaponItemInfo _info = mWrapListObj[i];				
 				
-				if(_info.mIndex == forWand.ToString())
+				if(_info.mIndex == frontIndex.ToString())
 				{
-					_info.mItemImage.spriteName = mWeaponList[forWand]["ImageName"];
-					_info.mNameLabel.text = mWeaponList[forWand]["Name"];
-					_info.mClassSprite.spriteName = ConverterClass(mWeaponList[forWand]["Class"]);
+					_info.mItemImage.spriteName = mWeaponList[frontIndex]["ImageName"];
+					_info.mNameLabel.text = mWeaponList[frontIndex]["Name"];
+					_info.mClassSprite.spriteName = ConverterClass(mWeaponList[frontIndex]["Class"]);
 					
 					_info.mListener = this;			
 					
-					_info.mIndex = forWand.ToString();
+					_info.mIndex = frontIndex.ToString();
 					_info.mTag = "ButtonActionSelect";
 					_info.mType = _type;
 					
-					string strengthenCount = mWeaponList[forWand]["StrengthenCount"];
+					string strengthenCount = mWeaponList[frontIndex]["StrengthenCount"];
 					if(strengthenCount != "0")
 					{
 						_info.mStrongCount.gameObject.SetActive(true);
@@ -554,10 +554,10 @@ public class csWeaponBaseController : csEventReceiver
 				csGameInfoController.GetInstance().SetPlayerSecureData("Quest_Count_9", "Count_" + val.ToString() );
 				
 				// 일일임무.
-				GameObject mGameObject = GameObject.Find("MainGameController");				
-				if (mGameObject != null)
+				GameObject mainController = GameObject.Find("MainGameController");				
+				if (mainController != null)
 				{
-					csMainGameController controller = mGameObject.GetComponent<csMainGameController>();
+					csMainGameController controller = mainController.GetComponent<csMainGameController>();
 					controller.mQuestController.RefreshQuestListState("9");
 				}
 				List<Dictionary<string, string>> weaponList = new List<Dictionary<string, string>>();
