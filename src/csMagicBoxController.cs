@@ -814,15 +814,15 @@ public class csMagicBoxController : csEventReceiver
 		{
 			// Parallel lists: the key at each position is saved with the value at the same
 			// position.
-			List<string> restrict 		= new List<string>();
-			List<string> restrict_Tag   = new List<string>();
+			List<string> keyList 		= new List<string>();
+			List<string> valueList   = new List<string>();
 
 			csPlayerSecure.GetInstance().SetString("TutorialState", "BlackSmithGetItemEnd");
 
-			restrict.Add("TutorialState");
-			restrict_Tag.Add("BlackSmithGetItemEnd");
+			keyList.Add("TutorialState");
+			valueList.Add("BlackSmithGetItemEnd");
 
-			csGameInfoController.GetInstance().SetPlayerSecureData(restrict, restrict_Tag);
+			csGameInfoController.GetInstance().SetPlayerSecureData(keyList, valueList);
 			if(mainController != null)
 			{
 				csMainGameController mainControllerScript = mainController.GetComponent<csMainGameController>();
